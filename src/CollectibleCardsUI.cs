@@ -1,0 +1,231 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using BigOS;
+using BigOS.SaveSystem;
+
+
+using BigOS.Localization;
+using BigOS.Localization.DialogueSystem;
+
+using Medicine;
+
+
+/// <summary>
+/// Registered as a single instance and runs before default-order scripts.
+/// </summary>
+[Register.Single][DefaultExecutionOrder(-1)]
+public class CollectibleCardsUI : MonoBehaviour
+{
+    public GameObject cardContentParent;
+    public GameObject cardPrefab;
+    public DTSGraph collectibleCardGraph;
+    public Text countOfCards;
+    public int count;
+
+    public List<CollectibleCardDefinition> cardDefinitions;
+    public List<CardUI> cardUIs;
+    List<AffectionNode> allAffectionNodes;
+
+    [Inject.Single] private DialogueCore _dialogueCore { get; }
+    [Inject.Single] private VocabularyAccess _vocabularyAccess { get; }
+    
+    public UIAnimator mainAnimator;
+
+    [HeaderAttribute("Persistence")]
+    public BigOS.SaveSystem.PersIntList affectionStatementPers
+        = new BigOS.SaveSystem.PersIntList("AffectionStatementPers");
+    public BigOS.SaveSystem.PersIntList affectionStatementPersNewAndNotwrothy
+        = new BigOS.SaveSystem.PersIntList("AffectionStatementPersNewAndNotwrothy");
+
+    [HeaderAttribute("CardPreview")]
+    public CardUI cardPreviewCard;
+    public Animation cardPreviewAnimation;
+
+    /// <summary>
+    /// Clears whatever sits under the content parent before building, so only generated cards
+    /// remain.
+    /// </summary>
+    private void Start()
+    {
+        foreach (Transform child in cardContentParent.transform)
+        {
+            Destroy(child.gameObject);
+        }
+        CreateUI();
+    }
+
+    /// <summary>
+    /// Builds one CardUI per collectible card definition found across all dialogue graphs.
+    /// </summary>
+    public void CreateUI()
+    {
+        cardDefinitions = DTSGraph.GatherFromAllGraphs<CollectibleCardDefinition>(_dialogueCore);
+        int i = 0;
+
+        allAffectionNodes = DTSGraph.GatherFromAllGraphs<AffectionNode>( 
+            _dialogueCore);
+        // Called before the loop so the level data that GetLevelDef reads is ready for each card.
+        _LevelManager.GetListOfUnlockedAndAvailableLevels();
+
+        foreach (CollectibleCardDefinition def in cardDefinitions)
+        {
+            GameObject go = Instantiate(cardPrefab, cardContentParent.transform);
+            // The name prefix is the index in definition order, e.g. "0 " then the definition
+            // name.
+            go.SetActive(true); go.name = i.ToString() + " " + def.name;
+            i++;
+            CardUI cardUI = go.GetComponent<CardUI>();
+            cardUI.def = def;
+            cardUI.graphOfDef = def.graph as DTSGraph;
+            // Looks up the level by the name of the graph that owns the card definition.
+            cardUI.levelDefinition = _gatheredLevels.GetLevelDef(def.graph.name);
+            cardUI.levelIconImage.sprite = cardUI.levelDefinition.coverArt;
+            cardUI.levelIconColorBackground.color = cardUI.levelDefinition.girlDefinition.color;
+            cardUIs.Add(cardUI);
+        }
+
+        // Fills text and images first, then applies covers and the unlocked count.
+        AfterLanguageUpdate();
+        UpdateShowCoverCards();
+        // The prefab is hidden only after all clones have been created from it active.
+        cardPrefab.SetActive(false);
+    }
+
+    /// <summary>
+    /// Opening the menu rebuilds texts and covers, so the language and unlocks shown are current.
+    /// </summary>
+    public void SetEnabledMenu(bool active)
+    {
+        if (active)
+        {
+            AfterLanguageUpdate();
+            UpdateShowCoverCards();
+        }
+        mainAnimator.SetEnabled(active);
+    }
+
+    public Level.GatheredLevels _gatheredLevels;
+    public DTSGraph statGraph;
+    public LevelManager _LevelManager;
+
+    /// <summary>
+    /// Plays the reveal only when the affection node's "card" port has a connection to a card
+    /// definition; otherwise it does nothing.
+    /// </summary>
+    public void CardPreviewAnimationMaybe(AffectionNode affectionThatCausesAnimation)
+    {
+        XNode.NodePort a = affectionThatCausesAnimation.GetOutputPort("card");
+        if (a != null && a.ConnectionCount > 0)
+        {
+            // Only the first connection is used when several cards hang off one port.
+            CollectibleCardDefinition card = a.GetConnections()[0].node as CollectibleCardDefinition;
+            if (card!= null)
+            {
+                Debug.Log("Playing the \"Obtained Card\" Animation with: "
+                    + _vocabularyAccess.GetDialogueStringEnglish(card.GetID()));
+
+                string actor1Name = _vocabularyAccess.GetDialogueString(card.GetID(), true);
+                string actor2Name = _vocabularyAccess.GetDialogueString(card.GetSecondID());
+                // The subtitle is always left empty here.
+                string cardSubtitle = "";
+
+                cardPreviewCard.InitializeCard(actor1Name, actor2Name, cardSubtitle, card.primaryImage, card.secondaryImage,
+                  _vocabularyAccess, statGraph);
+
+
+                cardPreviewCard.gameObject.SetActive(true);
+
+                cardPreviewAnimation.Stop();
+                cardPreviewAnimation.Play();
+                cardRevealSound.Play();
+            }
+        }
+    }
+
+    public void AfterLanguageUpdate()
+    {
+        // Counts every slot, including null ones, so the index in the log matches the list
+        // position.
+        int j = 0;
+        foreach (CardUI dsu in cardUIs)
+        {
+            if (dsu!= null)
+            {
+
+                if (dsu.primaryImage == null) { Debug.Log("no image in card " + j.ToString()); }
+
+                string actor1Name = _vocabularyAccess.GetDialogueString(dsu.def.GetID(), true);
+                string actor2Name = _vocabularyAccess.GetDialogueString(dsu.def.GetSecondID());
+                string cardSubtitle = "";
+
+                dsu.InitializeCard(actor1Name, actor2Name, cardSubtitle, dsu.def.primaryImage, dsu.def.secondaryImage, 
+                    _vocabularyAccess, statGraph);
+            }
+            j++;
+        }
+    }
+
+    /// <summary>
+    /// Covers every card, then uncovers each card reached from an affection node whose identifier
+    /// is stored as obtained.
+    /// </summary>
+    public void UpdateShowCoverCards()
+    {
+        foreach (CardUI card in cardUIs)
+        {
+            if (card != null)
+            {
+                card.SetCover(true);
+            }
+        }
+
+        count = 0;
+
+        foreach (var affection in allAffectionNodes)
+        {
+            foreach (var intstatement in affectionStatementPers.value)
+            {
+                // An identifier stored twice uncovers the same card twice and adds to count twice.
+                if (affection.GetIdentifier() == intstatement)
+                {
+                    XNode.NodePort aa = affection.GetOutputPort("card");
+                    if (aa != null && aa.ConnectionCount > 0)
+                    {
+                        var def = aa.GetConnections()[0].node as CollectibleCardDefinition;
+                        if (def != null)
+                        {
+                            CardUI card = cardUIs.FirstOrDefault(p => p.def == def);
+                            if (card != null) { card.SetCover(false);
+                                count ++;
+                            }
+
+                        }
+                    }
+                }
+            }
+        }
+
+        // Shown as uncovered over total, e.g. "3/12".
+        countOfCards.text = count.ToString() + "/" + cardUIs.Count.ToString();
+    }
+
+    public AudioSource cardRevealSound;
+
+    void Update()
+    {
+        // Both keys must go down in the same frame.
+        if (Input.GetKeyDown(KeyCode.Alpha1) && Input.GetKeyDown(KeyCode.Alpha5)){
+            Debug.Log("ALL CARDS UNLOCKED");
+     // Replaces the saved list with every affection identifier, which uncovers all cards.
+     affectionStatementPers.value.Clear();
+            foreach (var item in allAffectionNodes)
+            {
+                affectionStatementPers.value.Add(item.GetIdentifier());
+            }
+            UpdateShowCoverCards();
+        }
+    }
+}

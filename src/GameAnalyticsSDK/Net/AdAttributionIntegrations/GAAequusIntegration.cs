@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+namespace GameAnalyticsSDK.Net.AdAttributionIntegrations
+{
+    /// <summary>
+    /// Stub whose listener method has an empty body, so the callback is never stored or invoked.
+    /// </summary>
+    public class GAAequusIntegration
+    {
+        /// <summary>
+        /// Does nothing.
+        /// </summary>
+        /// <param name="callback">Action<String, String> (adTypem, mediationResponseAsJson) to be called when a new impression has been received</param>
+        public static void ListenForImpressions(Action<string, string> callback) {}
+    }
+}

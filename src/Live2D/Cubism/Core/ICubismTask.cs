@@ -1,0 +1,13 @@
+namespace Live2D.Cubism.Core
+{
+    /// <summary>
+    /// Task.
+    /// </summary>
+    public interface ICubismTask
+    {
+        /// <summary>
+        /// Executes this instance.
+        /// </summary>
+        void Execute();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no logic yet.
+/// </summary>
+public class ProjectSpecificEnumGenerator : MonoBehaviour
+{
+}

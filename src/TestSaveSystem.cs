@@ -1,0 +1,19 @@
+using System;
+using Medicine;
+using BigOS;
+using BigOS.SaveSystem;
+using UnityEngine;
+
+
+public class TestSaveSystem : MonoBehaviour
+{
+    [Inject.Single] private BigOSChef bigOSChef { get; }
+    void Start()
+    {
+        // Initializes saving at scene start through the injected chef.
+        bigOSChef.saveSystemCore.InitializeSave(); 
+    }
+
+    void Update() {
+    }
+}

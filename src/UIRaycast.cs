@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Records, each frame, the layers of every UI object under the mouse, in raycast order.
+/// </summary>
+public class UIRaycast : MonoBehaviour
+{
+    public List<int> currentRaycastLayer;
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+        UpdateCurrentRaycastLayer();
+    }
+
+    public void UpdateCurrentRaycastLayer()
+    {
+        var results = GetEventSystemRaycastResults();
+
+        // With no hits the list becomes null; a non-null but empty list is never produced.
+        if (results == null || results.Count == 0)
+        {
+            // If it was already null, execution falls through and a new empty list is assigned, so
+            // null and empty alternate frame to frame while nothing is hit.
+            if (this.currentRaycastLayer != null)
+            {
+                this.currentRaycastLayer = null;
+                return;
+            }
+        }
+
+        this.currentRaycastLayer = new List<int>();
+
+        for(int i=0; i<results.Count; i++)
+        {
+            var result = results[i];
+            this.currentRaycastLayer.Add(result.gameObject.layer);
+        }
+    }
+
+
+    private static List<RaycastResult> GetEventSystemRaycastResults()
+    {
+        // Throws if there is no current EventSystem.
+        PointerEventData eventData = new PointerEventData(EventSystem.current);
+        eventData.position = Input.mousePosition;
+        List<RaycastResult> raysastResults = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(eventData, raysastResults);
+        return raysastResults;
+    }
+
+}
