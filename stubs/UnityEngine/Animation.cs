@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine API: Animation, AnimationClip, Animator (stored parameters), RuntimeAnimatorController and ParticleSystem.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AnimationClip : Object
+    {
+        // The clip lasts until its last key.
+        public float length { get; private set; }
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            if (curve != null && curve.length > 0) length = Mathf.Max(length, curve.keys[curve.length - 1].time);
+        }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        string playing;
+        public AnimationClip clip { get; set; }
+        public bool isPlaying => playing != null;
+        public bool Play() => clip != null && Play(clip.name);
+        public bool Play(string animation) { playing = animation; return true; }
+        public void Stop() => playing = null;
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    public class Animator : Behaviour
+    {
+        // Replaced on every write, so a cloned Animator never shares its parameters with the original.
+        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        Dictionary<string, int> ints = new Dictionary<string, int>();
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public bool isInitialized => runtimeAnimatorController != null && enabled && gameObject.activeInHierarchy;
+        public void SetBool(string name, bool value) => bools = new Dictionary<string, bool>(bools) { [name] = value };
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
+        public void SetInteger(string name, int value) => ints = new Dictionary<string, int>(ints) { [name] = value };
+        public int GetInteger(string name) => ints.TryGetValue(name, out int i) ? i : 0;
+        // No state machine consumes triggers here, so a trigger stays set until reset.
+        public void SetTrigger(string name) => SetBool(name, true);
+        public void ResetTrigger(string name) => SetBool(name, false);
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+}

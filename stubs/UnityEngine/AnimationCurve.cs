@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine API: AnimationCurve, Keyframe and WrapMode (linear between keys, wrapped per the curve's modes).
+using System;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+        public float time { get; set; }
+        public float value { get; set; }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        Keyframe[] m_Keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public Keyframe[] keys
+        {
+            get => (Keyframe[])m_Keys.Clone();
+            set { m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
+        }
+        public int length => m_Keys.Length;
+        public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
+        public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Length == 0) return 0f;
+            float start = m_Keys[0].time, span = m_Keys[m_Keys.Length - 1].time - start;
+            WrapMode mode = time < start ? preWrapMode : postWrapMode;
+            if (span > 0 && (time < start || time > start + span))
+            {
+                if (mode == WrapMode.Loop) time = start + Mathf.Repeat(time - start, span);
+                else if (mode == WrapMode.PingPong) time = start + Mathf.PingPong(time - start, span);
+            }
+            if (time <= start) return m_Keys[0].value;
+            for (int i = 1; i < m_Keys.Length; i++)
+            {
+                Keyframe a = m_Keys[i - 1], b = m_Keys[i];
+                if (time <= b.time) return b.time > a.time ? a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time) : b.value;
+            }
+            return m_Keys[m_Keys.Length - 1].value;
+        }
+    }
+}
