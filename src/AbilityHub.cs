@@ -20,6 +20,14 @@ using Medicine;
 [DefaultExecutionOrder(-1)]
 [Register.Single]
 public class AbilityHub : MonoBehaviour {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<AbilityHub>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<AbilityHub>.UnregisterInstance(this);
+    }
     [Header("Graphs")]
     public DTSGraph abilityGraph;
 

@@ -12,6 +12,14 @@ using Medicine;
 [Register.Single]
 [DefaultExecutionOrder(-1)]
 public class BigOSMenusManagerExtension : BigOSMenusManager {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<BigOSMenusManagerExtension>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<BigOSMenusManagerExtension>.UnregisterInstance(this);
+    }
     [SerializeField]    GameManager _gameManager;
     
     public PersBool ageDisclamerSeen = new PersBool("AgeDisclamerSeen");
@@ -20,7 +28,7 @@ public class BigOSMenusManagerExtension : BigOSMenusManager {
     public ParticleSystem bokehStartEffect;
     public SmoothAudioLoopPlayer _smoothAudioLoopPlayer;
     public AudioClip playMusic;
-    [Inject.Single] TransitionQuadAnim _transitionQuadAnim { get; }
+    [Inject.Single] TransitionQuadAnim _transitionQuadAnim => RuntimeHelpers.Singleton<TransitionQuadAnim>.GetInstance();
     public override void GoBackToGameFromMainMenu()  {
         base.GoBackToGameFromMainMenu();
     }

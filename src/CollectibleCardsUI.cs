@@ -19,6 +19,14 @@ using Medicine;
 [Register.Single][DefaultExecutionOrder(-1)]
 public class CollectibleCardsUI : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<CollectibleCardsUI>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<CollectibleCardsUI>.UnregisterInstance(this);
+    }
     public GameObject cardContentParent;
     public GameObject cardPrefab;
     public DTSGraph collectibleCardGraph;
@@ -29,8 +37,8 @@ public class CollectibleCardsUI : MonoBehaviour
     public List<CardUI> cardUIs;
     List<AffectionNode> allAffectionNodes;
 
-    [Inject.Single] private DialogueCore _dialogueCore { get; }
-    [Inject.Single] private VocabularyAccess _vocabularyAccess { get; }
+    [Inject.Single] private DialogueCore _dialogueCore => RuntimeHelpers.Singleton<DialogueCore>.GetInstance();
+    [Inject.Single] private VocabularyAccess _vocabularyAccess => RuntimeHelpers.Singleton<VocabularyAccess>.GetInstance();
     
     public UIAnimator mainAnimator;
 

@@ -8,6 +8,14 @@ using UnityEngine;
 [DefaultExecutionOrder(-1)]
 public class DefInt3Helper : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<DefInt3Helper>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<DefInt3Helper>.UnregisterInstance(this);
+    }
     public GatheredLevels gatheredLevels;
 
     /// <summary>

@@ -15,6 +15,14 @@ using UnityEngine.UI;
 [DefaultExecutionOrder(-1)]
 public class DialogueDiagnosticsManager : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<DialogueDiagnosticsManager>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<DialogueDiagnosticsManager>.UnregisterInstance(this);
+    }
     [Header("Dependencies")] public UIAnimator mainAnimator;
     public BigosPool buttonPool;
     public DiagnosticsSave _diagnosticsSave;
@@ -33,13 +41,13 @@ public class DialogueDiagnosticsManager : MonoBehaviour
     public DTSGraph currentGraph;
     public MonoMessage currentMessage;
 
-    [Inject.Single] public DialogueCore _dialogueCore { get; }
-    [Inject.Single] public DialogueView _dialogueView { get; }
-    [Inject.Single] public LevelManager _levelManager { get; }
+    [Inject.Single] public DialogueCore _dialogueCore => RuntimeHelpers.Singleton<DialogueCore>.GetInstance();
+    [Inject.Single] public DialogueView _dialogueView => RuntimeHelpers.Singleton<DialogueView>.GetInstance();
+    [Inject.Single] public LevelManager _levelManager => RuntimeHelpers.Singleton<LevelManager>.GetInstance();
 
-    [Inject.Single] public DefInt3Helper _DefInt3Helper { get; }
+    [Inject.Single] public DefInt3Helper _DefInt3Helper => RuntimeHelpers.Singleton<DefInt3Helper>.GetInstance();
 
-    [Inject.Single] private DialogueSave _dialogueSave { get; }
+    [Inject.Single] private DialogueSave _dialogueSave => RuntimeHelpers.Singleton<DialogueSave>.GetInstance();
 
     private void Start()
     {

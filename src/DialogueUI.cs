@@ -19,6 +19,14 @@ using UnityEngine.UI;
 [DefaultExecutionOrder(-1)]
 public class DialogueUI : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<DialogueUI>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<DialogueUI>.UnregisterInstance(this);
+    }
     public enum DialogueModeEnum
     {
         Dialogue = 0,
@@ -63,14 +71,14 @@ public class DialogueUI : MonoBehaviour
     
     [SerializeField] private VoiceActingManager _voiceActingManager;
 
-    [Inject.Single] private CollectibleCardsUI _collectibleCardsUI { get; }
+    [Inject.Single] private CollectibleCardsUI _collectibleCardsUI => RuntimeHelpers.Singleton<CollectibleCardsUI>.GetInstance();
     [SerializeField] private Animator directionsShakeAnimator;
     [SerializeField] private BigOSMenusManagerExtension _menusManagerExtension;
     [SerializeField] private DefInt3Helper _int3Helper;
     [SerializeField] private DiceUI _diceUI;
     [SerializeField] private WhatNowMenu _nowWhatMenu;
     [SerializeField] private UIAnimator congratulationsWindow;
-    [Inject.Single] private DialogueDiagnosticsManager _dialogueDiagnosticsManager { get; }
+    [Inject.Single] private DialogueDiagnosticsManager _dialogueDiagnosticsManager => RuntimeHelpers.Singleton<DialogueDiagnosticsManager>.GetInstance();
     [SerializeField] private SkillTreeManager _skillTreeManager;
     [SerializeField] private UIRaycast _uiRaycast;
     [SerializeField] private SkillDiscoveryPanel _skillDiscoveryPanel;

@@ -16,6 +16,14 @@ using Random = UnityEngine.Random;
 [DefaultExecutionOrder(-1)]
 public class DialogueView : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<DialogueView>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<DialogueView>.UnregisterInstance(this);
+    }
     [Header("Dependencies")]
     public ScrollWheelZoomMark2 scrollWheelController;
     public DialogueSave dialogueSave;

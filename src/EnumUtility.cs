@@ -56,7 +56,7 @@ public static class EnumUtility
   /// Only the type of the argument is checked, never its value. Any type not listed, including
   /// null, falls back to UIGeneral.
   /// </summary>
-  public static LocalizationCategoriesEnum LocalizationEnumBelongsToCategory<T>(T anyLocEnum)
+  public static LocalizationCategoriesEnum LocalizationEnumBelongsToCategory<T>(this T anyLocEnum)
   {
     if (anyLocEnum is LocEnum_UIGeneral)
     {
@@ -84,6 +84,23 @@ public static class EnumUtility
     }
 
     return LocalizationCategoriesEnum.UIGeneral;
+  }
+  /// <summary>
+  /// The value's index inside its own LocEnum type, through that type's GetIndex. Any other type gives 0.
+  /// </summary>
+  public static int ReturnIndexOfUnknownLocEnum<T>(this T anyLocEnum)
+  {
+    switch (anyLocEnum)
+    {
+      case LocEnum_UIGeneral e: return e.GetIndex();
+      case LocEnum_Tutorial e: return e.GetIndex();
+      case LocEnum_Glossary e: return e.GetIndex();
+      case LocEnum_Interlocutor_Name e: return e.GetIndex();
+      case LocEnum_Marketing e: return e.GetIndex();
+      case LocEnum_Item_Name e: return e.GetIndex();
+      case LocEnum_Item_Tag e: return e.GetIndex();
+    }
+    return 0;
   }
   /// <summary>
   /// Unlisted triggers map to 0, which is the same index as TestQuest.
@@ -211,7 +228,7 @@ public static class EnumUtility
   /// <summary>
   /// Invalid indexes return English.
   /// </summary>
-  public static LocalizationLanguagesEnum ConvertTo_LocalizationLanguagesEnum(int value)
+  public static LocalizationLanguagesEnum ConvertTo_LocalizationLanguagesEnum(this int value)
   {
     switch (value)
     {

@@ -8,6 +8,14 @@ using UnityEngine;
 [DefaultExecutionOrder(-1)]
 public class GameManager : MonoBehaviour, IGameAnalyticsATTListener
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<GameManager>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<GameManager>.UnregisterInstance(this);
+    }
     public enum GameCulture
     {
         Japanese,

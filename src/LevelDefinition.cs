@@ -25,10 +25,10 @@ public class LevelDefinition : ScriptableObject {
     public Sprite ifCultureBackdrop;
 
     [Inject.Single]
-    DialogueCore _dialogueCore { get; }
+    DialogueCore _dialogueCore => RuntimeHelpers.Singleton<DialogueCore>.GetInstance();
 
     [Inject.Single]
-    DialogueSave _dialogueSave { get; }
+    DialogueSave _dialogueSave => RuntimeHelpers.Singleton<DialogueSave>.GetInstance();
 #endregion
 #region DataFilledManually
     [Header("Data Filled Manually")]
@@ -59,7 +59,7 @@ public class LevelDefinition : ScriptableObject {
 #endregion
 
     [Inject.Single]
-    BigOS.Localization.VocabularyAccess vocabularyAccess { get; }
+    BigOS.Localization.VocabularyAccess vocabularyAccess => RuntimeHelpers.Singleton<BigOS.Localization.VocabularyAccess>.GetInstance();
     public string GetSummary() {
         // When Medicine injection left this null, the lookup falls back to scanning the scene,
         // which throws if no VocabularyAccess exists.

@@ -9,7 +9,7 @@ using Unity.VisualScripting;
 
 public class LevelInfoWindow : MonoBehaviour
 {
-    [Medicine.Inject.Single] VocabularyAccess vocabularyAccess { get; }
+    [Medicine.Inject.Single] VocabularyAccess vocabularyAccess => Medicine.RuntimeHelpers.Singleton<VocabularyAccess>.GetInstance();
 
     [Header("Animators")]
     [SerializeField] private GameObject textObject;

@@ -10,13 +10,21 @@ using UnityEngine;
 [DefaultExecutionOrder(-1)]
 public class LevelManager : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<LevelManager>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<LevelManager>.UnregisterInstance(this);
+    }
     public GatheredLevels _gatheredLevels;
 
     public PersStringList unlockedLevels = new PersStringList("UnlockedLevels");
 
     public AssetBundleImportManager _bundleManager;
-    [Inject.Single] public DefInt3Helper defInt3Helper { get; }
-    [Inject.Single] public LevelGatherer levelGatherer { get; }
+    [Inject.Single] public DefInt3Helper defInt3Helper => RuntimeHelpers.Singleton<DefInt3Helper>.GetInstance();
+    [Inject.Single] public LevelGatherer levelGatherer => RuntimeHelpers.Singleton<LevelGatherer>.GetInstance();
 
     // Use this for initialization
     private void Start()

@@ -1,5 +1,5 @@
 using BigOS;
-using BigOS.BigOSMenusManager;
+using static BigOS.BigOSMenusManager;
 using BigOS.SaveSystem;
 using Level;
 using Medicine;
@@ -10,10 +10,10 @@ using UnityEngine;
 [Medicine.Register.Single, DefaultExecutionOrder(-1)]
 public class LevelSelectorViewModel : MonoBehaviour
 {
-    [Medicine.Inject.Single] private LevelManager _levelManager { get; }
-    [Medicine.Inject.Single] DefInt3Helper int3Helper { get; }
-    [Medicine.Inject.Single] private CollectibleCardsUI _collectibleCardsUI { get; }
-    [Medicine.Inject.Single] BigOSMenusManagerExtension _menusManagerExtension { get; }
+    [Medicine.Inject.Single] private LevelManager _levelManager => RuntimeHelpers.Singleton<LevelManager>.GetInstance();
+    [Medicine.Inject.Single] DefInt3Helper int3Helper => RuntimeHelpers.Singleton<DefInt3Helper>.GetInstance();
+    [Medicine.Inject.Single] private CollectibleCardsUI _collectibleCardsUI => RuntimeHelpers.Singleton<CollectibleCardsUI>.GetInstance();
+    [Medicine.Inject.Single] BigOSMenusManagerExtension _menusManagerExtension => RuntimeHelpers.Singleton<BigOSMenusManagerExtension>.GetInstance();
 
     public const int HowManyButtonsInARow = 5;
     [Header("Dependencies")]

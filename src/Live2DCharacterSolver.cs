@@ -6,6 +6,7 @@ using System.Linq;
 using Live2D.Cubism.Core;
 using Live2D.Cubism.Framework;
 using Live2D.Cubism.Rendering;
+using BigOS.SaveSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

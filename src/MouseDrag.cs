@@ -38,9 +38,9 @@ public class MouseDrag : MonoBehaviour
 
     public DialogueView DialogueView;
     
-    [Inject.Single] private DialogueSave _dialogueSave { get; }
-    [Inject.Single] private CollectibleCardsUI _collectibleCardsUI { get; }
-    [Inject.Single] private DialogueDiagnosticsManager _dialogueDiagnosticsManager { get; }
+    [Inject.Single] private DialogueSave _dialogueSave => RuntimeHelpers.Singleton<DialogueSave>.GetInstance();
+    [Inject.Single] private CollectibleCardsUI _collectibleCardsUI => RuntimeHelpers.Singleton<CollectibleCardsUI>.GetInstance();
+    [Inject.Single] private DialogueDiagnosticsManager _dialogueDiagnosticsManager => RuntimeHelpers.Singleton<DialogueDiagnosticsManager>.GetInstance();
 
     // Use this for initialization
     private void Start()

@@ -82,7 +82,7 @@ public class PanelButtonGuide : MonoBehaviour, IPointerDownHandler, IPointerEnte
 
         // Folder buttons toggle their owner's folder open state; every other type loads the level
         // at the blueprint address.
-        if(blueprint.buttonType == LevelSelectorViewModel.LevelButtonType.SelectFolder)
+        if(blueprint.buttonType == LevelSelectorViewModel.ButtonBlueprint.PlatonicButtonType.folder)
         {
             levelSelectorViewModel.InvertFolderBool(blueprint.girlOwner);
         }

@@ -25,8 +25,8 @@ public class ScrollWheelZoomMark2 : MonoBehaviour {
 	[SerializeField] private DialogueSave _dialogueSave;
 	[SerializeField] private LevelSelectorViewModel _levelSelectorViewModel;
 	public DialogueView DialogueView;
-	[Medicine.Inject.Single] private DialogueDiagnosticsManager _dialogueDiagnosticsManager { get; }
-	[Medicine.Inject.Single] private CollectibleCardsUI _collectibleCardsUI { get; }
+	[Medicine.Inject.Single] private DialogueDiagnosticsManager _dialogueDiagnosticsManager => RuntimeHelpers.Singleton<DialogueDiagnosticsManager>.GetInstance();
+	[Medicine.Inject.Single] private CollectibleCardsUI _collectibleCardsUI => RuntimeHelpers.Singleton<CollectibleCardsUI>.GetInstance();
 	private AssetBundleImportManager _assetBundleImportManager;
 
 	private void Start() {

@@ -19,7 +19,7 @@ public class SliderPersistenceLink : MonoBehaviour {
 	[Header("Runtime")]
 	private PersFloat storageManagerLink;
 	[Medicine.Inject.Single]
-	private VocabularyAccess vocabularyAccess { get; }
+	private VocabularyAccess vocabularyAccess => RuntimeHelpers.Singleton<VocabularyAccess>.GetInstance();
 
 	public enum Datatype {
 		Int,

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class TestSaveSystem : MonoBehaviour
 {
-    [Inject.Single] private BigOSChef bigOSChef { get; }
+    [Inject.Single] private BigOSChef bigOSChef => RuntimeHelpers.Singleton<BigOSChef>.GetInstance();
     void Start()
     {
         // Initializes saving at scene start through the injected chef.

@@ -12,6 +12,14 @@ using UnityEngine;
 [DefaultExecutionOrder(-1)]//Make sure it is registered before anyone else
 public class TransitionQuadAnim : MonoBehaviour
 {
+    void OnEnable()
+    {
+        RuntimeHelpers.Singleton<TransitionQuadAnim>.RegisterInstance(this);
+    }
+    void OnDisable()
+    {
+        RuntimeHelpers.Singleton<TransitionQuadAnim>.UnregisterInstance(this);
+    }
     [SerializeField]
     Material transitionMaterial;
     [SerializeField]

@@ -66,7 +66,7 @@ public class WhatNowMenu : MonoBehaviour
         RefreshButtons();
         // number indexes the live list of available levels, so it has to be below that list's
         // count when the button fires.
-        int3 levelTocut = DefInt3Helper.GetInt3FromDef(_levelManager.GetListOfAvailableLevels()[number]);
+        Int3 levelTocut = DefInt3Helper.GetInt3FromDef(_levelManager.GetListOfAvailableLevels()[number]);
         _DialogueView.RefreshLevelFromButton(levelTocut);
         violetAnimator.SetEnabled(false);
         _whatNowMenuIsOn.value = false;
@@ -342,7 +342,7 @@ public class WhatNowMenu : MonoBehaviour
         mainAnimator.SetEnabled(false);
         mainPhoneAnimator.SetEnabled(false);
         _dialogueUI.currentDialogueMode = DialogueUI.DialogueModeEnum.Dialogue;
-        int3 levelTocut = DefInt3Helper.GetInt3FromDef(_level);
+        Int3 levelTocut = DefInt3Helper.GetInt3FromDef(_level);
         _DialogueView.RefreshLevelFromButton(levelTocut);
         acceptAudio.Play();
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BigOS;
+using BigOS.SaveSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;

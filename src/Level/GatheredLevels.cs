@@ -1,66 +1,72 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Profiling;
+
 
 namespace Level
 {
-    /// <summary>
-    /// Holds the level and girl definitions found on direct children of this object. The lists
-    /// change only when the context-menu searches run.
-    /// </summary>
-    public class GatheredLevels : MonoBehaviour
+    [CreateAssetMenu(fileName = "GatheredLevels", menuName = "Config/GatheredLevels", order = 1)]
+    public class GatheredLevels : ScriptableObject
     {
-        public List<LevelDefinition> levelDefinitions;
+        public List<LevelFolder> levelFolders;
         public List<GirlDefinition> girlDefinitions;
 
-        [ContextMenu("Search Levels")]
-        public void SearchLevelsLoaded()
-        {
-            Profiler.BeginSample("Search Levels");
-            levelDefinitions = new List<LevelDefinition>();
+        /// <summary>
+        /// Returns the first def whose name contains the text, or null. The match is by substring,
+        /// so "A 1 1" also matches an earlier "A 1 10". A null def throws.
+        /// </summary>
+        public LevelDefinition GetLevelDef(string def)
 
-            // Only direct children are scanned; definitions nested deeper are not found.
-            for (int i = 0; i < transform.childCount; i++)
+        {
+            LevelDefinition levelDef = null;
+            for (int i = 0; i < levelFolders.Count; i++)
             {
-                if (transform.GetChild(i).GetComponent<LevelDefinition>() != null)
+                for (int j = 0; j < levelFolders[i].levelThreads.Count; j++)
                 {
-                    levelDefinitions.Add(transform.GetChild(i).GetComponent<LevelDefinition>());
+                    for (int k = 0; k < levelFolders[i].levelThreads[j].levelEntries.Count; k++)
+                    {
+                        
+                        if (levelFolders[i].levelThreads[j].levelEntries[k].def.name.Contains(def))
+                        {
+
+                            return levelFolders[i].levelThreads[j].levelEntries[k].def;
+                        }
+                    }
                 }
             }
-            Profiler.EndSample();
+            return levelDef;
         }
 
-        [ContextMenu("Search Girls")]
-        public void SearchGirlsLoaded()
+        /// <summary>
+        /// x, y and z are the folder, thread and entry indexes. Out-of-range values throw.
+        /// </summary>
+        public LevelDefinition GetLevelDef(Int3 def)
+
         {
-            Profiler.BeginSample("Search Girls");
-            girlDefinitions = new List<GirlDefinition>();
-            for (int i = 0; i < transform.childCount; i++)
-            {
-                if (transform.GetChild(i).GetComponent<GirlDefinition>() != null)
-                {
-                    girlDefinitions.Add(transform.GetChild(i).GetComponent<GirlDefinition>());
-                }
-            }
-            Profiler.EndSample();
+            return levelFolders[def.x].levelThreads[def.y].levelEntries[def.z].def;
         }
 
-        public LevelDefinition GetLevelByName(string name)
-        {
-            // Matches on the object name. Returns null when nothing matches, and the first hit
-            // when names repeat.
-            return levelDefinitions.Find(x => x.name == name);
-        }
 
-        public LevelDefinition GetLevelDef(Int3 address)
-        {
-            // Matches on the Int3 derived from each definition. The assert reports a missing
-            // match; the method still returns null in that case.
-            LevelDefinition letDef = levelDefinitions.Find(x => (DefInt3Helper.GetInt3FromDef(x) == address));
-            Assert.IsNotNull(letDef);
 
-            return letDef;
-        }
+    }
+
+    [System.Serializable]
+    public class LevelFolder
+    {
+
+        public List<LevelThread> levelThreads;
+
+    }
+    [System.Serializable]
+    public class LevelThread
+    {
+        public List<LevelEntry> levelEntries;
+
+    }
+
+    [System.Serializable]
+    public class LevelEntry
+    {
+        public LevelDefinition def;
+
     }
 }

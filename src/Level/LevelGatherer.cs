@@ -1,6 +1,7 @@
 using BigOS;
 using BigOS.Localization;
 using BigOS.SaveSystem;
+using BigOS.Localization.DialogueSystem;
 using Medicine;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,14 @@ namespace Level
     [DefaultExecutionOrder(-1)]
     public class LevelGatherer : MonoBehaviour
     {
+        void OnEnable()
+        {
+            RuntimeHelpers.Singleton<LevelGatherer>.RegisterInstance(this);
+        }
+        void OnDisable()
+        {
+            RuntimeHelpers.Singleton<LevelGatherer>.UnregisterInstance(this);
+        }
 
         [Header("dummy objects to get the location of scriptable objects in project")] 
         public LevelDefinition whereLevelDefinitionsLiveAt;

@@ -10,6 +10,14 @@ namespace BigOS.Localization
     [DefaultExecutionOrder(-1)]
     public class VocabularyAccess : MonoBehaviour
     {
+        void OnEnable()
+        {
+            RuntimeHelpers.Singleton<VocabularyAccess>.RegisterInstance(this);
+        }
+        void OnDisable()
+        {
+            RuntimeHelpers.Singleton<VocabularyAccess>.UnregisterInstance(this);
+        }
         /// <summary>
         /// Keeps the value that was serialized under the old field name.
         /// </summary>

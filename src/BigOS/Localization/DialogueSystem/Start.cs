@@ -1,0 +1,7 @@
+// Where a conversation begins: its `exit` leads to the first message.
+namespace BigOS.Localization.DialogueSystem
+{
+    public class Start : DialogueNode
+    {
+    }
+}
