@@ -77,10 +77,17 @@ namespace UnityEngine
             if (was != activeInHierarchy) Host.ActiveChanged(this, !was);
         }
 
+        // A name holding '/' may be a path up the hierarchy ("Parent/Child"), as in Unity.
         public static GameObject Find(string name)
         {
-            foreach (GameObject g in Host.objects) if (!g.destroyed && g.name == name && g.activeInHierarchy) return g;
+            foreach (GameObject g in Host.objects) if (!g.destroyed && g.activeInHierarchy && Named(g.transform, name)) return g;
             return null;
+        }
+
+        static bool Named(Transform t, string path)
+        {
+            int cut = path.LastIndexOf('/');
+            return t.name == path || cut > 0 && t.parent != null && t.name == path.Substring(cut + 1) && Named(t.parent, path.Substring(0, cut));
         }
     }
 }

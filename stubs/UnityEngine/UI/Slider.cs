@@ -1,10 +1,11 @@
-// Stand-in for the Unity engine API: UnityEngine.UI Slider (value clamped to its range, change event).
+// Stand-in for the Unity engine API: UnityEngine.UI Slider (value clamped to its range, change event, set by a press along its rect).
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : MonoBehaviour
+    public class Slider : MonoBehaviour, IPointerDownHandler
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         float m_Value, m_Min, m_Max = 1f;
@@ -20,6 +21,13 @@ namespace UnityEngine.UI
             if (v == m_Value) return;
             m_Value = v;
             onValueChanged.Invoke(v);
+        }
+
+        // Left to right: the pointer's x across the rect picks the value, as a press on the track does.
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            Rect r = ((RectTransform)transform).ScreenRect;
+            if (r.width > 0) value = Mathf.Lerp(m_Min, m_Max, (eventData.position.x - r.x) / r.width);
         }
     }
 }
