@@ -90,7 +90,7 @@ public static partial class GameScene
         {
             bool graphics = e == AssetBundleEnum.nudity;
             string file = e.ToString().ToLowerInvariant() + (graphics ? "" : "_voice") + ".bundle";
-            Bundle b = new Bundle { name = e.ToString(), windowsName = file, linuxName = file, fireThisEventAfterLoaded = new UnityEvent(),
+            Bundle b = new Bundle { name = e.ToString(), windowsName = file, linuxName = file.Replace(".bundle", "_linux.bundle"), fireThisEventAfterLoaded = new UnityEvent(),
                 typeOfBundle = graphics ? Bundle.TypeOfBundle.graphics : Bundle.TypeOfBundle.audio, voiceActingID = 0 };
             if (graphics) b.fireThisEventAfterLoaded.AddListener(servant.LoadedGraphicAssetBundle);
             expected.Add(b);
@@ -133,7 +133,7 @@ public static partial class GameScene
         UIAnimator startMenu = Panel("StartMenu", canvasT, false);
         Label("StartGame", startMenu.transform, "Slot 1");
         Label("ContinueLastSave", startMenu.transform, "Continue");
-        Add<SteamNameInjector>(UI("SteamName", startMenu.transform), "text", Label("SteamNameText", startMenu.transform));
+        Add<SteamNameInjector>(UI("SteamName", startMenu.transform), "text", Label("SteamNameText", startMenu.transform, "Anon"));
         UI("SteamAvatar", startMenu.transform).AddComponent<Image>().gameObject.AddComponent<SteamAvatarImageInjector>();
         UI("StoreLink", startMenu.transform).AddComponent<DisableIfSteam>();
         UIAnimator ageCover = Panel("AgeNoticeCover", canvasT, false);
@@ -161,14 +161,20 @@ public static partial class GameScene
             ("DialogueVolume", SliderPersistenceLink.DisplayType.Percent), ("Quality", SliderPersistenceLink.DisplayType.Quality) })
         {
             GameObject go = UI(s.Item1 + "Slider", settings);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(100, 20);
             SliderPersistenceLink link = Add<SliderPersistenceLink>(go, "entryName", s.Item1, "displayType", s.Item2,
                 "slider", go.AddComponent<Slider>(), "textComponent", Label(s.Item1 + "Value", settings));
             go.GetComponent<Slider>().onValueChanged.AddListener(v => link.SliderValueChanged());
         }
-        WindowedModeComponent windowed = Add<WindowedModeComponent>(UI("Resolution", settings), "resolutionUIText", Label("ResolutionText", settings));
+        WindowedModeComponent windowed = Add<WindowedModeComponent>(Obj("Resolution"), "resolutionUIText", Label("ResolutionText", settings));
         Buttons["Resolution Next"] = windowed.SetNextResolution;
         Buttons["Resolution Previous"] = windowed.SetPrevioustResolution;
         Buttons["Apply Resolution"] = windowed.ApplyCurrentResolution;
+        foreach (string key in new[] { "WindowedMode", "VSync", "TutorialEnabled" })
+        {
+            PersBool flag = new PersBool(key);
+            Buttons["Toggle " + key] = () => { flag.value = !flag.value; windowed.Refersh(); };
+        }
         Buttons["Language English"] = () => localization.SelectedLanguage = 0;
         Buttons["Language Polish"] = () => localization.SelectedLanguage = 1;
         Text levelText = Label("PlayerLevel", inGameMenu.transform);
@@ -212,6 +218,7 @@ public static partial class GameScene
             "disableObjectIfTutorialNotFulfilledObjects", new List<DisableObjectIfTutorialNotFulfilled>(), "TestIntList", new PersIntList(""), "TestString", new PersString(""));
         Buttons["CloseTutorial"] = tutorialManager.CloseAllTutorialsButton;
         Buttons["TutorialExit"] = tutorialManager.ExitTurorialEvent;
+        foreach (TutorialDefinitionsEnum t in Enum.GetValues(typeof(TutorialDefinitionsEnum))) Buttons["Tutorial " + t] = () => tutorialManager.MaybeRunTutorial(t);
 
         // Leveling.
         GameObject leveling = Obj("LevelingSystem");

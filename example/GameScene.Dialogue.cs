@@ -293,7 +293,7 @@ public static partial class GameScene
         definitions.injectedHyperImages = new List<HyperImage> { heart };
         definitions.hyperImages = new List<HyperImage>();
         definitions.allHyperImages = new List<HyperImage> { heart };
-        GameObject prefab = UI("EmojiImagePrefab", null, false);
+        GameObject prefab = new GameObject("EmojiImagePrefab", typeof(RectTransform)); // an asset: active, outside the canvas
         prefab.AddComponent<Animator>();
         UI("Icon", prefab.transform).AddComponent<Image>();
         DlgPut<EmojiImagePrefab>(prefab);

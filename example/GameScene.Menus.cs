@@ -189,10 +189,13 @@ public static partial class GameScene
         UIAnimator cardsMenu = MenusPanel("CollectionMenu", cardsRoot.transform);
         UI("Close Collection", cardsMenu.transform);
         GameObject previewRoot = UI("CardPreviewAnimation", cardsRoot.transform);
+        Animation preview = previewRoot.AddComponent<Animation>();
+        preview.clip = new AnimationClip { name = "CardPreview" };
+        preview.clip.SetCurve("CardPreview", typeof(GameObject), "m_IsActive", AnimationCurve.Linear(0, 1, 3, 0)); // shows the card for 3 s
         menusCards = Add<CollectibleCardsUI>(cardsRoot, "cardContentParent", UI("CardContent", cardsMenu.transform),
             "cardPrefab", MenusCard("Card", cardsRoot.transform).gameObject, "countOfCards", Label("CardCount", cardsMenu.transform),
             "cardDefinitions", new List<CollectibleCardDefinition>(), "cardUIs", new List<CardUI>(), "mainAnimator", cardsMenu,
-            "cardPreviewCard", MenusCard("CardPreview", previewRoot.transform), "cardPreviewAnimation", previewRoot.AddComponent<Animation>(),
+            "cardPreviewCard", MenusCard("CardPreview", previewRoot.transform), "cardPreviewAnimation", preview,
             "_gatheredLevels", Content.gatheredLevels, "statGraph", Content.abilityGraph, "cardRevealSound", MenusSound("CardRevealAudio", cardsRoot.transform));
 
         // Dialogue diagnostics (Ctrl+Shift+D): one pooled button per message of the selected graph.

@@ -21,6 +21,7 @@ public static partial class GameScene
     public static void Register()
     {
         Host.RegisterScene(Name, Build);
+        Host.RegisterScene(LoadingName, BuildLoading);
     }
 
     static void Build()
@@ -35,9 +36,11 @@ public static partial class GameScene
         CreateCore();
         CreateDialogue();
         CreateMenus();
+        CreatePlatform();
         WireCore();
         WireDialogue();
         WireMenus();
+        WireComponents();
     }
 
     // ---- helpers for the parts ----

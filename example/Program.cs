@@ -11,11 +11,12 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    const string Usage = "options: --data DIR, --steam-name NAME, --steam-language CODE, --no-steam";
+    const string Usage = "options: --data DIR, --steam-name NAME, --steam-language CODE, --no-steam, --loading-scene";
 
     public static void Main(string[] args)
     {
         string data = Path.Combine(Directory.GetCurrentDirectory(), "GameData");
+        string scene = GameScene.Name;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -24,21 +25,22 @@ public static class Program
                 case "--steam-name": SteamClientStandIn.PersonaName = args[++i]; break;
                 case "--steam-language": SteamClientStandIn.GameLanguage = args[++i]; break;
                 case "--no-steam": GameScene.WithSteam = false; break;
+                case "--loading-scene": scene = GameScene.LoadingName; break;
                 default: Console.WriteLine(Usage); return;
             }
         }
-        Start(data);
+        Start(data, scene);
         string line;
         while ((line = Console.ReadLine()) != null && Run(line)) { }
         Host.Quit();
     }
 
     /// <summary>Sets the data folders (the game's files in DIR, saves in DIR/persistent) and loads the scene.</summary>
-    public static void Start(string data)
+    public static void Start(string data, string scene = GameScene.Name)
     {
         Host.Reset(data, Path.Combine(data, "persistent"));
         GameScene.Register();
-        Host.LoadScene(GameScene.Name);
+        Host.LoadScene(scene);
         Host.Frame();
     }
 
@@ -54,7 +56,7 @@ public static class Program
             case "frames": Host.Frames(int.Parse(words[1])); break;
             case "wait": Host.Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "key": Press(words[1], true); Host.Frame(); Press(words[1], false); Host.Frame(); break;
-            case "hold": Press(words[1], true); Host.Frame(); break;
+            case "hold": foreach (string key in words.Skip(1)) Press(key, true); Host.Frame(); break; // several keys go down in one frame
             case "release": Press(words[1], false); Host.Frame(); break;
             case "mouse": Host.MousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0); Host.Frame(); break;
             case "click": Host.SetMouseButton(0, true); Host.Frame(); Host.SetMouseButton(0, false); Host.Frame(); break;
@@ -68,7 +70,11 @@ public static class Program
             case "down": Pointer(Host.PointerDown(rest), rest); break;
             case "up": Pointer(Host.PointerUp(rest), rest); break;
             case "show": Console.WriteLine(Show()); break;
-            case "menu": Menu(words[1], string.Join(" ", words.Skip(2))); Host.Frame(); break;
+            case "menu":
+                // Object names may hold spaces: the split is the first whose object has that item.
+                int split = Enumerable.Range(2, Math.Max(0, words.Length - 2)).FirstOrDefault(i => MenuItem(string.Join(" ", words, 1, i - 1), string.Join(" ", words, i, words.Length - i)).method != null);
+                if (split == 0) split = 2;
+                Menu(string.Join(" ", words, 1, split - 1), string.Join(" ", words, split, words.Length - split)); Host.Frame(); break;
             default: Console.WriteLine("commands: frames N, wait S, key K, hold K, release K, mouse X Y, click, scroll N, press NAME, hover/unhover/down/up NAME, show, menu OBJECT ITEM, quit"); break;
         }
         return true;
@@ -96,14 +102,20 @@ public static class Program
             .Select(t => t.gameObject.name + ": " + t.text));
     }
 
-    /// <summary>Runs a [ContextMenu] item of a component on the named object, as the inspector would.</summary>
+    /// <summary>Runs a [ContextMenu] item of a component on the named object, as the inspector would (only methods without parameters).</summary>
     public static void Menu(string objectName, string item)
+    {
+        (MonoBehaviour target, MethodInfo method) = MenuItem(objectName, item);
+        if (method == null) { Console.WriteLine("no menu item " + item + " on " + objectName); return; }
+        method.Invoke(target, null);
+    }
+
+    static (MonoBehaviour target, MethodInfo method) MenuItem(string objectName, string item)
     {
         GameObject go = Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == objectName);
         MethodInfo method = go == null ? null : go.GetComponents<MonoBehaviour>()
             .SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            .FirstOrDefault(m => m.GetCustomAttributes(typeof(ContextMenu), true).Cast<ContextMenu>().Any(a => a.menuItem == item));
-        if (method == null) { Console.WriteLine("no menu item " + item + " on " + objectName); return; }
-        method.Invoke(go.GetComponents<MonoBehaviour>().First(c => method.DeclaringType.IsInstanceOfType(c)), null);
+            .FirstOrDefault(m => m.GetParameters().Length == 0 && m.GetCustomAttributes(typeof(ContextMenu), true).Cast<ContextMenu>().Any(a => a.menuItem == item));
+        return method == null ? (null, null) : (go.GetComponents<MonoBehaviour>().First(c => method.DeclaringType.IsInstanceOfType(c)), method);
     }
 }
