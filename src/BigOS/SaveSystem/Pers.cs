@@ -40,6 +40,9 @@ namespace BigOS.SaveSystem
             }
             set { PersistenceManager.CurrentSlot?.Set(key, value); }
         }
+
+        // Logs that print a Pers show its stored value.
+        public override string ToString() => Convert.ToString(value);
     }
 
     [Serializable] public class PersInt : Pers<int> { public PersInt(string key) : base(key) { } }
