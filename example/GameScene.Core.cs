@@ -17,13 +17,6 @@ using Bundle = AssetBundleImportManager.ExpectedAssetBundle;
 
 public static partial class GameScene
 {
-    static UIAnimator Panel(string name, Transform parent, bool active)
-    {
-        GameObject go = UI(name, parent, active);
-        go.AddComponent<CanvasGroup>();
-        return go.AddComponent<UIAnimator>();
-    }
-
     static SmoothAudioLoopPlayer AudioPlayer(string name, Transform parent, SmoothAudioLoopPlayer.SmoothAudioType type, bool fadeIfMenu)
     {
         GameObject go = Obj(name, parent);

@@ -37,34 +37,12 @@ public static partial class GameScene
     static CameraShaker shaker;
     static Transform debugPanel;
 
-    /// <summary>Add with Unity's serializer defaults: a serialized string, list, array, curve or [Serializable] class is never null.</summary>
-    static T DlgPut<T>(GameObject go, params object[] fieldsAndValues) where T : Component
-    {
-        T c = Add<T>(go, fieldsAndValues);
-        for (Type t = typeof(T); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                Type ft = f.FieldType;
-                if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || typeof(Object).IsAssignableFrom(ft)) continue;
-                bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
-                bool plain = !ft.IsGenericType && !ft.IsAbstract && (ft == typeof(AnimationCurve) || ft.IsDefined(typeof(SerializableAttribute), false)) && ft.GetConstructor(Type.EmptyTypes) != null;
-                object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : list || plain ? Activator.CreateInstance(ft) : null;
-                if (v != null) f.SetValue(c, v);
-            }
-        return c;
-    }
-
     static UIAnimator DlgPanel(string name, Transform parent, bool active)
     {
-        GameObject go = UI(name, parent, active);
-        go.AddComponent<CanvasGroup>();
-        go.AddComponent<Image>().sprite = Content.placeholderSprite;
-        return DlgPut<UIAnimator>(go, "active", active);
-    }
-
-    static AudioSource DlgSound(string name, Transform parent)
-    {
-        return Obj(name, parent).AddComponent<AudioSource>();
+        UIAnimator panel = Panel(name, parent, active);
+        panel.gameObject.AddComponent<Image>().sprite = Content.placeholderSprite;
+        Set(panel, "active", active);
+        return panel;
     }
 
     static GameObject DlgButton(string name, Transform parent, string label, Action onClick, bool active = true)
@@ -92,14 +70,14 @@ public static partial class GameScene
         GameObject cam = Obj("Main Camera", mover.transform);
         cam.tag = "MainCamera";
         mainCamera = cam.AddComponent<Camera>();
-        shaker = DlgPut<CameraShaker>(cam, "oscilationCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.25f, -1), new Keyframe(0.5f, 1)) { postWrapMode = WrapMode.Loop },
+        shaker = Add<CameraShaker>(cam, "oscilationCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.25f, -1), new Keyframe(0.5f, 1)) { postWrapMode = WrapMode.Loop },
             "fadeCurve", AnimationCurve.Linear(0, 1, 1, 0), "basicMult", new Vector3(0.1f, 0.1f, 0), "debugOSC", 3f, "debugFade", 0.5f);
         GameObject cam2D = Obj("Camera2D");
         Camera camera2D = cam2D.AddComponent<Camera>();
         camera2D.orthographic = true;
-        ScrollWheelController wheel = DlgPut<ScrollWheelController>(cam2D);
-        DlgPut<MouseScrollTo2DCamera>(cam2D, "scrollWheenController", wheel, "range", new Vector2(2, 6));
-        DlgPut<ScreenDrag>(cam2D, "cam", camera2D, "speed", 4f, "drag", 6f);
+        ScrollWheelController wheel = Add<ScrollWheelController>(cam2D);
+        Add<MouseScrollTo2DCamera>(cam2D, "scrollWheenController", wheel, "range", new Vector2(2, 6));
+        Add<ScreenDrag>(cam2D, "cam", camera2D, "speed", 4f, "drag", 6f);
 
         Material planeMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "BackdropMaterial" };
         GameObject backdrop = Obj("BackdropPlane");
@@ -110,20 +88,20 @@ public static partial class GameScene
         int girls = Math.Max(2, Content.girls.Count);
         for (int i = 0; i < girls; i++)
             CreateCharacter(i < Content.girls.Count ? Content.girls[i].name : "Girl " + i, characters.transform, texture);
-        DlgPut<CubismLookTarget>(Obj("LookTarget"));
-        DlgPut<AsyncToggler>(Obj("AsyncToggler"));
+        Add<CubismLookTarget>(Obj("LookTarget"));
+        Add<AsyncToggler>(Obj("AsyncToggler"));
         GameObject mask = Obj("MaskTexturePreview");
         mask.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "MaskPreview" };
-        DlgPut<MaskTexturePreview>(mask, "MaskTexture", ScriptableObject.CreateInstance<CubismMaskTexture>());
-        DlgPut<Billboarder>(Obj("Billboard", offseter.transform), "CameraToFace", mainCamera);
+        Add<MaskTexturePreview>(mask, "MaskTexture", ScriptableObject.CreateInstance<CubismMaskTexture>());
+        Add<Billboarder>(Obj("Billboard", offseter.transform), "CameraToFace", mainCamera);
 
         // Dialogue view, save and navigation.
         GameObject viewObject = Obj("DialogueView");
-        dialogueSave = DlgPut<DialogueSave>(Obj("DialogueSave"), "gatheredLevels", Content.gatheredLevels, "directionsGraph", Content.directionsGraph,
+        dialogueSave = Add<DialogueSave>(Obj("DialogueSave"), "gatheredLevels", Content.gatheredLevels, "directionsGraph", Content.directionsGraph,
             "whatPuzzleIsThis", Label("WhatPuzzleIsThis", null, "puzzle"));
-        zoom = DlgPut<ScrollWheelZoomMark2>(viewObject, "maxZoomStep", 6, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "maxMinFinalValue", new Vector2(0.3f, 1f),
+        zoom = Add<ScrollWheelZoomMark2>(viewObject, "maxZoomStep", 6, "Curve", AnimationCurve.Linear(0, 0, 1, 1), "maxMinFinalValue", new Vector2(0.3f, 1f),
             "speed", 4f, "_dialogueSave", dialogueSave);
-        mouseDrag = DlgPut<MouseDrag>(viewObject, "decresingSpeed", 5f, "hasDraggedABunchLimit", 100f, "dragMax", 50f, "dragMult", 0.05f);
+        mouseDrag = Add<MouseDrag>(viewObject, "decresingSpeed", 5f, "hasDraggedABunchLimit", 100f, "dragMax", 50f, "dragMult", 0.05f);
         GameObject minimap = UI("Minimap", null);
         CanvasGroup minimapGroup = minimap.AddComponent<CanvasGroup>();
         GameObject mapArea = UI("MapArea", minimap.transform);
@@ -131,14 +109,14 @@ public static partial class GameScene
         GameObject mapFocus = UI("MapFocus", mapArea.transform);
         mapFocus.AddComponent<Image>().sprite = sprite;
         UIAnimator violet = DlgPanel("VioletOverlay", null, false);
-        dialogueView = DlgPut<DialogueView>(viewObject, "scrollWheelController", zoom, "dialogueSave", dialogueSave, "_mouseDrag", mouseDrag,
+        dialogueView = Add<DialogueView>(viewObject, "scrollWheelController", zoom, "dialogueSave", dialogueSave, "_mouseDrag", mouseDrag,
             "gatheredLevels", Content.gatheredLevels, "charactersOffseter", offseter, "parentOfCharacterPrefabs", characters,
             "cameraToResize", mainCamera, "cameraMover", mover, "planeMaterial", planeMaterial, "backdropPlane", backdrop, "violetAnimator", violet,
             "placeholderTexture", sprite, "minimapAlphaGroupl", minimapGroup, "uiMapAreaRect", (RectTransform)mapArea.transform,
             "uiMapAreaFocus", (RectTransform)mapFocus.transform, "cinematicEntryCurve", DlgEase(), "cinematicEntryCurveBlackout", AnimationCurve.Linear(0, 1, 1, 0));
         Set(zoom, "DialogueView", dialogueView);
         Set(mouseDrag, "DialogueView", dialogueView);
-        uiRaycast = DlgPut<UIRaycast>(Obj("UIRaycast"));
+        uiRaycast = Add<UIRaycast>(Obj("UIRaycast"));
 
         // Dialogue windows.
         Transform ui = UI("DialogueUI", null).transform;
@@ -168,12 +146,12 @@ public static partial class GameScene
         UIAnimator congratulations = DlgPanel("CongratulationsWindow", ui, false);
         Label("CongratulationsText", congratulations.transform, "Congratulations!");
         DlgButton("OK Congratulations", congratulations.transform, "OK", () => dialogueUI.DisableCongratulations());
-        dialogueUI = DlgPut<DialogueUI>(ui.gameObject, "dialogueWindowTextAnon", anonText, "girlInterlocutorText", girlName, "directionsTextGirl", directionsText,
+        dialogueUI = Add<DialogueUI>(ui.gameObject, "dialogueWindowTextAnon", anonText, "girlInterlocutorText", girlName, "directionsTextGirl", directionsText,
             "dialogueWindowTextGirl", girlText, "continueText", continueText, "MainAnimatorGirl", girlWindow, "MainAnimatorAnon", anonWindow,
             "continueButtonAnimator", continueButton, "startTalkingAnimator", startTalking, "violetAnimator", violet, "girlDirectionsAnimator", directions,
             "dialogueWindowText", girlText, "MainAnimator", girlWindow, "gatheredLevels", Content.gatheredLevels, "dialogueSave", dialogueSave,
             "_dialogueView", dialogueView, "directionsShakeAnimator", shake, "congratulationsWindow", congratulations, "_uiRaycast", uiRaycast,
-            "stageDirectionsGraph", Content.directionsGraph, "interlocutorsGraph", Content.interlocutorsGraph, "dialogueAudioSource", DlgSound("DialogueVoice", ui),
+            "stageDirectionsGraph", Content.directionsGraph, "interlocutorsGraph", Content.interlocutorsGraph, "dialogueAudioSource", Sound("DialogueVoice", ui),
             "answerAnimator", answers, "answerGameObjects", answerObjects, "answerTexts", answerTexts, "statementAnimator", statement, "affectionStatement", statementText);
         Set(dialogueView, "dialogueUI", dialogueUI);
         Buttons["Continue"] = () => dialogueUI.ContinueButton();
@@ -181,9 +159,9 @@ public static partial class GameScene
 
         CreateDice(sprite);
         CreateEmoji(sprite);
-        DlgPut<QuickFlashScript>(UI("QuickFlash", null), "extent", new Vector2(-800, 800), "duration", 0.4f);
-        DlgPut<SliderDrag>(UI("SliderDrag", null));
-        DlgPut<RaycastHitDisplay>(Obj("RaycastHitDisplay"), "Model", characters.transform.GetChild(0).GetChild(0).GetComponent<CubismModel>(),
+        Add<QuickFlashScript>(UI("QuickFlash", null), "extent", new Vector2(-800, 800), "duration", 0.4f);
+        Add<SliderDrag>(UI("SliderDrag", null));
+        Add<RaycastHitDisplay>(Obj("RaycastHitDisplay"), "Model", characters.transform.GetChild(0).GetChild(0).GetComponent<CubismModel>(),
             "ResultsText", Label("RaycastResults", debugPanel));
     }
 
@@ -204,21 +182,21 @@ public static partial class GameScene
         Transform parts = Obj("Parts", model.transform).transform, drawables = Obj("Drawables", model.transform).transform;
         for (int i = 0; i < partNames.Length; i++)
         {
-            DlgPut<CubismPart>(Obj(partNames[i], parts));
+            Add<CubismPart>(Obj(partNames[i], parts));
             GameObject drawable = Obj(partNames[i] + "Mesh", drawables);
-            DlgPut<CubismDrawable>(drawable, "Bounds", new Rect(-1, -2 + i * 0.5f, 2, 3));
+            Add<CubismDrawable>(drawable, "Bounds", new Rect(-1, -2 + i * 0.5f, 2, 3));
             drawable.AddComponent<CubismRenderer>().MainTexture = texture;
         }
-        DlgPut<CubismModel>(model);
-        DlgPut<CubismRenderController>(model);
-        DlgPut<CubismParameterStore>(model);
+        Add<CubismModel>(model);
+        Add<CubismRenderController>(model);
+        Add<CubismParameterStore>(model);
         model.AddComponent<Animator>();
-        DlgPut<Live2DCharacterSolver>(model, "solverData", data);
-        DlgPut<CubismRaycaster>(model);
-        DlgPut<CubismMotionController>(model);
-        DlgPut<CubismMotionPreview>(model, "Animation", new AnimationClip { name = name + " Idle" });
-        DlgPut<CubismExpressionController>(model);
-        DlgPut<CubismExpressionPreview>(model);
+        Add<Live2DCharacterSolver>(model, "solverData", data);
+        Add<CubismRaycaster>(model);
+        Add<CubismMotionController>(model);
+        Add<CubismMotionPreview>(model, "Animation", new AnimationClip { name = name + " Idle" });
+        Add<CubismExpressionController>(model);
+        Add<CubismExpressionPreview>(model);
     }
 
     static void CreateDice(Sprite sprite)
@@ -239,7 +217,7 @@ public static partial class GameScene
         GameObject prefab = UI("PerkReminderPrefab", p);
         Image icon = UI("Icon", prefab.transform).AddComponent<Image>();
         GameObject tip = UI("PerkTooltip", prefab.transform, false);
-        DlgPut<PerkReminder>(prefab, "TooltipDisplayer", DlgPut<BigosTooltipDisplayer>(prefab, "tooltip", tip, "tooltipText", Label("PerkTooltipText", tip.transform)), "icon", icon);
+        Add<PerkReminder>(prefab, "TooltipDisplayer", Add<BigosTooltipDisplayer>(prefab, "tooltip", tip, "tooltipText", Label("PerkTooltipText", tip.transform)), "icon", icon);
         GameObject dice = UI("Dice", p);
         Animation animation = dice.AddComponent<Animation>();
         GameObject[] faces = new GameObject[20];
@@ -248,7 +226,7 @@ public static partial class GameScene
             faces[i] = UI("D" + (i + 1), dice.transform, false);
             faces[i].AddComponent<Image>().sprite = sprite;
         }
-        DlgPut<AnimationEventHelper>(dice, "cameraShaker", shaker, "swooshSound", DlgSound("Swoosh", dice.transform), "hitSound", DlgSound("Hit", dice.transform));
+        Add<AnimationEventHelper>(dice, "cameraShaker", shaker, "swooshSound", Sound("Swoosh", dice.transform), "hitSound", Sound("Hit", dice.transform));
         WowEffectSetup setup = typeof(Content).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(WowEffectSetup))
             .Select(f => (WowEffectSetup)f.GetValue(null)).FirstOrDefault(s => s != null);
         if (setup == null)
@@ -259,22 +237,22 @@ public static partial class GameScene
             setup.negativeProgress = AnimationCurve.Linear(0, 1, 1, 0);
             setup.fireDelay = 0.1f;
         }
-        WowEffectScript small = DlgPut<WowEffectScript>(UI("WowEffectSmall", p), "_setup", setup, "_additionalWowEffectsToActivate", new WowEffectScript[0]);
-        WowEffectScript big = DlgPut<WowEffectScript>(UI("WowEffect", p), "_setup", setup, "_additionalWowEffectsToActivate", new[] { small });
+        WowEffectScript small = Add<WowEffectScript>(UI("WowEffectSmall", p), "_setup", setup, "_additionalWowEffectsToActivate", new WowEffectScript[0]);
+        WowEffectScript big = Add<WowEffectScript>(UI("WowEffect", p), "_setup", setup, "_additionalWowEffectsToActivate", new[] { small });
         small.gameObject.AddComponent<Image>().sprite = sprite;
         big.gameObject.AddComponent<Image>().sprite = sprite;
         GameObject cover = UI("InvisibleButtonCover", root.transform, false);
         cover.AddComponent<Image>();
-        diceUI = DlgPut<DiceUI>(root, "group", group, "diceMaterial", new Material(Shader.Find("Dice/Matcap")) { name = "DiceMaterial" },
+        diceUI = Add<DiceUI>(root, "group", group, "diceMaterial", new Material(Shader.Find("Dice/Matcap")) { name = "DiceMaterial" },
             "diceAnimation", animation, "wowEffectScript", big, "wowEffectScriptSmall", small, "shineAnimationCurve", AnimationCurve.Linear(0, 0, 1, 1),
             "MatcapOffsetAnimationCurve", AnimationCurve.Linear(0, 0, 2, 1), "cameraShaker", shaker, "invisibleButtonCover", cover,
             "disappearParticleSystem", Obj("DisappearParticles", p).AddComponent<ParticleSystem>(),
             "winParticleSystem", Obj("WinParticles", p).AddComponent<ParticleSystem>(),
             "defeatParticleSystem", Obj("DefeatParticles", p).AddComponent<ParticleSystem>(),
             "difficultyText", difficulty, "statHeader", header, "_dialogueUI", dialogueUI, "_dialogueView", dialogueView,
-            "diceEmergeSound", DlgSound("DiceEmerge", root.transform), "diceRollSound", DlgSound("DiceRoll", root.transform),
-            "diceRolledSound", DlgSound("DiceRolled", root.transform), "diceWinSound", DlgSound("DiceWin", root.transform),
-            "diceLoseSound", DlgSound("DiceLose", root.transform), "disappearSound", DlgSound("DiceDisappear", root.transform),
+            "diceEmergeSound", Sound("DiceEmerge", root.transform), "diceRollSound", Sound("DiceRoll", root.transform),
+            "diceRolledSound", Sound("DiceRolled", root.transform), "diceWinSound", Sound("DiceWin", root.transform),
+            "diceLoseSound", Sound("DiceLose", root.transform), "disappearSound", Sound("DiceDisappear", root.transform),
             "successAnimation", success, "failureAnimation", failure, "welcomeAnimation", welcome, "perksEnablerDisablerAnimator", perksToggle,
             "rollDiceButtonAnimator", roll, "diceObjects", faces, "parentOfPerkReminders", reminders, "_perkReminderPrefab", prefab,
             "_perksHolderAnimator", perksHolder, "_perksPromptAnimator", perksPrompt);
@@ -296,11 +274,11 @@ public static partial class GameScene
         GameObject prefab = new GameObject("EmojiImagePrefab", typeof(RectTransform)); // an asset: active, outside the canvas
         prefab.AddComponent<Animator>();
         UI("Icon", prefab.transform).AddComponent<Image>();
-        DlgPut<EmojiImagePrefab>(prefab);
+        Add<EmojiImagePrefab>(prefab);
         GameObject emojiText = UI("EmojiText", null);
         emojiText.AddComponent<Text>();
-        DlgPut<EmojiImage>(emojiText, "scaler", emojiText.AddComponent<CanvasScaler>());
-        DlgPut<EmojiImageManager>(Obj("EmojiImageManager"), "hyperImagePrefab", prefab, "emojiImageDefinitions", definitions,
+        Add<EmojiImage>(emojiText, "scaler", emojiText.AddComponent<CanvasScaler>());
+        Add<EmojiImageManager>(Obj("EmojiImageManager"), "hyperImagePrefab", prefab, "emojiImageDefinitions", definitions,
             "logContainer", Label("EmojiLog", debugPanel));
     }
 
@@ -318,6 +296,6 @@ public static partial class GameScene
         Set(diceUI, "_vocabularyAccess", Get<VocabularyAccess>(), "AbilityHub", Get<AbilityHub>(), "_skillTreeManager", Get<SkillTreeManager>());
         Set(zoom, "_levelSelectorViewModel", Get<LevelSelectorViewModel>());
         if (Get<EventSystem>() == null) Obj("EventSystem").AddComponent<EventSystem>();
-        if (Get<FpsCounter>() == null) DlgPut<FpsCounter>(Obj("FpsCounter"), "FpsUi", Label("FpsText", debugPanel));
+        if (Get<FpsCounter>() == null) Add<FpsCounter>(Obj("FpsCounter"), "FpsUi", Label("FpsText", debugPanel));
     }
 }

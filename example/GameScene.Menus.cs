@@ -23,24 +23,11 @@ public static partial class GameScene
     static PanelButtonGuide menusGuide;
     static SkillDiscoveryCard menusPerkCard;
 
-    // A panel driven by a UIAnimator (hidden panels start inactive).
-    static UIAnimator MenusPanel(string name, Transform parent, bool shown = false)
-    {
-        GameObject go = UI(name, parent, shown);
-        go.AddComponent<CanvasGroup>();
-        return go.AddComponent<UIAnimator>();
-    }
-
     static Image MenusImage(string name, Transform parent, bool active = true)
     {
         Image image = UI(name, parent, active).AddComponent<Image>();
         image.sprite = Content.placeholderSprite;
         return image;
-    }
-
-    static AudioSource MenusSound(string name, Transform parent)
-    {
-        return Obj(name, parent).AddComponent<AudioSource>();
     }
 
     static RectTransform MenusRect(GameObject go, float x, float y, float w, float h)
@@ -55,7 +42,7 @@ public static partial class GameScene
     {
         GameObject card = UI(name, parent, false);
         card.AddComponent<UIAnimator>();
-        UIAnimator tip = MenusPanel("CardTooltip", card.transform);
+        UIAnimator tip = Panel("CardTooltip", card.transform);
         Image levelBack = MenusImage("LevelIconBackground", card.transform);
         return Add<CardUI>(card, "nameText", Label("CardName", card.transform), "contentText", Label("CardContent", card.transform),
             "flavorText", Label("CardFlavor", card.transform), "primaryImage", MenusImage("PrimaryImage", card.transform),
@@ -70,7 +57,7 @@ public static partial class GameScene
 
         // What-now menu: five level buttons with tooltips, and the phone carousel.
         GameObject whatNow = UI("WhatNowMenu", null);
-        UIAnimator whatNowPanel = MenusPanel("WhatNowPanel", whatNow.transform);
+        UIAnimator whatNowPanel = Panel("WhatNowPanel", whatNow.transform);
         var buttons = new GameObject[5];
         var tips = new UIAnimator[5];
         Text[] texts = new Text[5], tipTexts = new Text[5], tipTitles = new Text[5];
@@ -79,13 +66,13 @@ public static partial class GameScene
         {
             buttons[i] = UI("WhatNow " + (i + 1), whatNowPanel.transform, false);
             texts[i] = Label("WhatNow " + (i + 1) + " Text", buttons[i].transform);
-            tips[i] = MenusPanel("WhatNow " + (i + 1) + " Tooltip", buttons[i].transform);
+            tips[i] = Panel("WhatNow " + (i + 1) + " Tooltip", buttons[i].transform);
             tipTitles[i] = Label("WhatNow " + (i + 1) + " Tooltip Title", tips[i].transform);
             tipTexts[i] = Label("WhatNow " + (i + 1) + " Tooltip Text", tips[i].transform);
             tipImages[i] = MenusImage("WhatNow " + (i + 1) + " Tooltip Image", tips[i].transform);
         }
-        UIAnimator phone = MenusPanel("WhatNowPhone", whatNow.transform);
-        UIAnimator flavor = MenusPanel("PhoneFlavor", phone.transform);
+        UIAnimator phone = Panel("WhatNowPhone", whatNow.transform);
+        UIAnimator flavor = Panel("PhoneFlavor", phone.transform);
         RectTransform rail = MenusRect(UI("SlideRail", phone.transform), 0, 0, 400, 300);
         GameObject slide = UI("SlideablePhoto", rail, false);
         MenusRect(slide, 0, 0, 400, 300);
@@ -98,15 +85,15 @@ public static partial class GameScene
             "actionPhoneText", Label("PhoneAction", phone.transform), "flavorPhoneText", Label("PhoneFlavorText", flavor.transform),
             "phoneTitle", Label("PhoneTitle", phone.transform),
             "phoneButtons", new[] { UI("WhatNow Previous", phone.transform), UI("WhatNow Next", phone.transform) },
-            "musicClip", Content.music, "acceptAudio", MenusSound("AcceptAudio", whatNow.transform),
-            "slideAudio", MenusSound("SlideAudio", whatNow.transform), "enterMenuAudio", MenusSound("EnterMenuAudio", whatNow.transform));
+            "musicClip", Content.music, "acceptAudio", Sound("AcceptAudio", whatNow.transform),
+            "slideAudio", Sound("SlideAudio", whatNow.transform), "enterMenuAudio", Sound("EnterMenuAudio", whatNow.transform));
         UI("WhatNow Photo", phone.transform);
         menusWhatNow.phoneTitle.gameObject.AddComponent<ResizeUIToTextMeshProSize>();
 
         // Level selector: a strip on the left edge (raycast layer 6, screen x 0..120, y 90..990) opens the panel.
         GameObject selector = UI("LevelSelector", null);
         MenusRect(UI("LevelPanelArea", selector.transform), 60 - Screen.width / 2f, 0, 120, Screen.height - 180).gameObject.layer = 6;
-        UIAnimator levelPanel = MenusPanel("LevelPanel", selector.transform);
+        UIAnimator levelPanel = Panel("LevelPanel", selector.transform);
         MenusRect(levelPanel.gameObject, 200 - Screen.width / 2f, 0, 400, Screen.height - 180);
         levelPanel.gameObject.layer = 6;
         GameObject guidePool = UI("GuidePool", levelPanel.transform), appearancePool = UI("AppearancePool", levelPanel.transform);
@@ -122,7 +109,7 @@ public static partial class GameScene
             "folderParentObject", folder, "folderOpenObjectColorized", MenusImage("FolderOpen", folder.transform).gameObject,
             "folderClosedObjectColorized", MenusImage("FolderClosed", folder.transform).gameObject,
             "chibisParentColorized", chibis.gameObject, "chibisImage", MenusImage("ChibisHead", chibis.transform));
-        UIAnimator collectionIcon = MenusPanel("Collection", selector.transform);
+        UIAnimator collectionIcon = Panel("Collection", selector.transform);
         menusSelector = Add<LevelSelectorViewModel>(selector, "_gatheredLevels", Content.gatheredLevels, "_cosmeticCollectionIconAnimator", collectionIcon,
             "currentButtonBlueprints", new List<LevelSelectorViewModel.ButtonBlueprint>(), "panelButtonGuides", new List<PanelButtonGuide>(),
             "panelButtonAppearances", new List<PanelButtonAppearance>(),
@@ -142,16 +129,16 @@ public static partial class GameScene
 
         // Level badge (mainAnimator on the badge panel, the script keeps running while it is hidden).
         GameObject badgeRoot = UI("LevelBadgeUI", null);
-        UIAnimator badge = MenusPanel("LevelBadge", badgeRoot.transform);
-        UIAnimator gained = MenusPanel("GainedExperience", badgeRoot.transform);
+        UIAnimator badge = Panel("LevelBadge", badgeRoot.transform);
+        UIAnimator gained = Panel("GainedExperience", badgeRoot.transform);
         menusBadge = Add<LevelBadgeUI>(badgeRoot, "levelCircularBar", MenusImage("LevelBar", badge.transform),
             "levelingNumberText", Label("LevelNumber", badge.transform), "experienceText", Label("ExperienceText", badge.transform),
-            "cardIcon", MenusImage("CardIcon", badge.transform).gameObject, "experienceBarGlow", MenusPanel("ExperienceGlow", badge.transform),
+            "cardIcon", MenusImage("CardIcon", badge.transform).gameObject, "experienceBarGlow", Panel("ExperienceGlow", badge.transform),
             "mainAnimator", badge, "gainedExpAnimator", gained, "gainedExpText", Label("GainedExperienceText", gained.transform));
 
         // Skill tree: one slot per skill, filled at Start with clones of the interactable template.
         GameObject treeRoot = UI("SkillTreeManager", null);
-        UIAnimator tree = MenusPanel("SkillTree", treeRoot.transform);
+        UIAnimator tree = Panel("SkillTree", treeRoot.transform);
         GameObject slots = UI("SkillSlots", tree.transform);
         for (int i = 0; i < Content.skillGraph.GetAllNodesOfType<SkillDefinition>().Count; i++)
             UI("Skill Slot " + i, slots.transform);
@@ -166,7 +153,7 @@ public static partial class GameScene
 
         // Perk discovery: up to three cards cloned from the template.
         GameObject perksRoot = UI("SkillDiscoveryPanel", null);
-        UIAnimator perks = MenusPanel("PerkDiscovery", perksRoot.transform);
+        UIAnimator perks = Panel("PerkDiscovery", perksRoot.transform);
         GameObject perkCards = UI("PerkCards", perks.transform);
         GameObject perkCard = UI("PerkCard", perks.transform, false);
         GameObject bonus = UI("Bonus", perkCard.transform, false);
@@ -176,17 +163,17 @@ public static partial class GameScene
             "iconImage", MenusImage("PerkIcon", perkCard.transform), "mainAnimator", perkCard.AddComponent<UIAnimator>(),
             "_baseStatsLocalizationGraph", Content.abilityGraph);
         menusPerks = Add<SkillDiscoveryPanel>(perksRoot, "skillGraph", Content.skillGraph, "skillCardPrefab", perkCard, "skillCardParent", perkCards,
-            "mainAnimator", perks, "mainAnimator2", MenusPanel("PerkDiscoveryTitle", perksRoot.transform),
-            "violetenAnimator", MenusPanel("PerkViolet", perksRoot.transform), "forceDisableIfDiscovery", new List<UIAnimator>(),
-            "selectedPerkAudioSource", MenusSound("SelectedPerkAudio", perksRoot.transform), "enterAudioSource", MenusSound("PerkEnterAudio", perksRoot.transform),
-            "OnHoverAudioSource", MenusSound("PerkHoverAudio", perksRoot.transform), "cardMusic", Content.music,
+            "mainAnimator", perks, "mainAnimator2", Panel("PerkDiscoveryTitle", perksRoot.transform),
+            "violetenAnimator", Panel("PerkViolet", perksRoot.transform), "forceDisableIfDiscovery", new List<UIAnimator>(),
+            "selectedPerkAudioSource", Sound("SelectedPerkAudio", perksRoot.transform), "enterAudioSource", Sound("PerkEnterAudio", perksRoot.transform),
+            "OnHoverAudioSource", Sound("PerkHoverAudio", perksRoot.transform), "cardMusic", Content.music,
             "winParticle", Obj("WinParticle", perksRoot.transform).AddComponent<ParticleSystem>(),
             "acceptParticle", Obj("AcceptParticle", perksRoot.transform).AddComponent<ParticleSystem>());
         menusPerkCard._SkillDiscoveryPanel = menusPerks;
 
         // Collectible cards menu and the "obtained card" preview.
         GameObject cardsRoot = UI("CollectibleCardsUI", null);
-        UIAnimator cardsMenu = MenusPanel("CollectionMenu", cardsRoot.transform);
+        UIAnimator cardsMenu = Panel("CollectionMenu", cardsRoot.transform);
         UI("Close Collection", cardsMenu.transform);
         GameObject previewRoot = UI("CardPreviewAnimation", cardsRoot.transform);
         Animation preview = previewRoot.AddComponent<Animation>();
@@ -196,11 +183,11 @@ public static partial class GameScene
             "cardPrefab", MenusCard("Card", cardsRoot.transform).gameObject, "countOfCards", Label("CardCount", cardsMenu.transform),
             "cardDefinitions", new List<CollectibleCardDefinition>(), "cardUIs", new List<CardUI>(), "mainAnimator", cardsMenu,
             "cardPreviewCard", MenusCard("CardPreview", previewRoot.transform), "cardPreviewAnimation", preview,
-            "_gatheredLevels", Content.gatheredLevels, "statGraph", Content.abilityGraph, "cardRevealSound", MenusSound("CardRevealAudio", cardsRoot.transform));
+            "_gatheredLevels", Content.gatheredLevels, "statGraph", Content.abilityGraph, "cardRevealSound", Sound("CardRevealAudio", cardsRoot.transform));
 
         // Dialogue diagnostics (Ctrl+Shift+D): one pooled button per message of the selected graph.
         GameObject diagRoot = UI("DialogueDiagnostics", null);
-        UIAnimator diagPanel = MenusPanel("DiagnosticsPanel", diagRoot.transform);
+        UIAnimator diagPanel = Panel("DiagnosticsPanel", diagRoot.transform);
         GameObject diagPool = UI("DiagnosticsPool", diagRoot.transform);
         GameObject diagButton = UI("DiagButton", diagPool.transform, false);
         Add<DialogueDiagnosticsButton>(diagButton, "signatureText", Label("Signature", diagButton.transform), "indexText", Label("Index", diagButton.transform),

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using BigOS;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -70,12 +71,36 @@ public static partial class GameScene
         return label;
     }
 
-    /// <summary>Adds a component and sets its serialized fields (public or private), as the inspector would.</summary>
+    /// <summary>Adds a component and sets its serialized fields (public or private), as the inspector would;
+    /// as Unity's serializer does, no serialized string, list, array, curve or [Serializable] class is left null.</summary>
     public static T Add<T>(GameObject go, params object[] fieldsAndValues) where T : Component
     {
-        T component = go.GetComponent<T>() ?? go.AddComponent<T>();
-        Set(component, fieldsAndValues);
-        return component;
+        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        Set(c, fieldsAndValues);
+        for (Type t = typeof(T); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                Type ft = f.FieldType;
+                if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || typeof(Object).IsAssignableFrom(ft)) continue;
+                bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                bool plain = !ft.IsGenericType && !ft.IsAbstract && (ft == typeof(AnimationCurve) || ft.IsDefined(typeof(SerializableAttribute), false)) && ft.GetConstructor(Type.EmptyTypes) != null;
+                object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : list || plain ? Activator.CreateInstance(ft) : null;
+                if (v != null) f.SetValue(c, v);
+            }
+        return c;
+    }
+
+    /// <summary>A panel driven by a UIAnimator; a hidden panel starts inactive.</summary>
+    public static UIAnimator Panel(string name, Transform parent, bool active = false)
+    {
+        GameObject go = UI(name, parent, active);
+        go.AddComponent<CanvasGroup>();
+        return go.AddComponent<UIAnimator>();
+    }
+
+    public static AudioSource Sound(string name, Transform parent)
+    {
+        return Obj(name, parent).AddComponent<AudioSource>();
     }
 
     /// <summary>Sets fields by name: Set(target, "field", value, "other", value2, ...).</summary>
