@@ -15,7 +15,6 @@ namespace Live2D.Cubism.Framework.Motion
     public static class CubismMotionPriority
     {
         public const int PriorityNone = 0;
-        public const int PriorityIdle = 1;
         public const int PriorityNormal = 2;
         public const int PriorityForce = 3;
     }

@@ -5,10 +5,7 @@ namespace Live2D.Cubism.Rendering
 {
     public enum CubismSortingMode
     {
-        BackToFrontZ,
-        FrontToBackZ,
-        BackToFrontOrder,
-        FrontToBackOrder
+        BackToFrontOrder
     }
 
     public class CubismRenderController : MonoBehaviour

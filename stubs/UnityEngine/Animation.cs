@@ -21,7 +21,6 @@ namespace UnityEngine
         string playing;
         float time;
         public AnimationClip clip { get; set; }
-        public bool isPlaying => playing != null;
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation) { playing = animation; time = 0; Sample(); return true; }
         public void Stop() => playing = null;
@@ -61,7 +60,6 @@ namespace UnityEngine
         public int GetInteger(string name) => ints.TryGetValue(name, out int i) ? i : 0;
         // No state machine consumes triggers here, so a trigger stays set until reset.
         public void SetTrigger(string name) => SetBool(name, true);
-        public void ResetTrigger(string name) => SetBool(name, false);
     }
 
     public sealed class ParticleSystem : Component

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public class Application
     {
@@ -24,7 +24,6 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer
             : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static void Quit() => Host.Quit();
     }
 
     public class Debug
@@ -45,7 +44,6 @@ namespace UnityEngine
     public class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time => (float)Host.time;
         public static float timeSinceLevelLoad => (float)(Host.time - Host.levelLoadTime);
         public static float timeScale { get; set; } = 1f;
     }

@@ -32,27 +32,7 @@ namespace UnityEngine.Serialization
     public class FormerlySerializedAsAttribute : Attribute { public string oldName { get; } public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; } }
 }
 
-namespace UnityEngine.Assertions
-{
-    public static class Assert
-    {
-        public static void IsNotNull<T>(T value) where T : class
-        {
-            if (value == null || (value is Object o && !o)) Debug.Write(LogType.Assert, "Assertion failure. Value was Null", "");
-        }
-    }
-}
-
-namespace UnityEngine.Profiling
-{
-    // Profiler samples only mark code regions for Unity's profiler window; nothing records them here.
-    public sealed class Profiler
-    {
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
-    }
-}
-
+namespace UnityEngine.Assertions { internal class Placeholder { } }
 namespace TMPro { internal class Placeholder { } }
 namespace UnityEngine.Audio { internal class Placeholder { } }
 namespace UnityEngine.Playables { internal class Placeholder { } }

@@ -118,7 +118,6 @@ namespace UnityEngine
         public static bool PointerExit(string name) => Pointer<IPointerExitHandler>(name, (h, d) => h.OnPointerExit(d));
         public static bool PointerDown(string name) => Pointer<IPointerDownHandler>(name, (h, d) => h.OnPointerDown(d));
         public static bool PointerUp(string name) => Pointer<IPointerUpHandler>(name, (h, d) => h.OnPointerUp(d));
-        public static bool PointerClick(string name) => Pointer<IPointerClickHandler>(name, (h, d) => h.OnPointerClick(d));
 
         static bool Pointer<T>(string name, Action<T, PointerEventData> send)
         {

@@ -31,7 +31,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material instance;
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
         // The first read makes a copy for this renderer alone and uses it from then on, as Unity does.
         public Material material

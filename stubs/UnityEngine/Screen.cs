@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine API: Screen, Resolution, FullScreenMode and QualitySettings (a settable display state).
 namespace UnityEngine
 {
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
+    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, Windowed = 3 }
 
     public struct Resolution
     {
@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         static int level = 3;
         public static int vSyncCount { get; set; } = 1;
-        public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
         Material m_Material;
         public static Material defaultGraphicMaterial => s_Default != null ? s_Default : s_Default = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => GetComponent<RectTransform>();
         // Without its own material a graphic draws with the shared default one.
         public virtual Material material { get => m_Material != null ? m_Material : defaultGraphicMaterial; set => m_Material = value; }

@@ -8,16 +8,14 @@ namespace UnityEngine.UI
     public class Slider : MonoBehaviour, IPointerDownHandler
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
-        float m_Value, m_Min, m_Max = 1f;
+        float m_Value;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get => m_Min; set { m_Min = value; Set(m_Value); } }
-        public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value); } }
         // Fires onValueChanged only when the clamped value differs.
         public virtual float value { get => m_Value; set => Set(value); }
 
         void Set(float input)
         {
-            float v = Mathf.Clamp(input, m_Min, m_Max);
+            float v = Mathf.Clamp01(input);
             if (v == m_Value) return;
             m_Value = v;
             onValueChanged.Invoke(v);
@@ -27,7 +25,7 @@ namespace UnityEngine.UI
         public void OnPointerDown(PointerEventData eventData)
         {
             Rect r = ((RectTransform)transform).ScreenRect;
-            if (r.width > 0) value = Mathf.Lerp(m_Min, m_Max, (eventData.position.x - r.x) / r.width);
+            if (r.width > 0) value = (eventData.position.x - r.x) / r.width;
         }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine.UI
     public static class LayoutUtility
     {
         // Only Text reports a preferred size here; disabled ones count as absent.
-        public static float GetPreferredWidth(RectTransform rect) { Text t = rect.GetComponent<Text>(); return t != null && t.enabled ? t.preferredWidth : 0f; }
         public static float GetPreferredHeight(RectTransform rect) { Text t = rect.GetComponent<Text>(); return t != null && t.enabled ? t.preferredHeight : 0f; }
     }
 }
