@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using BigOS.Localization;
 using BigOS.Localization.DialogueSystem;
-using IngameDialogue;
 using UnityEngine;
 using XNode;
 
@@ -25,9 +24,6 @@ public static class Content
     public static Sprite placeholderSprite;
     public static AudioClip music, ambience;
     /// <summary>Per girl: templates 0 "Casual" (Body, Face, Casual) and 1 "Formal" (Body, Face, Formal).</summary>
-    public static List<Live2DCharacterSolverData> solverData = new List<Live2DCharacterSolverData>();
-    public static InterlocutorRoster interlocutorRoster;
-    public static EmojiImageDefinitions emojiDefinitions;
     public static WowEffectSetup wowEffectSetup;
     public static DiagnosticsSave diagnosticsSave;
 
@@ -131,7 +127,7 @@ Long_Description=Meet Tami and Sara, talk, roll the dice and collect cards.|Pozn
 
     public static void Create()
     {
-        graphs.Clear(); girls.Clear(); levels.Clear(); solverData.Clear();
+        graphs.Clear(); girls.Clear(); levels.Clear();
         placeholderTexture = new Texture2D(320, 180) { name = "Placeholder" };
         placeholderSprite = Sprite.Create(placeholderTexture, new Rect(0, 0, 320, 180), new Vector2(0.5f, 0.5f));
         placeholderSprite.name = "Placeholder";
@@ -229,16 +225,6 @@ Long_Description=Meet Tami and Sara, talk, roll the dice and collect cards.|Pozn
         mainConfig.noLevelArtSprite = placeholderSprite;
         mainConfig.LevelingCurve = AnimationCurve.Linear(0, 50, 10, 950);
 
-        interlocutorRoster = ScriptableObject.CreateInstance<InterlocutorRoster>();
-        interlocutorRoster.interlocutors = new List<InterlocutorRoster.Interlocutor>();
-        foreach (string name in Enum.GetNames(typeof(LocEnum_Interlocutor_Name)))
-            interlocutorRoster.interlocutors.Add(new InterlocutorRoster.Interlocutor { name = name, vocabularyName = (LocEnum_Interlocutor_Name)Enum.Parse(typeof(LocEnum_Interlocutor_Name), name),
-                visualPrefabWithLive2dResolver = new List<GameObject>(), smallImage = placeholderSprite });
-        HyperImage heart = new HyperImage { name = "Heart", indicator = "{id=0}", sprite = placeholderSprite };
-        emojiDefinitions = ScriptableObject.CreateInstance<EmojiImageDefinitions>();
-        emojiDefinitions.injectedHyperImages = new List<HyperImage> { heart };
-        emojiDefinitions.hyperImages = new List<HyperImage>();
-        emojiDefinitions.allHyperImages = new List<HyperImage> { heart };
         wowEffectSetup = ScriptableObject.CreateInstance<WowEffectSetup>();
         wowEffectSetup.positiveProgress = AnimationCurve.Linear(0, 0, 1, 1);
         wowEffectSetup.negativeProgress = AnimationCurve.Linear(0, 1, 1, 0);
@@ -376,16 +362,6 @@ Long_Description=Meet Tami and Sara, talk, roll the dice and collect cards.|Pozn
         girl.color = color; girl.chibisHead = placeholderSprite;
         girl.girlMainGraph = Labels(name, id, name, name, story, storyPl);
         girls.Add(girl);
-        Live2DCharacterSolverData data = ScriptableObject.CreateInstance<Live2DCharacterSolverData>();
-        data.name = name + " Solver";
-        data.templates = new List<Live2DCharacterSolverData.PartsTemplate>
-        {
-            new Live2DCharacterSolverData.PartsTemplate { name = "Casual", parts = new List<string> { "Body", "Face", "Casual" } },
-            new Live2DCharacterSolverData.PartsTemplate { name = "Formal", parts = new List<string> { "Body", "Face", "Formal" } },
-        };
-        data.animController = new RuntimeAnimatorController { name = name + " Animator" };
-        data.offsetScale = new Vector4(0, 0, 1, 1);
-        solverData.Add(data);
         return girl;
     }
 

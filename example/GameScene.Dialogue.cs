@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BigOS;
 using BigOS.Localization;
 using Live2D.Cubism.Core;
@@ -63,7 +62,7 @@ public static partial class GameScene
     {
         Sprite sprite = Content.placeholderSprite;
         debugPanel = UI("DialogueDebug", null, false).transform;
-        Texture2D texture = Content.placeholderTexture != null ? Content.placeholderTexture : new Texture2D(64, 64) { name = "placeholder" };
+        Texture2D texture = Content.placeholderTexture;
 
         // World: cameras, backdrop, characters.
         GameObject mover = Obj("CameraMover");
@@ -227,16 +226,7 @@ public static partial class GameScene
             faces[i].AddComponent<Image>().sprite = sprite;
         }
         Add<AnimationEventHelper>(dice, "cameraShaker", shaker, "swooshSound", Sound("Swoosh", dice.transform), "hitSound", Sound("Hit", dice.transform));
-        WowEffectSetup setup = typeof(Content).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(WowEffectSetup))
-            .Select(f => (WowEffectSetup)f.GetValue(null)).FirstOrDefault(s => s != null);
-        if (setup == null)
-        {
-            setup = ScriptableObject.CreateInstance<WowEffectSetup>();
-            setup.name = "WowEffectSetup";
-            setup.positiveProgress = AnimationCurve.Linear(0, 0, 1, 1);
-            setup.negativeProgress = AnimationCurve.Linear(0, 1, 1, 0);
-            setup.fireDelay = 0.1f;
-        }
+        WowEffectSetup setup = Content.wowEffectSetup;
         WowEffectScript small = Add<WowEffectScript>(UI("WowEffectSmall", p), "_setup", setup, "_additionalWowEffectsToActivate", new WowEffectScript[0]);
         WowEffectScript big = Add<WowEffectScript>(UI("WowEffect", p), "_setup", setup, "_additionalWowEffectsToActivate", new[] { small });
         small.gameObject.AddComponent<Image>().sprite = sprite;
