@@ -28,11 +28,9 @@ public static partial class GameScene
     static DataContainerGameplay SlotDefaults()
     {
         DataContainerGameplay d = new DataContainerGameplay();
-        int folders = Math.Max(Content.gatheredLevels?.levelFolders?.Count ?? 0, Content.girls.Count);
-        d.Set("GirlFolders", Enumerable.Range(0, folders).Select(i => i == 0).ToList());
+        d.Set("GirlFolders", Enumerable.Range(0, Content.gatheredLevels.levelFolders.Count).Select(i => i == 0).ToList());
         d.Set("TutorialData", Enum.GetValues(typeof(TutorialDefinitionsEnum)).Cast<object>().Select(t => false).ToList());
-        List<SkillDefinition> skills = Content.skillGraph != null ? Content.skillGraph.GetAllNodesOfType<SkillDefinition>() : new List<SkillDefinition>();
-        d.Set("SkillLevel", Enumerable.Repeat(0, skills.Count == 0 ? 0 : skills.Max(s => s.skillID) + 1).ToList());
+        d.Set("SkillLevel", Enumerable.Repeat(0, Content.skillGraph.GetAllNodesOfType<SkillDefinition>().Count).ToList());
         foreach (string key in new[] { "SoundVolume", "DialogueVolume", "Quality" }) d.Set(key, 1f);
         d.Set("MusicVolume", 0.8f);
         d.Set("NavigationSpeed", 0.5f);
@@ -227,12 +225,7 @@ public static partial class GameScene
         Get<LocalizationCore>().onLanguageChanged.AddListener(() => Get<DialogueUI>().PerformLanguageRefresh());
         Set(Get<LevelGatherer>(), "_dialogueView", Get<DialogueView>());
         Set(Get<LevelingSystem>(), "_levelBadgeUI", Get<LevelBadgeUI>(), "_skillDiscoveryPanel", Get<SkillDiscoveryPanel>());
-        Camera cam = Object.FindObjectsOfType<Camera>(true).FirstOrDefault(c => c.CompareTag("MainCamera"));
-        if (cam == null)
-        {
-            cam = Obj("Main Camera").AddComponent<Camera>();
-            cam.gameObject.tag = "MainCamera";
-        }
+        Camera cam = Object.FindObjectsOfType<Camera>(true).First(c => c.CompareTag("MainCamera"));
         Set(Get<TransitionQuadAnim>(), "gameCamera", cam);
         Get<SnapshotToTexture>().cam = cam;
     }

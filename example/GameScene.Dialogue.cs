@@ -84,9 +84,8 @@ public static partial class GameScene
 
         GameObject offseter = Obj("CharactersOffseter");
         GameObject characters = Obj("Characters", offseter.transform);
-        int girls = Math.Max(2, Content.girls.Count);
-        for (int i = 0; i < girls; i++)
-            CreateCharacter(i < Content.girls.Count ? Content.girls[i].name : "Girl " + i, characters.transform, texture);
+        foreach (GirlDefinition girl in Content.girls)
+            CreateCharacter(girl.name, characters.transform, texture);
         Add<CubismLookTarget>(Obj("LookTarget"));
         Add<AsyncToggler>(Obj("AsyncToggler"));
         GameObject mask = Obj("MaskTexturePreview");
@@ -277,15 +276,14 @@ public static partial class GameScene
         SmoothAudioLoopPlayer[] players = Object.FindObjectsOfType<SmoothAudioLoopPlayer>(true);
         Set(dialogueView, "defInt3Helper", Get<DefInt3Helper>(), "_MenusManagerExtension", Get<BigOSMenusManagerExtension>(),
             "_skillTreeManager", Get<SkillTreeManager>(),
-            "_smoothAudioLoopPlayerAmbience", players.FirstOrDefault(s => s.name == "AmbiencePlayer") ?? players.FirstOrDefault(s => s.smoothType == SmoothAudioLoopPlayer.SmoothAudioType.Sound),
-            "_ambientMusic", players.FirstOrDefault(s => s.name == "MusicPlayer") ?? players.FirstOrDefault(s => s.smoothType == SmoothAudioLoopPlayer.SmoothAudioType.Music && !s.fadeSoundIfMenu));
+            "_smoothAudioLoopPlayerAmbience", players.First(s => s.name == "AmbiencePlayer"),
+            "_ambientMusic", players.First(s => s.name == "MusicPlayer"));
         Set(dialogueUI, "vocabularyAccess", Get<VocabularyAccess>(), "_levelManager", Get<LevelManager>(), "_levelSelectorViewModel", Get<LevelSelectorViewModel>(),
             "_voiceActingManager", Get<VoiceActingManager>(), "_menusManagerExtension", Get<BigOSMenusManagerExtension>(), "_int3Helper", Get<DefInt3Helper>(),
             "_nowWhatMenu", Get<WhatNowMenu>(), "_skillTreeManager", Get<SkillTreeManager>(), "_skillDiscoveryPanel", Get<SkillDiscoveryPanel>(),
             "_abilityHub", Get<AbilityHub>(), "_debugSetup", Get<DebugSetup>());
         Set(diceUI, "_vocabularyAccess", Get<VocabularyAccess>(), "AbilityHub", Get<AbilityHub>(), "_skillTreeManager", Get<SkillTreeManager>());
         Set(zoom, "_levelSelectorViewModel", Get<LevelSelectorViewModel>());
-        if (Get<EventSystem>() == null) Obj("EventSystem").AddComponent<EventSystem>();
-        if (Get<FpsCounter>() == null) Add<FpsCounter>(Obj("FpsCounter"), "FpsUi", Label("FpsText", debugPanel));
+        Obj("EventSystem").AddComponent<EventSystem>();
     }
 }
