@@ -314,9 +314,9 @@ public class NavigationTests
         {
             Assert.True(Find("LoadingPanel").activeSelf);
             LoadingWheelDisplay wheel = GameRun.Get<LoadingWheelDisplay>();
-            float turn = wheel.revolutionmainRect.eulerAngles.z;
+            Quaternion turn = wheel.revolutionmainRect.rotation;
             game.Run("frames 5");
-            Assert.NotEqual(turn, wheel.revolutionmainRect.eulerAngles.z);
+            Assert.NotEqual(turn, wheel.revolutionmainRect.rotation);
             Assert.InRange(wheel.fillImage.fillAmount, 0.001f, 1f);
             game.Run("wait 2");
             Assert.False(Find("LoadingPanel").activeSelf);

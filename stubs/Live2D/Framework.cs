@@ -92,9 +92,6 @@ namespace Live2D.Cubism.Framework.Raycasting
     public struct CubismRaycastHit
     {
         public CubismDrawable Drawable;
-        public float Distance;
-        public Vector3 LocalPosition;
-        public Vector3 WorldPosition;
     }
 
     public class CubismRaycaster : MonoBehaviour
@@ -114,7 +111,7 @@ namespace Live2D.Cubism.Framework.Raycasting
             {
                 if (count == result.Length) break;
                 if (!drawable.Bounds.Contains(new Vector2(local.x, local.y))) continue;
-                result[count++] = new CubismRaycastHit { Drawable = drawable, Distance = distance, LocalPosition = local, WorldPosition = world };
+                result[count++] = new CubismRaycastHit { Drawable = drawable };
             }
             return count;
         }

@@ -20,7 +20,6 @@ namespace Steamworks
         public static readonly HashSet<string> Stored = new HashSet<string>();
         public static readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
         public static readonly Dictionary<string, int> StoredStats = new Dictionary<string, int>();
-        public static int StoreStatsCalls;
 
         // Defines an achievement; with a width and top-row-first RGBA32 bytes it also registers its icon (handle > 0).
         public static void DefineAchievement(string id, string name, string description, uint iconWidth = 0, byte[] iconRGBA = null)
@@ -44,7 +43,6 @@ namespace Steamworks
             Stored.Clear();
             Stats.Clear();
             StoredStats.Clear();
-            StoreStatsCalls = 0;
         }
     }
 }

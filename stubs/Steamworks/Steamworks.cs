@@ -35,7 +35,6 @@ namespace Steamworks
         public static bool StoreStats()
         {
             if (!SteamManager.Initialized) return false;
-            SteamClientStandIn.StoreStatsCalls++;
             SteamClientStandIn.Stored.Clear();
             SteamClientStandIn.Stored.UnionWith(SteamClientStandIn.Unlocked);
             SteamClientStandIn.StoredStats.Clear();
@@ -55,7 +54,6 @@ namespace Steamworks
             if (!SteamClientStandIn.Achievements.TryGetValue(pchName, out a)) return "";
             if (pchKey == "name") return a.Name;
             if (pchKey == "desc") return a.Description;
-            if (pchKey == "hidden") return "0";
             return "";
         }
     }

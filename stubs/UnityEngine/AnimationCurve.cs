@@ -1,9 +1,9 @@
-// Stand-in for the Unity engine API: AnimationCurve, Keyframe and WrapMode (linear between keys, wrapped per the curve's modes).
+// Stand-in for the Unity engine API: AnimationCurve, Keyframe and WrapMode (linear between keys, clamped, or looped after the last key where the curve's wrap mode says so).
 using System;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Loop = 2, ClampForever = 8 }
 
     public struct Keyframe
     {
@@ -23,7 +23,6 @@ namespace UnityEngine
             set { m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
         }
         public int length => m_Keys.Length;
-        public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
         public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
@@ -33,12 +32,7 @@ namespace UnityEngine
         {
             if (m_Keys.Length == 0) return 0f;
             float start = m_Keys[0].time, span = m_Keys[m_Keys.Length - 1].time - start;
-            WrapMode mode = time < start ? preWrapMode : postWrapMode;
-            if (span > 0 && (time < start || time > start + span))
-            {
-                if (mode == WrapMode.Loop) time = start + Mathf.Repeat(time - start, span);
-                else if (mode == WrapMode.PingPong) time = start + Mathf.PingPong(time - start, span);
-            }
+            if (span > 0 && time > start + span && postWrapMode == WrapMode.Loop) time = start + Mathf.Repeat(time - start, span);
             if (time <= start) return m_Keys[0].value;
             for (int i = 1; i < m_Keys.Length; i++)
             {

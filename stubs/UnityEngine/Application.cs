@@ -13,9 +13,7 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        public static event Action quitting;
-        internal static void ClearListeners() { logMessageReceived = null; quitting = null; }
-        internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void ClearListeners() { logMessageReceived = null; }
         internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
 
         public static string dataPath { get; internal set; } = "";
@@ -45,7 +43,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float timeSinceLevelLoad => (float)(Host.time - Host.levelLoadTime);
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class Random

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine API: AssetBundle read from a zip (png -> Texture2D/Sprite, wav/ogg -> AudioClip), its load request, and Caching.
+// Stand-in for the Unity engine API: AssetBundle read from a zip (png -> Texture2D/Sprite, wav -> AudioClip), its load request, and Caching.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,7 +25,7 @@ namespace UnityEngine
                     byte[] data;
                     using (var s = e.Open()) using (var m = new MemoryStream()) { s.CopyTo(m); data = m.ToArray(); }
                     string ext = Path.GetExtension(e.Name).ToLowerInvariant(), n = Path.GetFileNameWithoutExtension(e.Name);
-                    Object asset = ext == ".png" ? new Texture2D(BE(data, 16), BE(data, 20)) : ext == ".wav" ? Wav(n, data) : ext == ".ogg" ? Ogg(n, data) : null;
+                    Object asset = ext == ".png" ? new Texture2D(BE(data, 16), BE(data, 20)) : ext == ".wav" ? Wav(n, data) : null;
                     if (asset == null) continue;
                     asset.name = n;
                     bundle.assets.Add(asset);
@@ -47,15 +47,6 @@ namespace UnityEngine
             for (int i = 12; i + 8 <= b.Length; i += 8 + BitConverter.ToInt32(b, i + 4))
                 if (b[i] == 'd' && b[i + 1] == 'a' && b[i + 2] == 't' && b[i + 3] == 'a') { samples = BitConverter.ToInt32(b, i + 4) / Math.Max(1, channels * bits / 8); break; }
             return AudioClip.Create(n, samples, channels, rate, false);
-        }
-
-        // Channels and rate from the Vorbis identification header; length from the last page's granule position.
-        static AudioClip Ogg(string n, byte[] b)
-        {
-            int last = 0;
-            for (int i = 0; i + 14 <= b.Length; i++) if (b[i] == 'O' && b[i + 1] == 'g' && b[i + 2] == 'g' && b[i + 3] == 'S') last = i;
-            int head = 28 + b[26];
-            return AudioClip.Create(n, (int)BitConverter.ToInt64(b, last + 6), b[head + 11], BitConverter.ToInt32(b, head + 12), false);
         }
 
         Object AsType(Object a, Type t)

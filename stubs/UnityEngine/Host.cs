@@ -25,13 +25,13 @@ namespace UnityEngine
         static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         static readonly Type[] engineBases = { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
         const double FixedStep = 0.02, Eps = 1e-6;
+        const float FrameStep = 1f / 60f;
         internal static double time, levelLoadTime;
         static double fixedAcc;
         static long frameCount;
         static int seq;
         static bool loading, sorted = true, inEndOfFrame;
 
-        public static float FrameStep { get; set; } = 1f / 60f;
         public static Vector3 MousePosition { get => Input.position; set => Input.position = value; }
 
         public static void Reset(string dataPath, string persistentDataPath)
@@ -40,7 +40,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); pending.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); ops.Clear();
             loading = inEndOfFrame = false; sorted = true;
             time = levelLoadTime = fixedAcc = 0; frameCount = 0;
-            Time.deltaTime = 0; Time.timeScale = 1; FrameStep = 1f / 60f;
+            Time.deltaTime = 0;
             Input.Clear(); Screen.Reset();
             EventSystem.current = null;
             Application.ClearListeners();
@@ -72,7 +72,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            float dt = FrameStep * Time.timeScale;
+            float dt = FrameStep;
             Time.deltaTime = dt;
             time += dt;
             foreach (AsyncOperation op in ops.ToArray()) { op.Step(); if (op.isDone) ops.Remove(op); }
@@ -91,7 +91,6 @@ namespace UnityEngine
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
                 else Run(i.owner, m);
             }
-            ForEach("LateUpdate");
             inEndOfFrame = true;
             Resume(true);
             inEndOfFrame = false;
@@ -135,7 +134,6 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in Sorted()) if (!b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnApplicationQuit");
             foreach (GameObject g in objects.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
-            Application.RaiseQuitting();
         }
 
         // ---- messages and lifecycle ----

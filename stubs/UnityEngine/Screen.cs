@@ -26,7 +26,6 @@ namespace UnityEngine
             mode = FullScreenMode.FullScreenWindow;
             SetResolution(1920, 1080, true);
             QualitySettings.vSyncCount = 1;
-            QualitySettings.SetQualityLevel(3);
         }
         public static int width { get; private set; }
         public static int height { get; private set; }
@@ -47,8 +46,6 @@ namespace UnityEngine
 
     public sealed class QualitySettings : Object
     {
-        static int level = 3;
         public static int vSyncCount { get; set; } = 1;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
     }
 }
