@@ -1,4 +1,4 @@
-// Resizes its RectTransform to the preferred size of a Text (height always, width when fitWidth), plus padding.
+// Resizes its RectTransform's height to the preferred height of a Text, plus padding.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,13 +8,11 @@ namespace BigOS.Localization
     {
         [SerializeField] private Text text;
         [SerializeField] private Vector2 padding;
-        /// <summary>Off for wrapped text, whose preferred width is its unwrapped single line.</summary>
-        [SerializeField] private bool fitWidth;
 
         public void Fit()
         {
             var rect = (RectTransform)transform;
-            rect.sizeDelta = new Vector2(fitWidth ? text.preferredWidth + padding.x : rect.sizeDelta.x, text.preferredHeight + padding.y);
+            rect.sizeDelta = new Vector2(rect.sizeDelta.x, text.preferredHeight + padding.y);
         }
     }
 }
