@@ -23,7 +23,6 @@ public static class Content
     public static Texture2D placeholderTexture;
     public static Sprite placeholderSprite;
     public static AudioClip music, ambience;
-    /// <summary>Per girl: templates 0 "Casual" (Body, Face, Casual) and 1 "Formal" (Body, Face, Formal).</summary>
     public static WowEffectSetup wowEffectSetup;
     public static DiagnosticsSave diagnosticsSave;
 

@@ -174,7 +174,8 @@ public static partial class GameScene
         Add<UILinkToStorageManager>(Label("ExperienceValue", inGameMenu.transform).gameObject, "entryName", "Experience");
         GameObject pointsGlow = Obj("AbilityPointsGlow", inGameMenu.transform);
         Add<ParticlePlayingDepandantOnLink>(pointsGlow, "entryName", "AbilityPoints", "particleSystem", pointsGlow.AddComponent<ParticleSystem>());
-        Add<FpsCounter>(UI("FpsCounter", null, false), "FpsUi", Label("FpsText", null));
+        GameObject fpsCounter = UI("FpsCounter", null, false);
+        Add<FpsCounter>(fpsCounter, "FpsUi", Label("FpsText", fpsCounter.transform));
 
         // Achievements.
         GameObject ach = Obj("Achievements");
