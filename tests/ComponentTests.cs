@@ -210,8 +210,8 @@ public class ComponentTests
             game.Run("release Mouse0");
             Assert.Equal(Vector3.zero, look.GetPosition());
 
-            Texture mask = GameRun.Get<MaskTexturePreview>().GetComponent<Renderer>().material.mainTexture;
-            Assert.Equal(1024, mask.width);
+            MaskTexturePreview preview = GameRun.Get<MaskTexturePreview>();
+            Assert.Same((Texture)preview.MaskTexture, preview.GetComponent<Renderer>().material.mainTexture);
 
             Transform board = GameRun.Get<Billboarder>().transform;
             Assert.True(Vector3.Dot(board.forward, (Camera.main.transform.position - board.position).normalized) > 0.999f);

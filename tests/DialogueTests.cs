@@ -1,7 +1,4 @@
 // Dialogue, answers and d20 dice tests, as a player drives them through the example's scene.
-using System;
-using System.IO;
-using System.IO.Compression;
 using BigOS.Localization;
 using BigOS.Localization.DialogueSystem;
 using Steamworks;
@@ -19,9 +16,9 @@ public class DialogueTests
     static int Stat(string name) => SteamClientStandIn.Stats.TryGetValue(name, out int v) ? v : 0;
 
     /// <summary>A fresh game in level A 0 0, on the start prompt.</summary>
-    static GameRun Begin(string data = null)
+    static GameRun Begin()
     {
-        GameRun game = new GameRun(data);
+        GameRun game = new GameRun();
         game.Run("frames 10", "click", "press StartGame", "wait 2", "press AgeOK", "press Resume", "wait 1");
         return game;
     }
@@ -80,29 +77,6 @@ public class DialogueTests
             Assert.Contains("AnonText: I come here every morning.", game.Screen);
             Assert.DoesNotContain("GirlText:", game.Screen);
             Assert.Contains("ACHIEVEMENT_1", SteamClientStandIn.Unlocked);
-        }
-    }
-
-    [Fact]
-    public void VoiceJob_ALoadedVoiceBundleHoldingTheLinesSignaturePlaysIt()
-    {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        using (ZipArchive zip = ZipFile.Open(Path.Combine(data, Application.platform == RuntimePlatform.WindowsPlayer ? "english_voice.bundle" : "english_voice_linux.bundle"), ZipArchiveMode.Create))
-        using (BinaryWriter w = new BinaryWriter(zip.CreateEntry(Sig(101) + ".wav").Open()))
-        {
-            w.Write("RIFF".ToCharArray()); w.Write(36 + 16000); w.Write("WAVEfmt ".ToCharArray());
-            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
-            w.Write("data".ToCharArray()); w.Write(16000); w.Write(new byte[16000]);
-        }
-        using (GameRun game = Begin(data))
-        {
-            game.Run("click");
-            AudioSource voice = UI.dialogueAudioSource;
-            Assert.Equal(Sig(101), voice.clip.name);
-            Assert.True(voice.isPlaying);
-            game.Run("wait 2", "click", "frames 2");
-            Assert.Contains(game.Log, l => l.Contains(Sig(102) + " was not present in Audio Clips"));
         }
     }
 

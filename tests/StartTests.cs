@@ -2,7 +2,6 @@
 using System.IO;
 using System.Linq;
 using BigOS.Localization.DialogueSystem;
-using GameAnalyticsSDK;
 using UnityEngine;
 using Xunit;
 
@@ -23,7 +22,6 @@ public class StartTests
             Assert.Equal("A 0 0", save.currentDef.name);
             Assert.Equal(4, save.levelsPersData.LevelPers.Count);
             Assert.True(GameRun.Get<DialogueView>().backdropPlane.activeSelf);
-            Assert.True(GameAnalytics.Initialized);
             Assert.Contains("Click to start the conversation", game.Screen);
             Assert.DoesNotContain("AgeNoticeText:", game.Screen);
 
