@@ -67,8 +67,6 @@ public class LevelManager : MonoBehaviour
         {
             foreach (var DEF in defs)
             {
-                unlockedLevels.value.Add(DEF.name);
-
                 if (!DEF.disableLevel
                 ) // if not disabled, check if sfw sift on, if allows nudity then proceed to unlock, if doest - proceed to unlock only SFW levels
                     if (!DEF.nudity || DEF.nudity && _bundleManager.IsLoaded(AssetBundleEnum.nudity))
@@ -84,7 +82,7 @@ public class LevelManager : MonoBehaviour
                      " scenes:\n" + result;
         }
 
-        // Removes the names that the loop above may add twice.
+        // Removes the names that the definitions may list twice.
         unlockedLevels.value = unlockedLevels.value.Distinct().ToList();
     }
 
@@ -98,7 +96,7 @@ public class LevelManager : MonoBehaviour
         // Empty or malformed progress resets the list and offers only the very first level.
         if (unlockedLevels.value == null || unlockedLevels.value.Count == 0 || unlockedLevels.value[0].Length < 3)
         {
-            unlockedLevels.value.Clear();
+            unlockedLevels.value = new List<string>();
             result.Add(_gatheredLevels.levelFolders[0].levelThreads[0].levelEntries[0].def);
             return result;
         }

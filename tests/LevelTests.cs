@@ -110,6 +110,18 @@ public class LevelTests
     }
 
     [Fact]
+    public void TheUnlockCheatLeavesOutDisabledLevelsAndNudityLevelsWithoutTheirBundle()
+    {
+        using (var game = Start())
+        {
+            Content.levels[1].disableLevel = true;
+            Content.levels[3].nudity = true;
+            game.Run("hold Alpha1 Alpha4", "release Alpha1", "release Alpha4");
+            Assert.Equal("A 0 0,A 1 0", string.Join(",", Levels.unlockedLevels.value));
+        }
+    }
+
+    [Fact]
     public void TheLevelPanelOpensUnderThePointerAndLoadsAReleasedLevel()
     {
         using (var game = Play(true, "A 0 0", "A 0 1"))
@@ -145,6 +157,7 @@ public class LevelTests
 
     [Theory]
     [InlineData("", "", "", false, "A 0 0")]
+    [InlineData(null, "", "", false, "A 0 0")]
     [InlineData("x", "", "", false, "A 0 0")]
     [InlineData("A 0 0", "", "", false, "A 0 1,A 1 0")]
     [InlineData("A 0 0,A 0 1", "", "", false, "A 1 0,B 0 0")]
@@ -162,7 +175,7 @@ public class LevelTests
                 def.disableLevel = disabled.Contains(def.name);
                 def.nudity = nudity.Contains(def.name);
             }
-            if (unlocked != "") Levels.unlockedLevels.value.AddRange(unlocked.Split(','));
+            if (unlocked != "") Levels.unlockedLevels.value = unlocked?.Split(',').ToList();
             Assert.Equal(expected, Names(Levels.GetListOfAvailableLevels()));
             if (expected == "A 0 0") Assert.Empty(Levels.unlockedLevels.value);
         }
