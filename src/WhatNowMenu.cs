@@ -92,13 +92,14 @@ public class WhatNowMenu : MonoBehaviour
             return;
         }
         // An empty or null list only means all levels are done once ShowMenu has cleared
-        // hasNotYetDownloadedLevels; before that the method just carries on.
+        // hasNotYetDownloadedLevels; before that the method waits for it.
         if(availableDefs == null || availableDefs.Count == 0)
         {
             if(hasNotYetDownloadedLevels)
             {
                 //Ok, we haven't even downloaded the levels yet.
                 //Lets relax here until we actually get to download stuff
+                return;
             }
             else
             {

@@ -121,6 +121,18 @@ public class LevelTests
         }
     }
 
+    // The menu's flag set while the menu has not yet fetched its levels (ShowMenu not called) and none are left.
+    [Fact]
+    public void TheWhatNowFlagWaitsForTheMenuToFetchItsLevels()
+    {
+        using (var game = Play(false, "A 0 0", "A 0 1", "A 1 0", "B 0 0"))
+        {
+            GameRun.Get<DialogueUI>()._whatNowMenuIsOn.value = true;
+            game.Run("frames 2");
+            Assert.DoesNotContain(game.Log, l => l.StartsWith("Exception"));
+        }
+    }
+
     [Fact]
     public void TheLevelPanelOpensUnderThePointerAndLoadsAReleasedLevel()
     {
