@@ -153,7 +153,7 @@ public class LevelSelectorViewModel : MonoBehaviour
             }
 
             // The info window is told to fade when cards are shown or the pointer leaves layer 6.
-            if (_collectibleCardsUI.mainAnimator.active || (_levelInfoWindow && !contains6))
+            if (_levelInfoWindow && (_collectibleCardsUI.mainAnimator.active || !contains6))
             { //because the window wants to close
                     _levelInfoWindow.isShown = false;
                     _levelInfoWindow.thereIsStringDataWaitingToBeShown = false;
@@ -242,7 +242,7 @@ public class LevelSelectorViewModel : MonoBehaviour
                     }
                     buttonBlueprintFolder1.addressOfDef = DefInt3Helper.GetInt3FromDef(_unlockedLevelDefinitions[i]);
                     blueprints.Add(buttonBlueprintFolder1);
-                    girlsDonePlusOne++;
+                    girlsDonePlusOne = girlNumber + 1;
                     conut++;
                 }
 
@@ -371,7 +371,7 @@ public class LevelSelectorViewModel : MonoBehaviour
         AssetBundleImportManager _assetBundleImportManager = FindObjectOfType<AssetBundleImportManager>();
 
         // Level appearances come first with folderGirlNumber -1. Folder appearances follow,
-        // numbered from 0 in blueprint order.
+        // numbered by their girl.
         for (int i = 0; i < _unlockedLevelDefinitions.Count; i++)
         {
             if (_assetBundleImportManager.IsAssetBundleLoaded(AssetBundleEnum.nudity) || _unlockedLevelDefinitions[i].nudity == false)
@@ -389,7 +389,6 @@ public class LevelSelectorViewModel : MonoBehaviour
             }
         }
 
-        int tem = 0;
         for (int i = 0; i < currentButtonBlueprints.Count; i++)
         {
             if (currentButtonBlueprints[i].buttonType == ButtonBlueprint.PlatonicButtonType.folder)
@@ -400,10 +399,8 @@ public class LevelSelectorViewModel : MonoBehaviour
                 panelGuideButton.transform.localPosition = Vector3.zero;
                 panelGuideButton.name = "Appearance Folder of Girl " + DefInt3Helper.ConvertIntToalphabetLetter(currentButtonBlueprints[i].girlOwner);
                 panelButtonAppearances.Add(panelButtonAppearance);
-                // This counts folders, not girlOwner. Attach matches it against girlOwner, so
-                // folder k must belong to girl k.
-                panelButtonAppearance.folderGirlNumber = tem;
-                tem = tem + 1;
+                // The folder's owner, which Attach and RefreshFolder match against girlOwner.
+                panelButtonAppearance.folderGirlNumber = currentButtonBlueprints[i].girlOwner;
             }
         }
     }

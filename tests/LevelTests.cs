@@ -212,20 +212,23 @@ public class LevelTests
     }
 
     [Theory]
-    [InlineData(true, false, "F L L L F", 3)]
-    [InlineData(true, true, "F L L L E F L", 9)]
-    [InlineData(false, true, "F E E E E F L", 6)]
-    [InlineData(false, false, "F F", 0)]
-    public void FolderStatesRebuildTheGuidesAndPadAnOpenFolderToANewRow(bool tami, bool sara, string types, int hash)
+    [InlineData(true, false, false, "F L L L F", 3)]
+    [InlineData(true, true, false, "F L L L E F L", 9)]
+    [InlineData(false, true, false, "F E E E E F L", 6)]
+    [InlineData(false, false, false, "F F", 0)]
+    [InlineData(true, true, true, "F L", 9)] // Tami's levels all hidden: only Sara's folder, which must get her appearance
+    public void FolderStatesRebuildTheGuidesAndPadAnOpenFolderToANewRow(bool tami, bool sara, bool tamiNudity, string types, int hash)
     {
         using (var game = Play(false, "A 0 0", "A 0 1"))
         {
+            foreach (LevelDefinition def in Content.levels) def.nudity = tamiNudity && def.name.StartsWith("A");
             game.Run("mouse 60 500", "frames 2");
             Panel.girlFolders.value[0] = tami;
             Panel.girlFolders.value[1] = sara;
             game.Run("frames 2");
             Assert.Equal(hash, Panel.hashOfLevelfolders);
             Assert.Equal(types, string.Join(" ", Panel.panelButtonGuides.Select(g => g.blueprint.buttonType.ToString().ToUpper()[0])));
+            Assert.All(Panel.panelButtonAppearances.Where(a => a.folderGirlNumber >= 0), a => Assert.Equal(a.folderGirlNumber, a.guide.blueprint.girlOwner));
         }
     }
 
