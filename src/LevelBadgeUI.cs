@@ -46,12 +46,13 @@ public class LevelBadgeUI : MonoBehaviour {
     [SerializeField] private BigOS.UIAnimator gainedExpAnimator;
     [SerializeField] private Text gainedExpText;
     [SerializeField] private int deltaExperience;
+    private Coroutine gainedExpRoutine;
 
     [HeaderAttribute("available abilities routine")]
     [SerializeField] private int deltaAbilities;
 
     void Start () {
-		
+		deltaExperience = expDictEntry.value;
 	}
 
     /// <summary>
@@ -73,7 +74,8 @@ public class LevelBadgeUI : MonoBehaviour {
         // shows "+ 30".
         if (expDictEntry.value > deltaExperience)
         {
-            StartCoroutine(ShowExpRoutine(expDictEntry.value-deltaExperience));
+            if (gainedExpRoutine != null) StopCoroutine(gainedExpRoutine);
+            gainedExpRoutine = StartCoroutine(ShowExpRoutine(expDictEntry.value-deltaExperience));
         }
 
         // Stored after the check so each gain is shown once.
@@ -126,7 +128,7 @@ public class LevelBadgeUI : MonoBehaviour {
 
         gainedExpAnimator.SetEnabled(true);
         gainedExpText.text = "+ " + addedExp + " " + string1;
-        // The gain window stays for 3.2 seconds; a second gain starts its own window.
+        // The gain window stays for 3.2 seconds; a second gain stops this one and starts its own window.
         yield return new WaitForSeconds(3.2f);
         gainedExpAnimator.SetEnabled(false);
     }

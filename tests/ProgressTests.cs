@@ -37,6 +37,12 @@ public class ProgressTests
             Assert.Equal(10 / 140f, Named<Image>("LevelBar").fillAmount, 3);
             Assert.Equal(1, Points.value);
             Assert.Equal(2, new PersInt("Level").value);
+
+            // The saved experience is no gain on the next start.
+            Host.Quit();
+            game.Start();
+            game.Run("frames 10");
+            Assert.DoesNotContain("GainedExperience", game.Screen);
         }
     }
 

@@ -45,6 +45,8 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(c => c == routine);
+
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Host.time + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Host.time + time, rate = repeatRate });
     }
