@@ -193,7 +193,6 @@ public class SkillDiscoveryPanel : MonoBehaviour
             _dialogueUI.currentDialogueMode = DialogueUI.DialogueModeEnum.whatNowMenu;
         }
         violetenAnimator.SetEnabled(false);
-        selectedPerkAudioSource.Play();
         winParticle.Stop();
 
         // Re-enables the animators that PromptCardDiscovery turned off.

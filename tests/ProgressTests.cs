@@ -189,8 +189,11 @@ public class ProgressTests
             Points.value = 2;
             game.Run("wait 1");
             Assert.Contains("PerkHeader: Quick Wit", game.Screen);
+            SkillDiscoveryPanel panel = GameRun.Get<SkillDiscoveryPanel>();
+            panel.selectedPerkAudioSource = null; // the selection sound is optional
             game.Run("up Perk 0: Quick Wit", "wait 1");
             Assert.Equal((1, 1), (Points.value, Skills.value[1]));
+            Assert.False(panel.winParticle.isPlaying);
             Assert.DoesNotContain("PerkHeader", game.Screen);
             Assert.Equal(DialogueUI.DialogueModeEnum.Dialogue, GameRun.Get<DialogueUI>().currentDialogueMode);
             Assert.Contains(game.Log, l => l.Contains("No perk discovery possible"));
