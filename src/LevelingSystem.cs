@@ -40,12 +40,13 @@ public class LevelingSystem : MonoBehaviour
     }
     void Update()
     {
-        // Recomputes only when the persisted experience changed since the last check.
-        if (deltaExp != expDictEntry.value)
+        // Recomputes only when the persisted experience or level changed since the last check,
+        // or ForceRefresh cleared oldLevel.
+        if (deltaExp != expDictEntry.value || oldLevel != currentLevel.value)
         {
             CalculateCurrentLevel(expDictEntry.value);
             DetectLevelIncrease();
-            oldLevel = expDictEntry.value;
+            oldLevel = currentLevel.value;
             deltaExp = expDictEntry.value;
         }
 
