@@ -196,7 +196,7 @@ public class CollectibleCardsUI : MonoBehaviour
         {
             foreach (var intstatement in affectionStatementPers.value)
             {
-                // An identifier stored twice uncovers the same card twice and adds to count twice.
+                // A card reached twice, by an identifier stored twice or two affections, counts once.
                 if (affection.GetIdentifier() == intstatement)
                 {
                     XNode.NodePort aa = affection.GetOutputPort("card");
@@ -206,7 +206,7 @@ public class CollectibleCardsUI : MonoBehaviour
                         if (def != null)
                         {
                             CardUI card = cardUIs.FirstOrDefault(p => p.def == def);
-                            if (card != null) { card.SetCover(false);
+                            if (card != null && card.coverObject.activeSelf) { card.SetCover(false);
                                 count ++;
                             }
 
