@@ -107,7 +107,7 @@ public class PanelButtonAppearance : MonoBehaviour
 
         Sprite sprite = levelDefinition.coverArt;
 
-        // With no cover art the image and frame colour keep whatever an earlier call left on them.
+        // With no cover art there is nothing to look up in the bundles.
         if (sprite)
         {
             var response = false;
@@ -117,14 +117,14 @@ public class PanelButtonAppearance : MonoBehaviour
             {
                 sprite = fromBundle;
             }
-
-            // Falls back to the configured placeholder when the resolved sprite is missing.
-            coverArtImage.sprite = sprite ? sprite : GameConfig.Config.noLevelArtSprite;
-
-
-
-            imageFrameColorized.color = levelDefinition.girlDefinition.color;
         }
+
+        // Falls back to the configured placeholder when the resolved sprite is missing.
+        coverArtImage.sprite = sprite ? sprite : GameConfig.Config.noLevelArtSprite;
+
+
+
+        imageFrameColorized.color = levelDefinition.girlDefinition.color;
     }
 
     /// <summary>
