@@ -41,6 +41,8 @@ public class AssetBundleImportManager : MonoBehaviour
     int amountOfAudioBundles;
 
     int processedAudioBundles;
+
+    int loadingBundles;
     /// <summary>
     /// Entry point; safe to call on every level start, because InitMaybe only loads bundles the
     /// first time and replays the loaded events after that.
@@ -82,17 +84,16 @@ public class AssetBundleImportManager : MonoBehaviour
     /// </summary>
     public void InitMaybe()
     {
-        // On a repeat call, the events are replayed rather than the bundles loaded again.
-        // eventAfterAllAudioLoaded sits inside the loop, so it fires once per expected bundle, not
-        // once in total.
+        // On a repeat call, the events are replayed rather than the bundles loaded again: each
+        // bundle's own event, then eventAfterAllAudioLoaded once in total.
         if (initialized)
         {
             Debug.Log("Assets already loaded, the level restarted, reapplying assets");
             foreach (var bundle in expectedBundles)
             {
                 bundle.fireThisEventAfterLoaded?.Invoke();
-                eventAfterAllAudioLoaded?.Invoke();
             }
+            eventAfterAllAudioLoaded?.Invoke();
             return;
         }
         Debug.Log("Initializing Asset bundles for the first time");
@@ -165,7 +166,8 @@ public class AssetBundleImportManager : MonoBehaviour
                 else
                 {
                     // Raises the loading flag that LoadingManager polls to show its spinner; the
-                    // flag is cleared once any bundle finishes.
+                    // flag is cleared once no bundle is loading any more.
+                    loadingBundles++;
                     if ((bool)loadingManager)
                     {
                         loadingManager.loadingAssettBundles = true;
@@ -175,13 +177,14 @@ public class AssetBundleImportManager : MonoBehaviour
                     var bundleLoadRequest = AssetBundle.LoadFromFileAsync(_path + _name);
                     yield return bundleLoadRequest;
                     _bundle = bundleLoadRequest.assetBundle;
+                    loadingBundles--;
                     if (_bundle == null)
                     {
                     Debug.LogError("asset bundle did not load correctly ");
                     }
                     else
                     {
-                    // A failed load is still marked processed and loaded below, with a null
+                    // A failed load is still marked processed below, but not loaded, with a null
                     // assetBundle.
                     _bundle.LoadAllAssets();
                     }
@@ -191,7 +194,7 @@ public class AssetBundleImportManager : MonoBehaviour
             }
         expectedBundle.processed = true;
         expectedBundle.assetBundle = _bundle;
-        expectedBundle.loaded = true;
+        expectedBundle.loaded = _bundle != null;
         if(expectedBundle.typeOfBundle == ExpectedAssetBundle.TypeOfBundle.graphics)
         {
             // Every graphics bundle that arrives pushes all loaded graphics bundles to every
@@ -212,9 +215,8 @@ public class AssetBundleImportManager : MonoBehaviour
         }
 
         Debug.Log("finished loading asset bundle: " + pcName + " in " + Time.timeSinceLevelLoad + " seconds");
-        // A single shared flag: the first bundle to finish hides the loader even if others are
-        // still loading.
-        if ((bool)loadingManager)
+        // A single shared flag, so the loader is hidden only when no other bundle is still loading.
+        if ((bool)loadingManager && loadingBundles == 0)
         {
             loadingManager.loadingAssettBundles = false;
         }
@@ -254,9 +256,9 @@ public class AssetBundleImportManager : MonoBehaviour
 
 
     /// <summary>
-    /// Returns the bundle copy of t, looked up by name, or t itself when none is found. Only the
-    /// first list entry is ever checked: if it is null the method returns t at once, and otherwise
-    /// it breaks after that one lookup.
+    /// Returns the bundle copy of t, looked up by name, or t itself when none is found. The
+    /// bundles are searched in list order, skipping those that are not loaded, and the first copy
+    /// found is returned.
     /// </summary>
     public T GetFromBundles<T>(T t, out bool found) where T : UnityEngine.Object
     {
@@ -267,12 +269,12 @@ public class AssetBundleImportManager : MonoBehaviour
         {
             if(_exAsset.assetBundle == null)
             {
-                return t;
+                continue;
             }
             if (_exAsset.assetBundle != null)
             {
                 _asset = _exAsset.assetBundle.LoadAsset<T>(t.name);
-                break;
+                if (_asset != null) break;
             }
 
         }

@@ -18,8 +18,8 @@ public class AssetBundleResolver : MonoBehaviour
     }
 
     /// <summary>
-    /// Renderers need both "_Albedo" and "_Normal" textures set, because their names are read
-    /// before the null checks.
+    /// A renderer texture, "_Albedo" or "_Normal", that is not set is not looked up and is left
+    /// as it is.
     /// </summary>
     public void RefreshTexturesFromBundle(AssetBundle bundle)
     {
@@ -31,16 +31,17 @@ public class AssetBundleResolver : MonoBehaviour
             Texture _albedo = _material.GetTexture("_Albedo");
             Texture _normalMap = _material.GetTexture("_Normal");
 
-            Texture _importedAlbedo = bundle.LoadAsset<Texture>(_albedo.name);
-            Texture _importedNormal = bundle.LoadAsset<Texture>(_normalMap.name);
+            Texture _importedAlbedo = _albedo ? bundle.LoadAsset<Texture>(_albedo.name) : null;
+            Texture _importedNormal = _normalMap ? bundle.LoadAsset<Texture>(_normalMap.name) : null;
 
             if(!_importedAlbedo && !_importedNormal)
             {
                 return;
             }
 
-            // Changes go onto a copy of the material, so the shared original is left as it is.
-            Material _imported = Instantiate(_material);
+            // Changes go onto the renderer's own copy that material returns, so the shared original
+            // is left as it is and no further copy is made.
+            Material _imported = _material;
             if (_importedAlbedo)
             {
                 _imported.SetTexture("_Albedo", _importedAlbedo);

@@ -65,9 +65,9 @@ public class VoiceActingManager : MonoBehaviour {
             foreach (var expectedAssetBundle in assetBundleImportManager.expectedBundles) {
                 if (expectedAssetBundle.typeOfBundle == AssetBundleImportManager.ExpectedAssetBundle.TypeOfBundle.audio) {
                     if (expectedAssetBundle.voiceActingID == i) {
-                        // Only bundles already processed contribute clips; others leave the list
+                        // Only bundles already loaded contribute clips; others leave the list
                         // shorter.
-                        if (expectedAssetBundle.processed) {
+                        if (expectedAssetBundle.loaded) {
                             var ab = expectedAssetBundle.assetBundle;
                             var list = ab.LoadAllAssets<UnityEngine.Object>().ToList();
                             var listAudioClip = ab.LoadAllAssets<AudioClip>().ToList();
@@ -88,8 +88,8 @@ public class VoiceActingManager : MonoBehaviour {
     }
 
     public AudioClip GetVoiceActorPerformance(uint id) {
-        // Clips are loaded lazily only when no import manager is present.
-        if (FindObjectOfType<AssetBundleImportManager>() == null) {
+        // Clips are loaded lazily only when an import manager is present to load them from.
+        if (FindObjectOfType<AssetBundleImportManager>() != null) {
             if (voiceActingLangs == null || voiceActingLangs.Count == 0) {
                 LoadVoiceActingLangs();
             }

@@ -169,8 +169,16 @@ public class PlatformTests : IDisposable
             game.Log.Clear();
             GameRun.Get<AssetBundleImportManager>().PingManager();
             Assert.Contains(game.Log, l => l.Contains("Tami Model maybe getting texture"));
-            Assert.Contains(game.Log, l => l.Contains("Loading Voice Acting Clips"));
+            Assert.Single(game.Log, l => l.Contains("Loading Voice Acting Clips"));
             Assert.DoesNotContain(game.Log, l => l.Contains("ASSET FOUND"));
+
+            Material albedoOnly = new Material(Shader.Find("Standard"));
+            albedoOnly.SetTexture("_Albedo", Content.placeholderTexture);
+            GameObject plain = new GameObject("AlbedoOnly");
+            plain.AddComponent<Renderer>().sharedMaterial = albedoOnly;
+            plain.AddComponent<AssetBundleResolver>();
+            GameRun.Get<AssetBundleImportManager>().InjecttGrahpicsFromBundles();
+            Assert.Equal(64, plain.GetComponent<Renderer>().material.GetTexture("_Albedo").width);
         }
     }
 
@@ -228,26 +236,36 @@ public class PlatformTests : IDisposable
     [InlineData(true, false)]
     public void AMissingOrFailedBundleIsLoggedAndTheGameGoesOn(bool present, bool zip)
     {
-        string data = DataWith(present ? OnLinux : !OnLinux, ("nudity", zip ? new[] { "Placeholder.png" } : null));
+        string data = DataWith(present ? OnLinux : !OnLinux, ("nudity", zip ? new[] { "Placeholder.png" } : null), ("english_voice", zip ? new[] { "00000065.wav" } : null));
         using (var game = Start(data, out string log))
         {
             game.Run("frames 10");
             AssetBundleImportManager manager = GameRun.Get<AssetBundleImportManager>();
             Assert.Contains(present ? "asset bundle did not load correctly" : "Could not locate ASSET: /nudity" + (OnLinux ? "_linux" : "") + ".bundle", log + string.Join("\n", game.Log));
             Assert.Null(manager.expectedBundles[AssetBundleEnum.nudity.GetIndex()].assetBundle);
-            Assert.Equal(present, manager.IsLoaded(AssetBundleEnum.nudity));
+            Assert.False(manager.IsLoaded(AssetBundleEnum.nudity));
             Assert.Equal(320, Logo.sprite.texture.width);
             Assert.Contains("TitleText: Click to start", game.Screen);
+            Assert.False(GameRun.Get<LoadingManager>().loadingAssettBundles);
+
+            Object.Destroy(manager);
+            game.Run("frames 1");
+            Assert.Null(GameRun.Get<VoiceActingManager>().GetVoiceActorPerformance(0x65));
         }
     }
 
     [Theory]
-    [InlineData("Placeholder", true)]
-    [InlineData("Other", false)]
-    [InlineData(null, false)]
-    public void GetFromBundlesReturnsTheBundlesAssetByNameOrTheOriginal(string asset, bool found)
+    [InlineData("Placeholder", null, true)]
+    [InlineData("Other", null, false)]
+    [InlineData(null, null, false)]
+    [InlineData(null, "Placeholder", true)]
+    [InlineData("Other", "Placeholder", true)]
+    public void GetFromBundlesReturnsTheBundlesAssetByNameOrTheOriginal(string asset, string later, bool found)
     {
-        string data = asset == null ? DataWith(OnLinux) : DataWith(OnLinux, ("nudity", new[] { asset + ".png" }));
+        var bundles = new List<(string, string[])>();
+        if (asset != null) bundles.Add(("nudity", new[] { asset + ".png" }));
+        if (later != null) bundles.Add(("english_voice", new[] { later + ".png" }));
+        string data = DataWith(OnLinux, bundles.ToArray());
         using (var game = new GameRun(data))
         {
             game.Run("frames 10");
