@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Smooths mouse-drag motion into outputValue; a press is ignored while isBlocked, but holding and
-/// releasing are still tracked.
+/// Smooths mouse-drag motion into outputValue; a press is ignored while isBlocked, but a drag
+/// already under way is still tracked until release.
 /// </summary>
 public class ScreenDrag : MonoBehaviour {
 
@@ -39,7 +39,7 @@ public class ScreenDrag : MonoBehaviour {
 			StopDrag();
 		}
 
-		if(Input.GetMouseButton(0)){
+		if(Input.GetMouseButton(0) && leftButtonPressed){
 			pressedContinuusPlace = cam.ScreenToWorldPoint(Input.mousePosition);
 		}
 

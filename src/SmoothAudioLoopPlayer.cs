@@ -74,11 +74,10 @@ public class SmoothAudioLoopPlayer : MonoBehaviour {
     }
 
     public void SetVolumes() {
-        // An idle timer of -1 gives blend -0.5, so incomingTrack's volume goes below zero and
-        // currentTrack gets 1.5 times the setting before Unity clamps both.
-        float blend = timer / transitionTimeLength;
+        // An idle timer of -1 clamps to blend 0, so currentTrack plays at the setting alone.
+        float blend = Mathf.Clamp01(timer / transitionTimeLength);
         float compl = 1f - blend;
-        float fadeCompl = fadeSoundIfMenu ? menusTimer : 1f;
+        float fadeCompl = fadeSoundIfMenu ? 1f - menusTimer : 1f;
         incomingTrack.volume = blend * (smoothType == SmoothAudioType.Sound ? soundVolume.value : musicVolume.value) * fadeCompl;
         currentTrack.volume = compl * (smoothType == SmoothAudioType.Sound ? soundVolume.value : musicVolume.value) * fadeCompl;
     }

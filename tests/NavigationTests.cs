@@ -176,7 +176,11 @@ public class NavigationTests
             Assert.Equal(6f, cam.orthographicSize, 2);
             Assert.InRange(wheel.currentScrollWheelValue, 0.95f, 1f);
 
-            game.Run("mouse 900 500", "hold Mouse0", "mouse 1000 500", "mouse 1100 500", "frames 3");
+            drag.isBlocked = true;
+            game.Run("mouse 900 500", "hold Mouse0", "mouse 1000 500", "frames 3");
+            Assert.Equal(Vector2.zero, drag.outputValue);
+            drag.isBlocked = false;
+            game.Run("release Mouse0", "mouse 900 500", "hold Mouse0", "mouse 1000 500", "mouse 1100 500", "frames 3");
             Assert.True(drag.outputValue.x > 0);
             game.Run("release Mouse0", "wait 3");
             Assert.Equal(0, drag.outputValue.x, 3);
@@ -218,10 +222,10 @@ public class NavigationTests
             SmoothAudioLoopPlayer music = GameObject.Find("MusicPlayer").GetComponent<SmoothAudioLoopPlayer>();
             SmoothAudioLoopPlayer menu = GameObject.Find("MenuMusicPlayer").GetComponent<SmoothAudioLoopPlayer>();
             AudioSource current = (AudioSource)GameScene.GetField(music, "currentTrack"), incoming = (AudioSource)GameScene.GetField(music, "incomingTrack");
-            Assert.Equal(0f, ((AudioSource)GameScene.GetField(menu, "currentTrack")).volume);
+            Assert.Equal(0.8f, ((AudioSource)GameScene.GetField(menu, "currentTrack")).volume, 3);
             game.Run("key Escape", "mouse 950 0", "down MusicVolumeSlider", "wait 1.1");
-            Assert.Equal(0.6f, current.volume, 3);
-            Assert.Equal(0.4f, ((AudioSource)GameScene.GetField(menu, "currentTrack")).volume, 3);
+            Assert.Equal(0.4f, current.volume, 3);
+            Assert.Equal(0f, ((AudioSource)GameScene.GetField(menu, "currentTrack")).volume);
 
             AudioClip clip = AudioClip.Create("Next", 441000, 1, 44100, false);
             music.StartClip(clip);
@@ -232,7 +236,7 @@ public class NavigationTests
             Assert.Same(clip, current.clip);
             Assert.Null(incoming.clip);
             game.Run("press Resume", "wait 1.1");
-            Assert.Equal(0f, ((AudioSource)GameScene.GetField(menu, "currentTrack")).volume);
+            Assert.Equal(0.4f, ((AudioSource)GameScene.GetField(menu, "currentTrack")).volume, 3);
         }
     }
 
