@@ -26,13 +26,8 @@ public class UIRaycast : MonoBehaviour
         // With no hits the list becomes null; a non-null but empty list is never produced.
         if (results == null || results.Count == 0)
         {
-            // If it was already null, execution falls through and a new empty list is assigned, so
-            // null and empty alternate frame to frame while nothing is hit.
-            if (this.currentRaycastLayer != null)
-            {
-                this.currentRaycastLayer = null;
-                return;
-            }
+            this.currentRaycastLayer = null;
+            return;
         }
 
         this.currentRaycastLayer = new List<int>();

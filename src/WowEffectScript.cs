@@ -22,6 +22,12 @@ public class WowEffectScript : MonoBehaviour
         EvaluateTime(0f);
     }
 
+    void OnDestroy()
+    {
+        // The copy made in Start belongs to this object alone, so it goes with it.
+        Destroy(_wowMaterial);
+    }
+
     // Update is called once per frame
     void Update()
     {
