@@ -139,9 +139,9 @@ public class DialogueDiagnosticsManager : MonoBehaviour
 
         currentMessage = _dialogueCore.GetMonoMessage(_diagnosticsSave.currentlySelectedSignature);
         // The first message after the graph start is the fallback selection when the saved
-        // signature no longer resolves.
+        // signature no longer resolves; a start that leads to no message leaves none selected.
         var firstMono = ((currentGraph.GetStart() as DialogueNode).GetNextDialogueNode() as MonoMessage);
-        if (currentMessage == null)
+        if (currentMessage == null && firstMono != null)
         {
             _diagnosticsSave.currentlySelectedSignature = firstMono.id.ToSignature();
             currentMessage = _dialogueCore.GetMonoMessage(_diagnosticsSave.currentlySelectedSignature);
@@ -180,7 +180,7 @@ public class DialogueDiagnosticsManager : MonoBehaviour
                 diagScript.selectionMarker.SetActive(false);
 
                 // Only the button whose message matches the current selection shows the marker.
-                if (currentMessage.GetID() == mono.id) diagScript.selectionMarker.SetActive(true);
+                if (currentMessage != null && currentMessage.GetID() == mono.id) diagScript.selectionMarker.SetActive(true);
             }
         }
     }

@@ -71,9 +71,10 @@ public class DialogueSave : MonoBehaviour
 		if (currentlySelectedLevel.value.Length < 3) {
 			currentlySelectedLevel.value = "A 0 0";
 		}
-		// A name with no definition also falls back to the start level.
+		// A name with no definition also falls back to the start level, as does "Finished" when no
+		// level is available.
 		currentDef = gatheredLevels.GetLevelDef(currentlySelectedLevel.value);
-		if(currentDef == null)
+		if(currentDef == null && (String.CompareOrdinal(currentlySelectedLevel.value, "Finished") != 0 || _levelManager.GetListOfAvailableLevels().Count == 0))
         {
 			Debug.LogError(currentlySelectedLevel.value + " this level does not have a graph, reverting to start level");
 			currentDef = gatheredLevels.GetLevelDef("A 0 0");
@@ -86,12 +87,12 @@ public class DialogueSave : MonoBehaviour
 			LevelDefinition firstAvailableLevelDefinition = _levelManager.GetListOfAvailableLevels()[0];
 			Debug.Log("Previously all levels have been finished but there is new one available this time around = "+firstAvailableLevelDefinition.name);
 			currentlySelectedLevel.value = firstAvailableLevelDefinition.name;
+			currentDef = firstAvailableLevelDefinition;
 		}
 		Debug.Log("Currently selected level is: " + currentlySelectedLevel.value);
 
-		// Matches by Contains, so "A 0 0" would also match "A 0 01"; the first hit wins. The
-		// result is null if no entry matches.
-		currentlevelPers = levelsPersData.LevelPers.Where(p => p.name.Contains(currentlySelectedLevel.value)).FirstOrDefault();
+		// Matches the exact name, ordinally. The result is null if no entry matches.
+		currentlevelPers = levelsPersData.LevelPers.Where(p => String.CompareOrdinal(p.name, currentlySelectedLevel.value) == 0).FirstOrDefault();
 		
 		currentGraph = currentDef.conversationGraph;
 		Debug.Log("refresh save data from " + currentDef.name);
@@ -142,6 +143,8 @@ public class DialogueSave : MonoBehaviour
 		}
 
 		MonoMessage mm = startNode as MonoMessage;
+		// A start that leads to no message (an answer or any other node) leaves no current message.
+		if (mm == null) return null;
 
 		currentlevelPers.monoMessageID = mm.id.ToSignature();
 		Debug.Log("start message: " + mm.id.ToSignature());

@@ -223,6 +223,27 @@ public class DialogueTests
         }
     }
 
+    [Fact]
+    public void ALevelWhoseStartLeadsToAnAnswerStillLoads()
+    {
+        using (GameRun game = Begin())
+        {
+            DTSGraph graph = Content.levels[1].conversationGraph;
+            Start start = graph.AddNode<Start>();
+            graph.nodes.Remove(start);
+            graph.nodes.Insert(0, start);
+            start.GetOutputPort("exit").Connect(graph.AddNode<Answer>().GetInputPort("enter"));
+            ToAnswers(game);
+            game.Run("press Answer 3", "wait 1", "click", "wait 1", "press WhatNow 1", "wait 2");
+            Assert.Equal("A 0 1", Save.currentDef.name);
+            Assert.Null(Save.currentMonoMessage);
+            Assert.Contains("Log: Refreshing level A 0 1", game.Log);
+            Content.diagnosticsSave.currentlySelectedLevel = "A 0 1";
+            GameRun.Get<DialogueDiagnosticsManager>().Refresh();
+            Assert.Equal("A 0 1", GameRun.Get<DialogueDiagnosticsManager>().headerText.text);
+        }
+    }
+
     [Theory]
     [InlineData(false, 1)]
     [InlineData(true, 0)]

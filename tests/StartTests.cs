@@ -75,4 +75,21 @@ public class StartTests
             Assert.Equal(GameRun.Get<DialogueSave>().currentGraph.GetStart().GetNextDialogueNode(), GameRun.Get<DialogueSave>().currentMonoMessage);
         }
     }
+
+    [Fact]
+    public void ASaveWithEveryLevelFinishedResumesAtTheFirstLevelAvailableNow()
+    {
+        using (var game = new GameRun())
+        {
+            game.Run("frames 10", "press ContinueLastSave", "wait 1");
+            GameRun.Get<DialogueSave>().currentlySelectedLevel.value = "Finished";
+            GameRun.Get<LevelManager>().unlockedLevels.value.Add("A 0 0");
+            Host.Quit();
+
+            game.Start();
+            game.Run("frames 10", "press ContinueLastSave", "wait 1");
+            Assert.Equal("A 0 1", GameRun.Get<DialogueSave>().currentDef.name);
+            Assert.Equal("A 0 1", GameRun.Get<DialogueSave>().currentlySelectedLevel.value);
+        }
+    }
 }
