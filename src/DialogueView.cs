@@ -131,8 +131,9 @@ public class DialogueView : MonoBehaviour
         float algebraicZoomOfScrollWheel = scrollWheelController.GetCurrentZoomValue();
 
         // While the nudity bundle is absent, SFW-locked levels reset their camera every frame and
-        // zoom is forced to the level's start zoom, so saved pan and scroll are overridden.
-        if (dialogueSave.currentDef.viewLockedinSFW && !_assetBundleImportManager.IsLoaded(AssetBundleEnum.nudity))
+        // zoom is forced to the level's start zoom, so saved pan and scroll are overridden. Before the
+        // import manager is found, safe mode counts as off, as in RefreshLevel.
+        if (dialogueSave.currentDef.viewLockedinSFW && _assetBundleImportManager && !_assetBundleImportManager.IsLoaded(AssetBundleEnum.nudity))
         {
             dialogueSave.currentDef.ResetCamera();
             algebraicZoomOfScrollWheel = scrollWheelController.GetHardValue((int)dialogueSave.currentDef.startViewData.z);
@@ -278,6 +279,9 @@ public class DialogueView : MonoBehaviour
         var smallerDimensionForScale = Mathf.Min(width,height);
         backdropTextureAspect = new Vector2((float)width / smallerDimensionForScale,
             (float)height / smallerDimensionForScale);
+
+        // The backdrop spans its aspect in world units, matching the plane scale set below.
+        backdropSizeInWorld = new Vector2(backdropTextureAspect.x, backdropTextureAspect.y);
         
         bool safeModeActivated = false;
         // Before the import manager is found, safe mode counts as off.
@@ -303,9 +307,6 @@ public class DialogueView : MonoBehaviour
             var algebraicZoomOfScrollWheel = scrollWheelController.GetCurrentZoomValue();
             RefreshCameraAspect(algebraicZoomOfScrollWheel);
         }
-
-        // The backdrop spans its aspect in world units, matching the plane scale set below.
-        backdropSizeInWorld = new Vector2(backdropTextureAspect.x, backdropTextureAspect.y);
 
         
         backdropPlane.gameObject.SetActive(true);
@@ -391,15 +392,14 @@ public class DialogueView : MonoBehaviour
 
     public void ShowCharacterFromSaveData(bool hardRefresh)
     {
-        int index = DefInt3Helper.GetInt3FromDef(dialogueSave.currentDef).x;
+        int index = dialogueSave.currentDef.indexOfCharacter == -1 ? DefInt3Helper.GetInt3FromDef(dialogueSave.currentDef).x : dialogueSave.currentDef.indexOfCharacter;
         if (hardRefresh)
         {
             HideAllCharacters();
         }
         
-        // The bounds check allows for indexOfCharacter, but the child fetched below always uses
-        // index.
-        if((dialogueSave.currentDef.indexOfCharacter == -1 ? index : dialogueSave.currentDef.indexOfCharacter) >= parentOfCharacterPrefabs.transform.childCount)
+        // The level's indexOfCharacter, when set, picks the character in place of its letter.
+        if(index >= parentOfCharacterPrefabs.transform.childCount)
         {
             Debug.LogError("This should not happen");
             return;
@@ -422,7 +422,7 @@ public class DialogueView : MonoBehaviour
 
     public void ChangeCharacterAnimToHappyOrSad(bool happy)
     {
-        int index = DefInt3Helper.GetInt3FromDef(dialogueSave.currentDef).x;
+        int index = dialogueSave.currentDef.indexOfCharacter == -1 ? DefInt3Helper.GetInt3FromDef(dialogueSave.currentDef).x : dialogueSave.currentDef.indexOfCharacter;
         parentOfCharacterPrefabs.transform.GetChild(index).GetChild(0).GetComponent<Live2DCharacterSolver>().Refresh(happy ? 0 : 5);
     }
 

@@ -69,7 +69,7 @@ public class MouseDrag : MonoBehaviour
         // frame.
         if (_dialogueSave.currentDef != null)
             if (_dialogueSave.currentDef.viewLockedinSFW)
-                if (_assetBundleImportManager.IsLoaded(AssetBundleEnum.nudity) == false)
+                if (_assetBundleImportManager && _assetBundleImportManager.IsLoaded(AssetBundleEnum.nudity) == false)
                 {
                     dragX = 0;
                     dragY = 0;

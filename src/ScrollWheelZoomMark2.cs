@@ -57,7 +57,7 @@ public class ScrollWheelZoomMark2 : MonoBehaviour {
 		if(_dialogueSave.currentDef != null) {
 			// Views locked to the safe variant take their zoom from the definition's start view
 			// and skip the tween, so the value jumps there.
-			if(_dialogueSave.currentDef.viewLockedinSFW && !_assetBundleImportManager.IsLoaded(AssetBundleEnum.nudity)){
+			if(_dialogueSave.currentDef.viewLockedinSFW && _assetBundleImportManager && !_assetBundleImportManager.IsLoaded(AssetBundleEnum.nudity)){
 				currentScrollWheelValue = Mathf.Lerp(maxMinFinalValue.x, maxMinFinalValue.y, Curve.Evaluate(_dialogueSave.currentDef.startViewData.z / maxZoomStep));
 					return;
 			}

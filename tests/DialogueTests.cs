@@ -81,6 +81,18 @@ public class DialogueTests
     }
 
     [Fact]
+    public void ALevelsCharacterIndexPicksTheCharacterShown()
+    {
+        using (GameRun game = Begin())
+        {
+            Save.currentDef.indexOfCharacter = 1;
+            game.Run("menu DialogueView RefreshDebug");
+            Assert.NotNull(GameObject.Find("Sara Model"));
+            Assert.Null(GameObject.Find("Tami Model"));
+        }
+    }
+
+    [Fact]
     public void AnswersJob_OneButtonPerAnswerAndTheChosenBranchWithAHalfSecondCooldown()
     {
         using (GameRun game = Begin())

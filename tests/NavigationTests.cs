@@ -117,6 +117,23 @@ public class NavigationTests
     }
 
     [Fact]
+    public void ALevelLockedInSfwViewZoomsAndPansBeforeTheImportManagerIsFound()
+    {
+        using (var game = InLevel())
+        {
+            Object.Destroy(GameRun.Get<AssetBundleImportManager>());
+            game.Run("frames 1");
+            Save.currentDef.viewLockedinSFW = true;
+            int step = Save.currentZoom;
+            Save.currentlevelPers.cameraPosX = 0.5f;
+            game.Run("scroll -1", "wait 2");
+            Assert.Equal(Mathf.Lerp(0.3f, 1f, (step + 1) / 6f), Zoom, 3);
+            Assert.Equal(0.5f, GameObject.Find("CameraMover").transform.position.x, 3);
+            Assert.DoesNotContain(game.Log, l => l.StartsWith("Exception"));
+        }
+    }
+
+    [Fact]
     public void TheEntrySweepPlaysOnlyAtALevelsFirstOpeningAndEndsInATransition()
     {
         using (var game = InLevel(wait: 1))
