@@ -142,7 +142,7 @@ public class AbilityHub : MonoBehaviour {
     public void LogDialogueStats() {
         // Parameter types must stay below 10, or the counters throw.
         int[] total = new int[10];
-        int[,] perCharacter = new int[10, 10];
+        int[,] perCharacter = new int[21, 10];
         int cnt = 0;
         string logf = "Uses of abilities\n\nTotal used:\n\n";
         

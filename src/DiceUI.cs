@@ -158,6 +158,7 @@ public class DiceUI : MonoBehaviour
         // 0.3.
         timer = 0.01f;
         finishTimer = 0f;
+        sequenceConcludedWithThisNode = null;
         diceEmergeSound.Play();
         aleaIactaEst = false;
         LanguageRefresh();
@@ -181,7 +182,8 @@ public class DiceUI : MonoBehaviour
     [SerializeField] private GameObject _perkReminderPrefab;
 
     /// <summary>
-    /// Before the result this rolls; more than 0.6 seconds after the result it ends the test early.
+    /// Before the result this rolls; more than 0.6 seconds after the result, once its outcome is
+    /// set, it ends the test early.
     /// </summary>
     public void ContinueButtonPressed()
     {
@@ -191,7 +193,7 @@ public class DiceUI : MonoBehaviour
             Debug.Log("roll");
             RollButton();
         }
-        if (finishTimer > 0.6)
+        if (finishTimer > 0.6 && sequenceConcludedWithThisNode)
         {
             Debug.Log("finish dice roll");
             ConcludeAnimation();

@@ -1,4 +1,5 @@
 // Dialogue, answers and d20 dice tests, as a player drives them through the example's scene.
+using System.Linq;
 using BigOS.Localization;
 using BigOS.Localization.DialogueSystem;
 using Steamworks;
@@ -302,6 +303,34 @@ public class DialogueTests
             Assert.Equal(Sig(success ? 105u : 106u), Line);
             Assert.Equal(shown == 20, big);
             Assert.Equal(success ? 0 : 5, anim);
+        }
+    }
+
+    [Fact]
+    public void ContinueDuringThePerkBonusWaitsForTheOutcome()
+    {
+        using (GameRun game = Begin())
+        {
+            for (int i = 0; i < 2; i++) GameRun.Get<SkillTreeManager>().SkillLevel.value[i] = 1;
+            game.Run("press Perks");
+            ToAnswers(game);
+            game.Run("press Answer 2", "wait 0.4");
+            Face(6);
+            game.Run("press Roll", "wait 3.1", "press DiceContinue");
+            Assert.True(Dice.activated);
+            game.Run("wait 3");
+            Assert.Equal(Sig(105), Line);
+        }
+    }
+
+    [Fact]
+    public void DialogueStatsCountDiceTestsInAGraphOfAnyListedLetter()
+    {
+        using (GameRun game = new GameRun())
+        {
+            Content.graphs.First(g => g.name == "B 0 0").name = "U 0 0";
+            game.Run("press Dialogue Stats");
+            Assert.Contains(game.Log, l => l.StartsWith("Log: Uses of abilities") && l.Contains("U 0 0 \"The Beach\" total: 1 Courage"));
         }
     }
 
