@@ -61,9 +61,8 @@ public class DefInt3Helper : MonoBehaviour
 
     public Int3 GetInt3FromDef(string name)
     {
-        // Unanchored and single digit per part: "A 1 2" gives (0,1,2); a part of 10 or more does
-        // not match this pattern and can be misread.
-        var rgx = "[A-Z] \\d \\d( [a-z])?";
+        // Unanchored, one or more digits per part: "A 1 2" gives (0,1,2), "A 10 2" gives (0,10,2).
+        var rgx = "[A-Z] \\d+ \\d+( [a-z])?";
         if (System.Text.RegularExpressions.Regex.IsMatch(name, rgx))
         {
             var firstLetter = name[0]; // A

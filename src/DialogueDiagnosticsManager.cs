@@ -97,11 +97,10 @@ public class DialogueDiagnosticsManager : MonoBehaviour
     public void PressingLeft()
     {
         Debug.Log("PressingLeft()");
-        // If currentGraph is not in the filtered list, IndexOf gives -1 and the else branch steps
-        // to -1, which is out of range.
+        // If currentGraph is not in the filtered list, IndexOf gives -1, which also steps to the last.
         var index = allDialogueGraphs.IndexOf(currentGraph);
         // Wraps from the first graph to the last.
-        if (index == 0)
+        if (index <= 0)
             index = allDialogueGraphs.Count - 1;
         else
             index--;

@@ -24,12 +24,12 @@ public class EmojiImageDefinitions : ScriptableObject
     }
 
     /// <summary>
-    /// Puts the generated images with ids 0..n-1 first and the injected images after them. The
-    /// source list is null here, so the loop's Count throws.
+    /// Puts the generated images with ids 0..n-1 first and the injected images after them. No
+    /// source of generated sprites is given, so only the injected images are listed.
     /// </summary>
     void GenerateHyperImageList()
     {
-        List<Sprite> auxAssetContainer = null;
+        List<Sprite> auxAssetContainer = new List<Sprite>();
         hyperImages = new List<HyperImage>();
         for (int i = 0; i < auxAssetContainer.Count; i++)
         {

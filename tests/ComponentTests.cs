@@ -49,6 +49,10 @@ public class ComponentTests
             Host.Frame();
             Assert.Equal("no icons here", emoji.GetComponent<Text>().text);
             Assert.Empty(Icons(emoji));
+
+            EmojiImageManager.Definitions.allHyperImages.Clear();
+            EmojiImageManager.Definitions.Trigger();
+            Assert.Equal(EmojiImageManager.Definitions.injectedHyperImages, EmojiImageManager.Definitions.allHyperImages);
         }
     }
 
@@ -123,6 +127,11 @@ public class ComponentTests
             game.Run("press Diagnostics Right");
             Assert.Equal("A 0 0", diag.headerText.text);
             game.Run("press Diagnostics Right", "press Diagnostics Right");
+            Assert.Equal("B 0 0", diag.headerText.text);
+
+            Content.diagnosticsSave.currentlySelectedLevel = "A 1 0";
+            diag.Refresh();
+            game.Run("press Diagnostics Left");
             Assert.Equal("B 0 0", diag.headerText.text);
         }
     }
