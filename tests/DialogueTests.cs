@@ -1,4 +1,5 @@
 // Dialogue, answers and d20 dice tests, as a player drives them through the example's scene.
+using System.Linq;
 using BigOS.Localization;
 using BigOS.Localization.DialogueSystem;
 using Steamworks;
@@ -77,6 +78,18 @@ public class DialogueTests
             Assert.Contains("AnonText: I come here every morning.", game.Screen);
             Assert.DoesNotContain("GirlText:", game.Screen);
             Assert.Contains("ACHIEVEMENT_1", SteamClientStandIn.Unlocked);
+        }
+    }
+
+    [Fact]
+    public void ALevelsCharacterIndexPicksTheCharacterShown()
+    {
+        using (GameRun game = Begin())
+        {
+            Save.currentDef.indexOfCharacter = 1;
+            game.Run("menu DialogueView RefreshDebug");
+            Assert.NotNull(GameObject.Find("Sara Model"));
+            Assert.Null(GameObject.Find("Tami Model"));
         }
     }
 
@@ -223,6 +236,27 @@ public class DialogueTests
         }
     }
 
+    [Fact]
+    public void ALevelWhoseStartLeadsToAnAnswerStillLoads()
+    {
+        using (GameRun game = Begin())
+        {
+            DTSGraph graph = Content.levels[1].conversationGraph;
+            Start start = graph.AddNode<Start>();
+            graph.nodes.Remove(start);
+            graph.nodes.Insert(0, start);
+            start.GetOutputPort("exit").Connect(graph.AddNode<Answer>().GetInputPort("enter"));
+            ToAnswers(game);
+            game.Run("press Answer 3", "wait 1", "click", "wait 1", "press WhatNow 1", "wait 2");
+            Assert.Equal("A 0 1", Save.currentDef.name);
+            Assert.Null(Save.currentMonoMessage);
+            Assert.Contains("Log: Refreshing level A 0 1", game.Log);
+            Content.diagnosticsSave.currentlySelectedLevel = "A 0 1";
+            GameRun.Get<DialogueDiagnosticsManager>().Refresh();
+            Assert.Equal("A 0 1", GameRun.Get<DialogueDiagnosticsManager>().headerText.text);
+        }
+    }
+
     [Theory]
     [InlineData(false, 1)]
     [InlineData(true, 0)]
@@ -269,6 +303,34 @@ public class DialogueTests
             Assert.Equal(Sig(success ? 105u : 106u), Line);
             Assert.Equal(shown == 20, big);
             Assert.Equal(success ? 0 : 5, anim);
+        }
+    }
+
+    [Fact]
+    public void ContinueDuringThePerkBonusWaitsForTheOutcome()
+    {
+        using (GameRun game = Begin())
+        {
+            for (int i = 0; i < 2; i++) GameRun.Get<SkillTreeManager>().SkillLevel.value[i] = 1;
+            game.Run("press Perks");
+            ToAnswers(game);
+            game.Run("press Answer 2", "wait 0.4");
+            Face(6);
+            game.Run("press Roll", "wait 3.1", "press DiceContinue");
+            Assert.True(Dice.activated);
+            game.Run("wait 3");
+            Assert.Equal(Sig(105), Line);
+        }
+    }
+
+    [Fact]
+    public void DialogueStatsCountDiceTestsInAGraphOfAnyListedLetter()
+    {
+        using (GameRun game = new GameRun())
+        {
+            Content.graphs.First(g => g.name == "B 0 0").name = "U 0 0";
+            game.Run("press Dialogue Stats");
+            Assert.Contains(game.Log, l => l.StartsWith("Log: Uses of abilities") && l.Contains("U 0 0 \"The Beach\" total: 1 Courage"));
         }
     }
 
