@@ -125,11 +125,11 @@ public class AssetBundleImportManager : MonoBehaviour
     /// is not fixed.
     /// </summary>
     [ContextMenu("Load")]
-    IEnumerator ReloadAssetData(string pcName, string linuxName, int nrOfAsset, ExpectedAssetBundle ex)
+    IEnumerator ReloadAssetData(string pcName, string linuxName, int indexOfBundle, ExpectedAssetBundle requestedBundle)
     {
         Debug.Log("loading asset bundle " + pcName);
         AssetBundle _bundle = null;
-        ExpectedAssetBundle expectedBundle = expectedBundles[nrOfAsset];
+        ExpectedAssetBundle expectedBundle = expectedBundles[indexOfBundle];
 
         _bundle = expectedBundle.assetBundle;
             string _path = Application.dataPath;
@@ -153,7 +153,7 @@ public class AssetBundleImportManager : MonoBehaviour
                 {
 
                     Debug.Log("Could not locate ASSET: " + _name);
-                    if (ex.typeOfBundle == ExpectedAssetBundle.TypeOfBundle.audio)
+                    if (requestedBundle.typeOfBundle == ExpectedAssetBundle.TypeOfBundle.audio)
                     {
                         // A missing audio bundle lowers the expected audio total so the remaining
                         // ones can still reach the all-audio-loaded count. It leaves processed
@@ -168,7 +168,7 @@ public class AssetBundleImportManager : MonoBehaviour
                     // Raises the loading flag that LoadingManager polls to show its spinner; the
                     // flag is cleared once no bundle is loading any more.
                     loadingBundles++;
-                    if ((bool)loadingManager)
+                    if (loadingManager)
                     {
                         loadingManager.loadingAssettBundles = true;
                      
@@ -216,7 +216,7 @@ public class AssetBundleImportManager : MonoBehaviour
 
         Debug.Log("finished loading asset bundle: " + pcName + " in " + Time.timeSinceLevelLoad + " seconds");
         // A single shared flag, so the loader is hidden only when no other bundle is still loading.
-        if ((bool)loadingManager && loadingBundles == 0)
+        if (loadingManager && loadingBundles == 0)
         {
             loadingManager.loadingAssettBundles = false;
         }
@@ -285,8 +285,8 @@ public class AssetBundleImportManager : MonoBehaviour
         }
         return t;
     }
-    public bool IsLoaded(AssetBundleEnum ass)
+    public bool IsLoaded(AssetBundleEnum assetEnum)
     {
-        return expectedBundles[ass.GetIndex()].loaded;
+        return expectedBundles[assetEnum.GetIndex()].loaded;
     }
 }
