@@ -149,17 +149,17 @@ public class AchievementManager : MonoBehaviour
 
     public bool SeeIfAllAchievementsHaveTheirSprites()
     {
-        int result = 0;
+        int withoutTexture = 0;
         foreach (Achievement item in Achievements)
         {
             if(item.steamTexture == null)
             {
-                result++;
+                withoutTexture++;
             }    
         }
 
-        Debug.Log("achievements without steam texture = " + result.ToString());
-        if(result == 0)
+        Debug.Log("achievements without steam texture = " + withoutTexture.ToString());
+        if(withoutTexture == 0)
         {
             return true;
         } 
@@ -195,17 +195,17 @@ public class AchievementManager : MonoBehaviour
         }
     }
 
-    public void InjectAchTexture(Texture2D tex, int id)
+    public void InjectAchTexture(Texture2D tex, int index)
     {
         // -1 means no icon handle was obtained. The sprite stays null, so Populate asks again on
         // its next pass.
-        if (id < 0)
+        if (index < 0)
         {
             Debug.Log("Achievement image not found");
             return;
         }
 
-        Achievements[id].steamTexture = ConvertTextureToSprite(tex);
+        Achievements[index].steamTexture = ConvertTextureToSprite(tex);
     }
 
     public static Sprite ConvertTextureToSprite(Texture2D tex)

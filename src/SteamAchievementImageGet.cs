@@ -7,7 +7,7 @@ using Steamworks;
 /// </summary>
 public class SteamAchievementImageGet
 {
-    public static void GetAchievementIcon(System.Action<Texture2D, int> callback, string achievementId, int id)
+    public static void GetAchievementIcon(System.Action<Texture2D, int> callback, string achievementId, int index)
     {
         // Get achievement icon handle
         int iconHandle = 0;
@@ -41,7 +41,7 @@ public class SteamAchievementImageGet
             texture.LoadRawTextureData(image);
 
             // Flip image and return the texture through the callback method
-            callback.Invoke(SteamGetAvatarImage.FlipTexture(texture),id);
+            callback.Invoke(SteamGetAvatarImage.FlipTexture(texture),index);
         }
     }
 }
