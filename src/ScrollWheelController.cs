@@ -40,14 +40,13 @@ public class ScrollWheelController : MonoBehaviour {
 		// into range.
 		currentDistance = Mathf.Clamp(currentDistance, 0, maxValue);
 	
-		float currentHardValue = GetHardValue();
-		currentScrollWheelValue = BIGosUtils.SimpleTween(currentHardValue, currentScrollWheelValue, speed);
+		currentScrollWheelValue = BIGosUtils.SimpleTween(GetHardValue(), currentScrollWheelValue, speed);
 		
 	}
 
 	public float GetHardValue() {
 		// For example, 5 of 10 steps gives 0.5; maxValue must not be zero.
-		return (float)currentDistance/(float)maxValue;
+		return (float)currentDistance/maxValue;
 	}
 
 	public void SetBlock(bool activeBlock) {
@@ -55,7 +54,7 @@ public class ScrollWheelController : MonoBehaviour {
 	}
 
 	public float GetZoomDistanceFraction() {
-		return (float)currentDistance / (float)maxValue;
+		return (float)currentDistance / maxValue;
 	}
 
 }

@@ -92,7 +92,7 @@ public class ScrollWheelZoomMark2 : MonoBehaviour {
 
 	public float GetHardValue(int currentZoom) {
 		// For example, step 3 of 6 gives 0.5 before the curve; maxZoomStep must not be zero.
-		return (float)currentZoom/(float)maxZoomStep;
+		return (float)currentZoom/maxZoomStep;
 	}
 
 	public void SetBlock(bool activeBlock) {
