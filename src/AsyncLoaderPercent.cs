@@ -51,9 +51,9 @@ public class AsyncLoaderPercent : MonoBehaviour
 
             standingProgress = loadingCurve.Evaluate(standingProgress);
             //We show it via text ( this can  be made via Slider per example (It's your imagination)
-            float percent01 = (int)(standingProgress* 100f);
+            float wholePercent = (int)(standingProgress* 100f);
 
-            percent.text = " " + percent01 + "%";
+            percent.text = " " + wholePercent + "%";
 
             // The sound only plays when the shaped value changes, not on every frame.
             if(deltaFillAmount != standingProgress)
@@ -70,9 +70,9 @@ public class AsyncLoaderPercent : MonoBehaviour
     public void PlayAudioPop(float progress)
     {
         // Pitch rises from 1 at zero progress to 3 at full progress.
-        float pitchit = progress*2;
-        pitchit = pitchit + 1;
-        loadSound.pitch = pitchit;
+        float pitch = progress*2;
+        pitch = pitch + 1;
+        loadSound.pitch = pitch;
         // Very small values below 0.02 change the pitch but stay silent.
         if(progress > 0.02f)
         {

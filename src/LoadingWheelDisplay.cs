@@ -26,8 +26,8 @@ public class LoadingWheelDisplay : MonoBehaviour
 
         // The main ring turns at `speed` degrees per second; the default 40 makes one turn every 9
         // s.
-        var trans = Time.timeSinceLevelLoad * speed % 360;
-        revolutionmainRect.rotation = Quaternion.Euler(0, 0, trans);
+        var mainAngle = Time.timeSinceLevelLoad * speed % 360;
+        revolutionmainRect.rotation = Quaternion.Euler(0, 0, mainAngle);
         if (revolution1 > 1)
         {
             revolution1 -= 1;
@@ -38,7 +38,7 @@ public class LoadingWheelDisplay : MonoBehaviour
         }
         fillImage.fillAmount = revolution1;
         // The filled arc rotates with the main ring, plus its own turn from the curve.
-        revolution1Rect.rotation = Quaternion.Euler(0, 0, revolution1 * 360 + trans);
+        revolution1Rect.rotation = Quaternion.Euler(0, 0, revolution1 * 360 + mainAngle);
 
     }
 }

@@ -21,9 +21,9 @@ public class SwitchLanguageBasedOnSteamAtFirstRun : MonoBehaviour {
 
         // Steam returns its API language codes, such as "schinese" or "koreana", not ISO codes,
         // and the cases below must match them exactly.
-        string steam1ID = SteamApps.GetCurrentGameLanguage();
-        Debug.Log("Detected steam language as: " + steam1ID);
-        switch (steam1ID) {
+        string steamLanguage = SteamApps.GetCurrentGameLanguage();
+        Debug.Log("Detected steam language as: " + steamLanguage);
+        switch (steamLanguage) {
             case "english":
                 Debug.Log("set language to english");
                 steamBaseLanguage = (int)SupportedLanguage.English;

@@ -94,9 +94,9 @@ public class TransitionQuadAnim : MonoBehaviour
             t += Time.deltaTime;
             // The animated float goes from 1 to 0 over transitionTime. It can dip slightly below 0
             // on the last frame, and a transitionTime of 0 skips the loop entirely.
-            float temp = t / transitions[index].transitionTime;
+            float progress = t / transitions[index].transitionTime;
             
-            transitionMaterial.SetFloat(nameOfAnimatedFloat, 1-temp);
+            transitionMaterial.SetFloat(nameOfAnimatedFloat, 1-progress);
             yield return null;
         }
         
@@ -105,9 +105,9 @@ public class TransitionQuadAnim : MonoBehaviour
     public void SleepCameraForOneFrame()
     {
         gameCamera.enabled = false;
-        StartCoroutine(SelectNearestAvailableNextFrame());
+        StartCoroutine(WakeCameraAtEndOfFrame());
     }
-    IEnumerator SelectNearestAvailableNextFrame()
+    IEnumerator WakeCameraAtEndOfFrame()
     {
         yield return new WaitForEndOfFrame();
         gameCamera.enabled = true;

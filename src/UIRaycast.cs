@@ -34,8 +34,7 @@ public class UIRaycast : MonoBehaviour
 
         for(int i=0; i<results.Count; i++)
         {
-            var result = results[i];
-            this.currentRaycastLayer.Add(result.gameObject.layer);
+            this.currentRaycastLayer.Add(results[i].gameObject.layer);
         }
     }
 
@@ -45,9 +44,9 @@ public class UIRaycast : MonoBehaviour
         // Throws if there is no current EventSystem.
         PointerEventData eventData = new PointerEventData(EventSystem.current);
         eventData.position = Input.mousePosition;
-        List<RaycastResult> raysastResults = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(eventData, raysastResults);
-        return raysastResults;
+        List<RaycastResult> raycastResults = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(eventData, raycastResults);
+        return raycastResults;
     }
 
 }

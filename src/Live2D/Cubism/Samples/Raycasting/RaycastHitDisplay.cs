@@ -48,10 +48,10 @@ namespace Live2D.Cubism.Samples.Raycasting
         private void DoRaycast()
         {
             // Setup Ray
-            Ray studyRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
             // Perform raycast
-            int hitCount = Raycaster.Raycast(studyRay, Results);
+            int hitCount = Raycaster.Raycast(ray, Results);
 
             // No hit? Show 0 hits.
             if (hitCount == 0)
