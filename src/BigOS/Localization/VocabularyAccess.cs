@@ -33,13 +33,13 @@ namespace BigOS.Localization
         }
         public string GetString<T>(T anyLocEnum, LocalizationLanguagesEnum language)
         {
-            System.Type g = anyLocEnum.GetType();
+            System.Type type = anyLocEnum.GetType();
 
 
             // A non-enum argument is only logged. The lookup below still runs.
-            if (!g.IsEnum)
+            if (!type.IsEnum)
             {
-                Debug.LogError($"{g}" + " was not passed to localization because it's a " + g + ". Enum was expected");
+                Debug.LogError($"{type}" + " was not passed to localization because it's a " + type + ". Enum was expected");
             }
 
             // The enum's category picks the category index and its value picks the entry,
@@ -93,8 +93,7 @@ namespace BigOS.Localization
 
         public string GetDialogueString(uint id, LocalizationLanguagesEnum language)
         {
-            var index = language.GetIndex();
-            return dialogueIDsSystem.GetContentByIdAndLanguage(id, index);
+            return dialogueIDsSystem.GetContentByIdAndLanguage(id, language.GetIndex());
         }
         /// <summary>
         /// Use if you want all entrie's directions or localized content
@@ -103,8 +102,7 @@ namespace BigOS.Localization
         /// <returns></returns>
         public DialogueEntry GetEntireDialogueEntry(uint id, LocalizationLanguagesEnum language)
         {
-            var index = language.GetIndex();
-            return dialogueIDsSystem.GetEntireDialogueEntry(id, index);
+            return dialogueIDsSystem.GetEntireDialogueEntry(id, language.GetIndex());
         }
         public DialLocEntry GetSourceDialogueEntry(uint id)
         {
@@ -115,8 +113,7 @@ namespace BigOS.Localization
         public string GetDialogueStringEnglish(uint id)
         {
             // Always asks for language index 0, whatever language is selected.
-            var ret = dialogueIDsSystem.GetContentByIdAndLanguage(id, 0);
-            return ret;
+            return dialogueIDsSystem.GetContentByIdAndLanguage(id, 0);
         }
 
         public List<string> GetNamesOfEntriesInCategory(LocalizationCategoriesEnum categoryEnum)
