@@ -4,8 +4,6 @@ using BigOS.SaveSystem;
 public class DogePersistenceInitialization : PersistenceInitializationExtension {
 	public override void InitializeExternal(DataContainer currentSlot) {
 		// A slot of another type gives null, which is passed to the base.
-		DataContainerGameplay dataContainerGameplay = currentSlot as DataContainerGameplay;
-
-		base.InitializeExternal(dataContainerGameplay);
+		base.InitializeExternal(currentSlot as DataContainerGameplay);
 	}
 }
