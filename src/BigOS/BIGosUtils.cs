@@ -15,10 +15,10 @@ namespace BigOS
         /// <summary>Destroys the active children; inactive ones (the templates callers hide) are kept.</summary>
         public static void DeleteAllChildren(GameObject parent)
         {
-            Transform t = parent.transform;
-            for (int i = t.childCount - 1; i >= 0; i--)
+            Transform parentTransform = parent.transform;
+            for (int i = parentTransform.childCount - 1; i >= 0; i--)
             {
-                GameObject child = t.GetChild(i).gameObject;
+                GameObject child = parentTransform.GetChild(i).gameObject;
                 if (child.activeSelf)
                     Object.Destroy(child);
             }
@@ -26,9 +26,9 @@ namespace BigOS
 
         public static void HideAllChildren(GameObject parent)
         {
-            Transform t = parent.transform;
-            for (int i = 0; i < t.childCount; i++)
-                t.GetChild(i).gameObject.SetActive(false);
+            Transform parentTransform = parent.transform;
+            for (int i = 0; i < parentTransform.childCount; i++)
+                parentTransform.GetChild(i).gameObject.SetActive(false);
         }
 
         public static int GetNextWrapperIndex<T>(List<T> list, int index)

@@ -13,31 +13,31 @@ namespace BigOS
 
         public GameObject GetObject()
         {
-            GameObject obj;
+            GameObject pooled;
             if (_free.Count > 0)
             {
-                obj = _free[_free.Count - 1];
+                pooled = _free[_free.Count - 1];
                 _free.RemoveAt(_free.Count - 1);
             }
             else
             {
-                obj = Instantiate(prefab, transform);
+                pooled = Instantiate(prefab, transform);
             }
-            obj.SetActive(true);
-            _held.Add(obj);
-            return obj;
+            pooled.SetActive(true);
+            _held.Add(pooled);
+            return pooled;
         }
 
         /// <summary>Deactivates every handed-out object and moves it back under the pool.</summary>
         public void ReleaseAllHeldObjects()
         {
-            foreach (GameObject obj in _held)
+            foreach (GameObject held in _held)
             {
-                if (!obj)
+                if (!held)
                     continue;
-                obj.SetActive(false);
-                obj.transform.SetParent(transform);
-                _free.Add(obj);
+                held.SetActive(false);
+                held.transform.SetParent(transform);
+                _free.Add(held);
             }
             _held.Clear();
         }
