@@ -80,14 +80,14 @@ public class LevelSelectorViewModel : MonoBehaviour
     void Start()
     {
         //refresh the int of current hash for button blueprint of folders being open
-        int fullNum = 0;
-        int curMult = 1;
-        foreach (bool obj in girlFolders.value)
+        int folderHash = 0;
+        int folderPosition = 1;
+        foreach (bool folderOpen in girlFolders.value)
         {
-            fullNum += obj == true ? curMult * 3 : 0;
-                curMult++;
+            folderHash += folderOpen == true ? folderPosition * 3 : 0;
+                folderPosition++;
         }
-        hashOfLevelfolders = fullNum;
+        hashOfLevelfolders = folderHash;
     }
 
     void Update()
@@ -194,7 +194,7 @@ public class LevelSelectorViewModel : MonoBehaviour
         int girlsDonePlusOne = 0;
 
         List<ButtonBlueprint> blueprints = new List<ButtonBlueprint>();
-        int conut = 0;
+        int createdCount = 0;
 
         AssetBundleImportManager _assetBundleImportManager = FindObjectOfType<AssetBundleImportManager>();
 
@@ -224,26 +224,26 @@ public class LevelSelectorViewModel : MonoBehaviour
                             if (addSpacingToFillLine == HowManyButtonsInARow)
                                 addSpacingToFillLine = 0;
 
-                            for (int cou = 0; cou < addSpacingToFillLine; cou++)
+                            for (int padding = 0; padding < addSpacingToFillLine; padding++)
                             {
-                                ButtonBlueprint buttonBlueprintFolder = new ButtonBlueprint();
-                                buttonBlueprintFolder.buttonType = ButtonBlueprint.PlatonicButtonType.empty;
-                                blueprints.Add(buttonBlueprintFolder);
+                                ButtonBlueprint emptyBlueprint = new ButtonBlueprint();
+                                emptyBlueprint.buttonType = ButtonBlueprint.PlatonicButtonType.empty;
+                                blueprints.Add(emptyBlueprint);
                             }
                         }
                     }
 
-                    ButtonBlueprint buttonBlueprintFolder1 = new ButtonBlueprint();
-                    buttonBlueprintFolder1.buttonType = ButtonBlueprint.PlatonicButtonType.folder;
-                    buttonBlueprintFolder1.girlOwner = girlNumber;
+                    ButtonBlueprint folderBlueprint = new ButtonBlueprint();
+                    folderBlueprint.buttonType = ButtonBlueprint.PlatonicButtonType.folder;
+                    folderBlueprint.girlOwner = girlNumber;
                     if (girlFolders != null && girlFolders.value != null && girlFolders.value.Count > 0 && girlNumber < girlFolders.value.Count)
                     {
-                        buttonBlueprintFolder1.folderIsOpen = girlFolders.value[girlNumber];
+                        folderBlueprint.folderIsOpen = girlFolders.value[girlNumber];
                     }
-                    buttonBlueprintFolder1.addressOfDef = DefInt3Helper.GetInt3FromDef(_unlockedLevelDefinitions[i]);
-                    blueprints.Add(buttonBlueprintFolder1);
+                    folderBlueprint.addressOfDef = DefInt3Helper.GetInt3FromDef(_unlockedLevelDefinitions[i]);
+                    blueprints.Add(folderBlueprint);
                     girlsDonePlusOne = girlNumber + 1;
-                    conut++;
+                    createdCount++;
                 }
 
 
@@ -259,11 +259,11 @@ public class LevelSelectorViewModel : MonoBehaviour
                     buttonBlueprint.addressOfDef = DefInt3Helper.GetInt3FromDef(_unlockedLevelDefinitions[i]);
                     buttonBlueprint.girlOwner = girlNumber;
                     blueprints.Add(buttonBlueprint);
-                    conut++;
+                    createdCount++;
                 }
             }
         }
-        print("Created " + conut + " Level Panel Button Blueprints");
+        print("Created " + createdCount + " Level Panel Button Blueprints");
         return blueprints;
     }
 
@@ -364,7 +364,6 @@ public class LevelSelectorViewModel : MonoBehaviour
         appearancesCount = _unlockedLevelDefinitions.Count;
 
         panelButtonAppearances.Clear();
-        panelButtonAppearances.Clear();
 
         buttonAppearancePool.ReleaseAllHeldObjects();
 
@@ -377,10 +376,10 @@ public class LevelSelectorViewModel : MonoBehaviour
             if (_assetBundleImportManager.IsAssetBundleLoaded(AssetBundleEnum.nudity) || _unlockedLevelDefinitions[i].nudity == false)
             {
                 LevelDefinition currentLevelDef = _unlockedLevelDefinitions[i];
-                GameObject panelGuideButton = buttonAppearancePool.GetObject();
-                PanelButtonAppearance panelButtonAppearance = panelGuideButton.GetComponent<PanelButtonAppearance>();
-                panelGuideButton.transform.SetParent(appearanceParent.transform);
-                panelGuideButton.name = "Appearance Level " + currentLevelDef.name;
+                GameObject appearanceObject = buttonAppearancePool.GetObject();
+                PanelButtonAppearance panelButtonAppearance = appearanceObject.GetComponent<PanelButtonAppearance>();
+                appearanceObject.transform.SetParent(appearanceParent.transform);
+                appearanceObject.name = "Appearance Level " + currentLevelDef.name;
                 panelButtonAppearances.Add(panelButtonAppearance);
                 Int3 adress = int3Helper.GetInt3FromDef(currentLevelDef.name);
                 panelButtonAppearance.levelAdress = DefInt3Helper.GetInt3FromDef(currentLevelDef);
@@ -393,11 +392,11 @@ public class LevelSelectorViewModel : MonoBehaviour
         {
             if (currentButtonBlueprints[i].buttonType == ButtonBlueprint.PlatonicButtonType.folder)
             {
-                GameObject panelGuideButton = buttonAppearancePool.GetObject();
-                PanelButtonAppearance panelButtonAppearance = panelGuideButton.GetComponent<PanelButtonAppearance>();
-                panelGuideButton.transform.SetParent(appearanceParent.transform);
-                panelGuideButton.transform.localPosition = Vector3.zero;
-                panelGuideButton.name = "Appearance Folder of Girl " + DefInt3Helper.ConvertIntToalphabetLetter(currentButtonBlueprints[i].girlOwner);
+                GameObject appearanceObject = buttonAppearancePool.GetObject();
+                PanelButtonAppearance panelButtonAppearance = appearanceObject.GetComponent<PanelButtonAppearance>();
+                appearanceObject.transform.SetParent(appearanceParent.transform);
+                appearanceObject.transform.localPosition = Vector3.zero;
+                appearanceObject.name = "Appearance Folder of Girl " + DefInt3Helper.ConvertIntToalphabetLetter(currentButtonBlueprints[i].girlOwner);
                 panelButtonAppearances.Add(panelButtonAppearance);
                 // The folder's owner, which Attach and RefreshFolder match against girlOwner.
                 panelButtonAppearance.folderGirlNumber = currentButtonBlueprints[i].girlOwner;
@@ -441,15 +440,15 @@ public class LevelSelectorViewModel : MonoBehaviour
     }
     public void HashOfLevelFoldersRefresh()
     {
-        int fullNum = 0;
-        int curMult = 1;
-        foreach (bool obj in girlFolders.value)
+        int folderHash = 0;
+        int folderPosition = 1;
+        foreach (bool folderOpen in girlFolders.value)
         {
-            fullNum += obj == true ? curMult * 3 : 0;
-            curMult++;
+            folderHash += folderOpen == true ? folderPosition * 3 : 0;
+            folderPosition++;
         }
         // Only guides and attachments are rebuilt here; appearances are reused.
-        if (hashOfLevelfolders != fullNum)
+        if (hashOfLevelfolders != folderHash)
         {
             currentButtonBlueprints = ProduceBlueprints();
             RefreshGuides();
@@ -458,27 +457,27 @@ public class LevelSelectorViewModel : MonoBehaviour
                 AttachAppearancesToGuides();
             }
         }
-        hashOfLevelfolders = fullNum;
+        hashOfLevelfolders = folderHash;
     }
-    public void SetFolderBool(int num, bool val)
+    public void SetFolderBool(int girlNumber, bool open)
     {
-        girlFolders.value[num] = val;
-        RefreshFolder(num);
+        girlFolders.value[girlNumber] = open;
+        RefreshFolder(girlNumber);
     }
-    public void InvertFolderBool(int num)
+    public void InvertFolderBool(int girlNumber)
     {
-        girlFolders.value[num] = !girlFolders.value[num];
-        RefreshFolder(num);
+        girlFolders.value[girlNumber] = !girlFolders.value[girlNumber];
+        RefreshFolder(girlNumber);
     }
     
-    public void RefreshFolder(int num)
+    public void RefreshFolder(int girlNumber)
     {
         if (disableApparancesForDebug)
             return;
 
         // First throws when no folder appearance has this number.
-        PanelButtonAppearance appear = panelButtonAppearances.First(p => p.folderGirlNumber == num);
-        appear.RefreshFolder(_gatheredLevels.girlDefinitions[num], girlFolders.value[num]);
+        PanelButtonAppearance folderAppearance = panelButtonAppearances.First(p => p.folderGirlNumber == girlNumber);
+        folderAppearance.RefreshFolder(_gatheredLevels.girlDefinitions[girlNumber], girlFolders.value[girlNumber]);
     }
 
     void OnEnable()
