@@ -66,8 +66,7 @@ public class WhatNowMenu : MonoBehaviour
         RefreshButtons();
         // number indexes the live list of available levels, so it has to be below that list's
         // count when the button fires.
-        Int3 levelTocut = DefInt3Helper.GetInt3FromDef(_levelManager.GetListOfAvailableLevels()[number]);
-        _DialogueView.RefreshLevelFromButton(levelTocut);
+        _DialogueView.RefreshLevelFromButton(DefInt3Helper.GetInt3FromDef(_levelManager.GetListOfAvailableLevels()[number]));
         violetAnimator.SetEnabled(false);
         _whatNowMenuIsOn.value = false;
     }
@@ -163,8 +162,8 @@ public class WhatNowMenu : MonoBehaviour
     }
     public void RefreshButtons(){
         Debug.Log("Refresh What not menu buttons");
-        foreach(GameObject s in listOfButtons){
-            s.SetActive(false);
+        foreach(GameObject button in listOfButtons){
+            button.SetActive(false);
         }
         
         List<LevelDefinition> _listOfAvailableLevels = _levelManager.GetListOfAvailableLevels();
@@ -184,9 +183,9 @@ public class WhatNowMenu : MonoBehaviour
         }
     }
     public void HoverOnButton(int number){
-        foreach(UIAnimator a in listOfTooltipAnimators)
+        foreach(UIAnimator tooltipAnimator in listOfTooltipAnimators)
         {
-            a.SetEnabled(false);    
+            tooltipAnimator.SetEnabled(false);    
         }
         
         // The import manager is looked up lazily and cached, because it may not exist yet when
@@ -218,11 +217,11 @@ public class WhatNowMenu : MonoBehaviour
         slideablePrefab.SetActive(false);
         availableDefsPhone = _levelManager.GetListOfAvailableLevels();
         BIGosUtils.DeleteAllChildren(parentOfSlideablePhotos);
-        List<string> tempStr = new List<string>();
+        List<string> levelNames = new List<string>();
         for(int i = 0; i < availableDefsPhone.Count; i++){
-            tempStr.Add(availableDefsPhone[i].name);
+            levelNames.Add(availableDefsPhone[i].name);
         }
-        Debug.Log("Populating Slides, found " + availableDefsPhone.Count + " scenes.\n" + string.Join('\n',tempStr));
+        Debug.Log("Populating Slides, found " + availableDefsPhone.Count + " scenes.\n" + string.Join('\n',levelNames));
 
         for(int i = 0; i < availableDefsPhone.Count; i++){
             AttachPhotoToSlideRail(i);
@@ -247,11 +246,11 @@ public class WhatNowMenu : MonoBehaviour
         }
  } 
     public GameObject AttachPhotoToSlideRail(int i){
-        GameObject _phone = Instantiate(slideablePrefab, parentOfSlideablePhotos.transform);
-        _phone.SetActive(true);
-        _phone.name = "Sliding Photo " + i + " " + availableDefsPhone[i].name;
-        _phone.GetComponent<RectTransform>().anchoredPosition = new Vector2(-i * fixedSlideWidth, 0);
-        Image _image = _phone.transform.GetChild(0).transform.Find("Photo").GetComponent<Image>();
+        GameObject photo = Instantiate(slideablePrefab, parentOfSlideablePhotos.transform);
+        photo.SetActive(true);
+        photo.name = "Sliding Photo " + i + " " + availableDefsPhone[i].name;
+        photo.GetComponent<RectTransform>().anchoredPosition = new Vector2(-i * fixedSlideWidth, 0);
+        Image photoImage = photo.transform.GetChild(0).transform.Find("Photo").GetComponent<Image>();
             
         if(_assetBundleImportManager == null)
         {
@@ -260,10 +259,10 @@ public class WhatNowMenu : MonoBehaviour
         
         if(availableDefsPhone[i].coverArt)
         {
-            _image.sprite = _assetBundleImportManager.GetFromBundles<Sprite>(availableDefsPhone[i].coverArt, out var extracted); 
+            photoImage.sprite = _assetBundleImportManager.GetFromBundles<Sprite>(availableDefsPhone[i].coverArt, out var extracted); 
         }
         
-        return _phone;
+        return photo;
     }
     public void RefreshSignsForPhone(){
         // Clamps a persisted index that may be left over from a longer list. With an empty list
@@ -336,15 +335,14 @@ public class WhatNowMenu : MonoBehaviour
     } 
     public void PhotoHasBeenClicked(){
         // This relies on RefreshSignsForPhone having clamped the index into the current list.
-        LevelDefinition _level = availableDefsPhone[selectedIndexInWhatNowMenu.value];
-        Debug.Log("photo clicked " + selectedIndexInWhatNowMenu.value + " " + _level.name);
+        LevelDefinition level = availableDefsPhone[selectedIndexInWhatNowMenu.value];
+        Debug.Log("photo clicked " + selectedIndexInWhatNowMenu.value + " " + level.name);
         _whatNowMenuIsOn.value = false;
         violetAnimator.SetEnabled(false);
         mainAnimator.SetEnabled(false);
         mainPhoneAnimator.SetEnabled(false);
         _dialogueUI.currentDialogueMode = DialogueUI.DialogueModeEnum.Dialogue;
-        Int3 levelTocut = DefInt3Helper.GetInt3FromDef(_level);
-        _DialogueView.RefreshLevelFromButton(levelTocut);
+        _DialogueView.RefreshLevelFromButton(DefInt3Helper.GetInt3FromDef(level));
         acceptAudio.Play();
     }
 
