@@ -65,17 +65,17 @@ public class LevelManager : MonoBehaviour
         unlockedLevels.value.Clear(); //Всё стирается
         if (defs != null && defs.Count > 0)
         {
-            foreach (var DEF in defs)
+            foreach (var levelDef in defs)
             {
-                if (!DEF.disableLevel
+                if (!levelDef.disableLevel
                 ) // if not disabled, check if sfw sift on, if allows nudity then proceed to unlock, if doest - proceed to unlock only SFW levels
-                    if (!DEF.nudity || DEF.nudity && _bundleManager.IsLoaded(AssetBundleEnum.nudity))
+                    if (!levelDef.nudity || levelDef.nudity && _bundleManager.IsLoaded(AssetBundleEnum.nudity))
                     {
                         count++;
-                        unlockedLevels.value.Add(DEF.name);
+                        unlockedLevels.value.Add(levelDef.name);
                     }
 
-                result += DEF.name + "" + "/n";
+                result += levelDef.name + "" + "/n";
             }
 
             result = "Unlocked " + count +
@@ -107,9 +107,9 @@ public class LevelManager : MonoBehaviour
         foreach (var adress in unlockedLevels.value)
             if (adress.Length > 2) //Если нормальный адрес
             {
-                var voc3 = defInt3Helper.GetInt3FromDef(adress);
-                if (voc3.x != -1) //если не пустой
-                    unlockedLevelsInt3.Add(voc3);
+                var unlockedInt3 = defInt3Helper.GetInt3FromDef(adress);
+                if (unlockedInt3.x != -1) //если не пустой
+                    unlockedLevelsInt3.Add(unlockedInt3);
             }
 
         var nextAvailableLevelsInt3 = new List<Int3>();
@@ -186,34 +186,34 @@ public class LevelManager : MonoBehaviour
         nextAvailableLevelsInt3 = nextAvailableLevelsInt3.Except(unlockMasked).ToList(); //убираем
 
         //вырезаем те что уже есть
-        var tempResult = defInt3Helper.ConvertListOfLevelAdressesToInt3(unlockedLevels.value);
+        var alreadyUnlockedInt3 = defInt3Helper.ConvertListOfLevelAdressesToInt3(unlockedLevels.value);
         // Levels already unlocked are not offered again as available.
-        nextAvailableLevelsInt3 = nextAvailableLevelsInt3.Except(tempResult).ToList();
+        nextAvailableLevelsInt3 = nextAvailableLevelsInt3.Except(alreadyUnlockedInt3).ToList();
 
         //map the result to def че
-        var resulta = new List<LevelDefinition>();
+        var availableLevels = new List<LevelDefinition>();
         foreach (var possibleAdress in nextAvailableLevelsInt3)
         {
             var levelDef = defInt3Helper.GetLevelDefFromInt3(possibleAdress);
             if (levelDef)
-                resulta.Add(levelDef);
+                availableLevels.Add(levelDef);
         }
 
-        resulta = resulta.OrderBy(p => p.name).ToList();
-        for (var index = resulta.Count - 1; index >= 0; index--)
+        availableLevels = availableLevels.OrderBy(p => p.name).ToList();
+        for (var index = availableLevels.Count - 1; index >= 0; index--)
         {
-            var lD = resulta[index];
+            var levelDef = availableLevels[index];
             // Nudity levels are removed unless the nudity bundle is loaded; iterating backwards
             // keeps removal safe.
-            if (!_bundleManager.expectedBundles[EnumUtility.GetIndex(AssetBundleEnum.nudity)].loaded && lD.nudity)
-                resulta.Remove(lD);
+            if (!_bundleManager.expectedBundles[EnumUtility.GetIndex(AssetBundleEnum.nudity)].loaded && levelDef.nudity)
+                availableLevels.Remove(levelDef);
         }
 
-        resulta = resulta.Distinct().ToList();
+        availableLevels = availableLevels.Distinct().ToList();
 
-        resulta = resulta.OrderBy(p => p.name).ToList();
+        availableLevels = availableLevels.OrderBy(p => p.name).ToList();
 
-        return resulta;
+        return availableLevels;
     }
 
     public List<LevelDefinition> GetListOfUnlockedAndAvailableLevels()

@@ -172,11 +172,11 @@ namespace Level
             // folder 1, thread 2, entry 5. Fewer than three parts, non-numeric parts or an unknown
             // letter throw.
             char c =  name[0];
-            int index = alphabetLetters.IndexOf(c);
-            int a = int.Parse(name.Split(' ').ToArray()[1]);
-            int b = int.Parse(name.Split(' ').ToArray()[2]);
-            Debug.Log(index + " " + a + " " + b);
-            return gatheredLevels.levelFolders[index].levelThreads[a].levelEntries[b].def;
+            int folder = alphabetLetters.IndexOf(c);
+            int thread = int.Parse(name.Split(' ').ToArray()[1]);
+            int entry = int.Parse(name.Split(' ').ToArray()[2]);
+            Debug.Log(folder + " " + thread + " " + entry);
+            return gatheredLevels.levelFolders[folder].levelThreads[thread].levelEntries[entry].def;
         }
 
 
@@ -193,10 +193,10 @@ namespace Level
                     for (int k = 0; k < gatheredLevels.levelFolders[i].levelThreads[j].levelEntries.Count; k++)
                     {
                         // Every gathered entry needs a def here, because a null one throws on
-                        // a.name.
-                        var a = gatheredLevels.levelFolders[i].levelThreads[j].levelEntries[k].def;
+                        // levelDef.name.
+                        var levelDef = gatheredLevels.levelFolders[i].levelThreads[j].levelEntries[k].def;
 
-                        FillifNotExisting(a.name, dataContainer);
+                        FillifNotExisting(levelDef.name, dataContainer);
                     }
                 }
             }
@@ -232,9 +232,9 @@ namespace Level
             }
             // An exact ordinal name match keeps any existing record, including changed camera
             // values. Repeated calls add nothing new.
-            var theObject = levelsPersData.LevelPers.FirstOrDefault(p => string.CompareOrdinal(p.name,name)==0);
+            var existingRecord = levelsPersData.LevelPers.FirstOrDefault(p => string.CompareOrdinal(p.name,name)==0);
 
-            if (theObject == null)
+            if (existingRecord == null)
             {
                 // New records start with the camera at (0, 3), zoom 2 and message "Start".
                 LevelPers addedLevelPers = new LevelPers();
