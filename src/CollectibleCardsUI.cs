@@ -125,22 +125,22 @@ public class CollectibleCardsUI : MonoBehaviour
     /// </summary>
     public void CardPreviewAnimationMaybe(AffectionNode affectionThatCausesAnimation)
     {
-        XNode.NodePort a = affectionThatCausesAnimation.GetOutputPort("card");
-        if (a != null && a.ConnectionCount > 0)
+        XNode.NodePort cardPort = affectionThatCausesAnimation.GetOutputPort("card");
+        if (cardPort != null && cardPort.ConnectionCount > 0)
         {
             // Only the first connection is used when several cards hang off one port.
-            CollectibleCardDefinition card = a.GetConnections()[0].node as CollectibleCardDefinition;
+            CollectibleCardDefinition card = cardPort.GetConnections()[0].node as CollectibleCardDefinition;
             if (card!= null)
             {
                 Debug.Log("Playing the \"Obtained Card\" Animation with: "
                     + _vocabularyAccess.GetDialogueStringEnglish(card.GetID()));
 
-                string actor1Name = _vocabularyAccess.GetDialogueString(card.GetID(), true);
-                string actor2Name = _vocabularyAccess.GetDialogueString(card.GetSecondID());
+                string cardName = _vocabularyAccess.GetDialogueString(card.GetID(), true);
+                string cardContent = _vocabularyAccess.GetDialogueString(card.GetSecondID());
                 // The subtitle is always left empty here.
                 string cardSubtitle = "";
 
-                cardPreviewCard.InitializeCard(actor1Name, actor2Name, cardSubtitle, card.primaryImage, card.secondaryImage,
+                cardPreviewCard.InitializeCard(cardName, cardContent, cardSubtitle, card.primaryImage, card.secondaryImage,
                   _vocabularyAccess, statGraph);
 
 
@@ -158,18 +158,18 @@ public class CollectibleCardsUI : MonoBehaviour
         // Counts every slot, including null ones, so the index in the log matches the list
         // position.
         int j = 0;
-        foreach (CardUI dsu in cardUIs)
+        foreach (CardUI cardUI in cardUIs)
         {
-            if (dsu!= null)
+            if (cardUI!= null)
             {
 
-                if (dsu.primaryImage == null) { Debug.Log("no image in card " + j.ToString()); }
+                if (cardUI.primaryImage == null) { Debug.Log("no image in card " + j.ToString()); }
 
-                string actor1Name = _vocabularyAccess.GetDialogueString(dsu.def.GetID(), true);
-                string actor2Name = _vocabularyAccess.GetDialogueString(dsu.def.GetSecondID());
+                string cardName = _vocabularyAccess.GetDialogueString(cardUI.def.GetID(), true);
+                string cardContent = _vocabularyAccess.GetDialogueString(cardUI.def.GetSecondID());
                 string cardSubtitle = "";
 
-                dsu.InitializeCard(actor1Name, actor2Name, cardSubtitle, dsu.def.primaryImage, dsu.def.secondaryImage, 
+                cardUI.InitializeCard(cardName, cardContent, cardSubtitle, cardUI.def.primaryImage, cardUI.def.secondaryImage, 
                     _vocabularyAccess, statGraph);
             }
             j++;
@@ -194,15 +194,15 @@ public class CollectibleCardsUI : MonoBehaviour
 
         foreach (var affection in allAffectionNodes)
         {
-            foreach (var intstatement in affectionStatementPers.value)
+            foreach (var statementId in affectionStatementPers.value)
             {
                 // A card reached twice, by an identifier stored twice or two affections, counts once.
-                if (affection.GetIdentifier() == intstatement)
+                if (affection.GetIdentifier() == statementId)
                 {
-                    XNode.NodePort aa = affection.GetOutputPort("card");
-                    if (aa != null && aa.ConnectionCount > 0)
+                    XNode.NodePort cardPort = affection.GetOutputPort("card");
+                    if (cardPort != null && cardPort.ConnectionCount > 0)
                     {
-                        var def = aa.GetConnections()[0].node as CollectibleCardDefinition;
+                        var def = cardPort.GetConnections()[0].node as CollectibleCardDefinition;
                         if (def != null)
                         {
                             CardUI card = cardUIs.FirstOrDefault(p => p.def == def);
