@@ -94,7 +94,7 @@ public class LevelBadgeUI : MonoBehaviour {
 	public void UpdateExpBar(int currentExp, int nextLevelExp){
 		this.currentExp = currentExp;
 		maxExp = nextLevelExp;
-		paramExperience = (float)currentExp / (float)nextLevelExp;
+		paramExperience = (float)currentExp / nextLevelExp;
 		experienceText.text = currentExp + "/" + nextLevelExp;
         levelCircularBar.fillAmount = paramExperience;
 	}
@@ -124,10 +124,10 @@ public class LevelBadgeUI : MonoBehaviour {
 
     IEnumerator ShowExpRoutine(int addedExp){
 
-        string string1 = _vocabularyAccess.GetString(LocEnum_Glossary.Experience);
+        string experienceWord = _vocabularyAccess.GetString(LocEnum_Glossary.Experience);
 
         gainedExpAnimator.SetEnabled(true);
-        gainedExpText.text = "+ " + addedExp + " " + string1;
+        gainedExpText.text = "+ " + addedExp + " " + experienceWord;
         // The gain window stays for 3.2 seconds; a second gain stops this one and starts its own window.
         yield return new WaitForSeconds(3.2f);
         gainedExpAnimator.SetEnabled(false);

@@ -73,12 +73,12 @@ public class LevelDefinition : ScriptableObject {
     public string GetNameOfCharacter() {
         // Takes the label with index 0 as the scene name. First throws if the graph has no such
         // label.
-        string saneName = vocabularyAccess.GetDialogueString(conversationGraph.GetLabels().First(p => p.index == 0).id, true);
-        var characterLabelID = _dialogueCore.interlocutorsGraph.GetAllNodesOfType<InterlocutorData>().FirstOrDefault(p => p.index == girlDefinition.interlocutorDataIndex);
+        string sceneName = vocabularyAccess.GetDialogueString(conversationGraph.GetLabels().First(p => p.index == 0).id, true);
+        var interlocutor = _dialogueCore.interlocutorsGraph.GetAllNodesOfType<InterlocutorData>().FirstOrDefault(p => p.index == girlDefinition.interlocutorDataIndex);
         // With no interlocutor whose index matches the girl definition, an empty string is
         // returned instead of the scene name alone.
-        if(characterLabelID) {
-            return $"{vocabularyAccess.GetDialogueString(characterLabelID.GetID(), true)}\n{saneName}";
+        if(interlocutor) {
+            return $"{vocabularyAccess.GetDialogueString(interlocutor.GetID(), true)}\n{sceneName}";
         } else {
             return "";
         }

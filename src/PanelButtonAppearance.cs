@@ -15,7 +15,7 @@ public class PanelButtonAppearance : MonoBehaviour
     public GameObject hoverScaleObject;
     public GameObject folderScaleObject;
     /// <summary>
-    /// Left at -1 in the shown code; nothing here reads it.
+    /// -1 for a level button; a folder button holds its girl's index, set by LevelSelectorViewModel.
     /// </summary>
     public int folderGirlNumber = -1;
     public float targetScale = 0f;
@@ -110,10 +110,10 @@ public class PanelButtonAppearance : MonoBehaviour
         // With no cover art there is nothing to look up in the bundles.
         if (sprite)
         {
-            var response = false;
+            var foundInBundle = false;
             // A bundled copy replaces the referenced sprite only when the lookup reports success.
-            var fromBundle = assetBundleImportManager.GetFromBundles<Sprite>(sprite, out response);
-            if (response)
+            var fromBundle = assetBundleImportManager.GetFromBundles<Sprite>(sprite, out foundInBundle);
+            if (foundInBundle)
             {
                 sprite = fromBundle;
             }

@@ -153,12 +153,12 @@ public class SkillDiscoveryPanel : MonoBehaviour
         BIGosUtils.DeleteAllChildren(skillCardParent);
         for (int i = 0; i < theRandomSkillDefinitionAvailables.Count; i++)
         {
-            GameObject thiscard = Instantiate(skillCardPrefab, skillCardParent.transform);
-            thiscard.name = "Perk " + i.ToString() + ": " + theRandomSkillDefinitionAvailables[i].name;
+            GameObject cardObject = Instantiate(skillCardPrefab, skillCardParent.transform);
+            cardObject.name = "Perk " + i.ToString() + ": " + theRandomSkillDefinitionAvailables[i].name;
 
             
-            var skillCard = thiscard.GetComponent<SkillDiscoveryCard>();
-            thiscard.SetActive(true);
+            var skillCard = cardObject.GetComponent<SkillDiscoveryCard>();
+            cardObject.SetActive(true);
 
             // Each card enters 0.2 s after the previous one: 0, 0.2, 0.4 s.
             skillCard.mainAnimator.enterDelay = i * 0.2f;

@@ -37,11 +37,11 @@ public class SkillTreeManager : BigosSkillTreeManager
         }
         // Assumes every skill is an AnonSkillDefinition. Any other type makes the cast null, and
         // the lines that follow throw.
-        var dummySkillDef = GetSkill(skillId) as AnonSkillDefinition;
+        var skillDefinition = GetSkill(skillId) as AnonSkillDefinition;
 
         // The second ID holds the skill name and the main ID holds the description.
-        var localizedSkillName = _vocabularyAccess.GetDialogueString(dummySkillDef.GetSecondID(), false);
-        var localizedSkillDescription = _vocabularyAccess.GetDialogueString(dummySkillDef.GetID(), false);
+        var localizedSkillName = _vocabularyAccess.GetDialogueString(skillDefinition.GetSecondID(), false);
+        var localizedSkillDescription = _vocabularyAccess.GetDialogueString(skillDefinition.GetID(), false);
 
         string localizedMechanicalPart;
 
@@ -60,8 +60,7 @@ public class SkillTreeManager : BigosSkillTreeManager
         }
         // Example: name "Strength", one +2 bonus, owned perk gives bold name, italic description,
         // a blank line, "+ 2 <stat>", then the cyan owned text.
-        var tooltipText = $"<b>{localizedSkillName}</b>\n<i>{localizedSkillDescription}</i>\n\n{TranslateAllBonusesIntoString(dummySkillDef)} \n{localizedMechanicalPart}";
-        return tooltipText;
+        return $"<b>{localizedSkillName}</b>\n<i>{localizedSkillDescription}</i>\n\n{TranslateAllBonusesIntoString(skillDefinition)} \n{localizedMechanicalPart}";
 
     }
 

@@ -137,13 +137,13 @@ public class TutorialManager : MonoBehaviour {
 		}
 	}
 
-	private void ActivateTutorial(TutorialDefinitionsEnum t, bool state) {
+	private void ActivateTutorial(TutorialDefinitionsEnum tutorial, bool state) {
 		// Running blocks further starts until the close routine sets this back to true.
 		isPossibilityToRunTutorial = !state;
 		
 		closeButton.SetEnabled(state);
 
-		currentTutorial = tutorials[t.GetIndex()];
+		currentTutorial = tutorials[tutorial.GetIndex()];
 		currentTutorialIndex = tutorials.IndexOf(currentTutorial);
 		
 		if(state) {
