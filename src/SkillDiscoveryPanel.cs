@@ -91,9 +91,9 @@ public class SkillDiscoveryPanel : MonoBehaviour
             winParticle.Play();
             enterAudioSource.Play();
 
-            foreach (var m in forceDisableIfDiscovery)
+            foreach (var animator in forceDisableIfDiscovery)
             {
-                m.SetEnabled(false);
+                animator.SetEnabled(false);
             }
         }
     }
@@ -196,9 +196,9 @@ public class SkillDiscoveryPanel : MonoBehaviour
         winParticle.Stop();
 
         // Re-enables the animators that PromptCardDiscovery turned off.
-        foreach (var m in forceDisableIfDiscovery)
+        foreach (var animator in forceDisableIfDiscovery)
         {
-            m.SetEnabled(true);
+            animator.SetEnabled(true);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Level
         /// Returns the first def whose name contains the text, or null. The match is by substring,
         /// so "A 1 1" also matches an earlier "A 1 10". A null def throws.
         /// </summary>
-        public LevelDefinition GetLevelDef(string def)
+        public LevelDefinition GetLevelDef(string name)
 
         {
             LevelDefinition levelDef = null;
@@ -25,7 +25,7 @@ namespace Level
                     for (int k = 0; k < levelFolders[i].levelThreads[j].levelEntries.Count; k++)
                     {
                         
-                        if (levelFolders[i].levelThreads[j].levelEntries[k].def.name.Contains(def))
+                        if (levelFolders[i].levelThreads[j].levelEntries[k].def.name.Contains(name))
                         {
 
                             return levelFolders[i].levelThreads[j].levelEntries[k].def;
@@ -39,10 +39,10 @@ namespace Level
         /// <summary>
         /// x, y and z are the folder, thread and entry indexes. Out-of-range values throw.
         /// </summary>
-        public LevelDefinition GetLevelDef(Int3 def)
+        public LevelDefinition GetLevelDef(Int3 address)
 
         {
-            return levelFolders[def.x].levelThreads[def.y].levelEntries[def.z].def;
+            return levelFolders[address.x].levelThreads[address.y].levelEntries[address.z].def;
         }
 
 
