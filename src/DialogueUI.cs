@@ -258,13 +258,13 @@ public class DialogueUI : MonoBehaviour
             // Number of letters revealed so far. With textDisplaySpeed 55 and the timer started at
             // 0.01, after half a second about 28 letters show (0.51 * 55 = 28.05, truncated to
             // 28).
-            int lettersPositon = (int) (textFillTimer*textDisplaySpeed);
-            StringUtils.FillText(lettersPositon, ref dialogueWindowText, dialogueWindowColor,
+            int revealedLetters = (int) (textFillTimer*textDisplaySpeed);
+            StringUtils.FillText(revealedLetters, ref dialogueWindowText, dialogueWindowColor,
                 stashedText);
 
             // finishedTyping is true once the revealed count reaches the full stashed text length,
             // including any leading newlines added for directions.
-            if(lettersPositon < stashedText.Length)
+            if(revealedLetters < stashedText.Length)
             {
                 finishedTyping = false;
             }
@@ -430,7 +430,7 @@ public class DialogueUI : MonoBehaviour
         
         
        
-       DialogueNode nextDialogue = ((DialogueNode)dialogueSave.currentMonoMessage).GetNextDialogueNode();
+       DialogueNode nextDialogue = dialogueSave.currentMonoMessage.GetNextDialogueNode();
        
        // Only one IfCulture is resolved. An IfCulture chained directly after another is not
        // unwrapped.
@@ -513,7 +513,7 @@ public class DialogueUI : MonoBehaviour
 
         // number indexes GetAllAnswers directly. It must be below the answer count, or the lookup
         // throws.
-        DialogueNode chosenDialogue = ((DialogueNode)dialogueSave.currentMonoMessage).GetAllAnswers()[number].GetNextDialogueNode();
+        DialogueNode chosenDialogue = dialogueSave.currentMonoMessage.GetAllAnswers()[number].GetNextDialogueNode();
         
         if (chosenDialogue is IfCulture)
         {
@@ -594,7 +594,7 @@ public class DialogueUI : MonoBehaviour
     }
 
     //This is the most important when it comes down to switching nodes
-    public void RefreshUIFromCurrentMonoMessageStoredInSave(bool sofRefresh)
+    public void RefreshUIFromCurrentMonoMessageStoredInSave(bool softRefresh)
     {
         if (currentDialogueMode == DialogueModeEnum.whatNowMenu)
         {
@@ -627,10 +627,10 @@ public class DialogueUI : MonoBehaviour
             startTalkingAnimator.SetEnabled(false);
             // A soft refresh, or no current message, falls through to the else branch, which tries
             // to advance.
-            if (dialogueSave.currentMonoMessage && !sofRefresh)
+            if (dialogueSave.currentMonoMessage && !softRefresh)
             {
 
-                DialogueNode nextDialogueNode = ((DialogueNode)dialogueSave.currentMonoMessage).GetNextDialogueNode();
+                DialogueNode nextDialogueNode = dialogueSave.currentMonoMessage.GetNextDialogueNode();
                 if (nextDialogueNode is Answer)
                 {
                     currentDialogueMode = DialogueModeEnum.Answers;
@@ -708,11 +708,10 @@ public class DialogueUI : MonoBehaviour
                 
                 _dialogueView.ShowCharacterFromSaveData(false);
                 
-                int lettersLenght = desiredText.Length;
                 // Continue is locked for the time it takes to read the line. For example, 60
                 // characters * 0.05 = 3 s. An empty line gives 0, so the lock ends on the next
                 // frame.
-                continueCooldown = lettersLenght*pausePerLetter;
+                continueCooldown = desiredText.Length*pausePerLetter;
 
                 if (_debugSetup.noWaitDialoguesInBuild)
                 {
@@ -734,9 +733,9 @@ public class DialogueUI : MonoBehaviour
         // update answer
         if (currentDialogueMode == DialogueModeEnum.Answers)
         {
-            List<Answer> allAnswers = ((DialogueNode)dialogueSave.currentMonoMessage).GetAllAnswers();
+            List<Answer> allAnswers = dialogueSave.currentMonoMessage.GetAllAnswers();
             
-            string str = "Answers: \n\n";
+            string answersLog = "Answers: \n\n";
             
             SetAllAnswerObjectsActive(false);
             answerAnimator.SetEnabled(true);
@@ -746,7 +745,7 @@ public class DialogueUI : MonoBehaviour
             for (int i = 0; i < allAnswers.Count; i++)
             {
                 Answer item = allAnswers[i];
-                str += item.content + "\n";
+                answersLog += item.content + "\n";
                 answerGameObjects[i].SetActive(true);
                
                 
@@ -755,11 +754,11 @@ public class DialogueUI : MonoBehaviour
               
                 // An answer with no next node gets no text, so its slot keeps whatever text it had
                 // last time.
-                if(((DialogueNode)item).GetNextDialogueNode() != null)
+                if(item.GetNextDialogueNode() != null)
                 {
-                    if(((DialogueNode)item).GetNextDialogueNode() is DiceTest)
+                    if(item.GetNextDialogueNode() is DiceTest)
                     {
-                        DiceTest diceTest = (((DialogueNode)item).GetNextDialogueNode() as DiceTest);
+                        DiceTest diceTest = (item.GetNextDialogueNode() as DiceTest);
                         // Dice answers show the ability and difficulty in bold brackets after the
                         // answer text.
                         answerString += "<b> ["+ _abilityHub.GetStringOfAbility(diceTest.paramType) + " " + _abilityHub.GetDifficulty(diceTest)+"]</b>";
@@ -770,7 +769,7 @@ public class DialogueUI : MonoBehaviour
                  
             }
 
-            Debug.Log(str);
+            Debug.Log(answersLog);
             continueButtonAnimator.SetEnabled(false);
             MainAnimatorAnon.SetEnabled(false);
             return;
@@ -827,10 +826,9 @@ public class DialogueUI : MonoBehaviour
 
         affectionStatement.text = statement;
 
-        int lettersLenght = statement.Length;
         // Statement stays up 3.2 times the per-letter pause. For example, 50 characters * 0.05 *
         // 3.2 = 8 s.
-        yield return new WaitForSeconds(lettersLenght*pausePerLetter*3.2f);
+        yield return new WaitForSeconds(statement.Length*pausePerLetter*3.2f);
         
         
         statementAnimator.SetEnabled(false);
