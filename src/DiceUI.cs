@@ -245,9 +245,9 @@ public class DiceUI : MonoBehaviour
     /// <summary>
     /// Expects an index from 0 to 19, one less than the face shown.
     /// </summary>
-    public void ShowCorrectDice(int rolledNumberStash) {
+    public void ShowCorrectDice(int diceIndex) {
         foreach (GameObject d in diceObjects) { d.SetActive(false); }
-        diceObjects[rolledNumberStash].SetActive(true);
+        diceObjects[diceIndex].SetActive(true);
     }
 
 
@@ -457,8 +457,8 @@ public class DiceUI : MonoBehaviour
            GameObject go = Instantiate(_perkReminderPrefab, parentOfPerkReminders.transform);
            go.name = "Perk Reminder " + i.ToString() + " - " + SkillDefinitions[i].skillName;
 
-          PerkReminder ppp = go.GetComponent<PerkReminder>();
-          _perkReminders.Add(ppp);
+          PerkReminder perkReminder = go.GetComponent<PerkReminder>();
+          _perkReminders.Add(perkReminder);
 
            // Each skill definition is read as an AnonSkillDefinition.
            var anon = SkillDefinitions[i] as AnonSkillDefinition;
@@ -466,11 +466,11 @@ public class DiceUI : MonoBehaviour
            var nameString = _vocabularyAccess.GetDialogueString(anon.GetID());
            var bonusesString = _skillTreeManager.TranslateAllBonusesIntoString(anon);
 
-           ppp.TooltipDisplayer.content = "<b>" + tagString + "</b>\n" +
+           perkReminder.TooltipDisplayer.content = "<b>" + tagString + "</b>\n" +
              "<i>" + nameString + "</i>\n" +
              "\n" + bonusesString;
 
-             ppp.icon.sprite = anon.skillIcon;
+             perkReminder.icon.sprite = anon.skillIcon;
 
            go.SetActive(false);
        }
@@ -500,21 +500,21 @@ public class DiceUI : MonoBehaviour
 
      var SkillDefinitions = _skillTreeManager.GetAllSkillDefinitions();
 
-    List<SkillDefinition> scrollThrough = new List<SkillDefinition>();
+    List<SkillDefinition> relevantSkills = new List<SkillDefinition>();
 
       // Relies on skillIDs running from zero to count minus one, as the level array and reminder
       // list are indexed by them.
       for (int i = 0; i < SkillDefinitions.Count; i++)
        {
-           var ad = SkillDefinitions.FirstOrDefault(p => p.skillID == i) as AnonSkillDefinition;
+           var skill = SkillDefinitions.FirstOrDefault(p => p.skillID == i) as AnonSkillDefinition;
            
-           for (int j = 0; j < ad.bonuses.Count; j++)
+           for (int j = 0; j < skill.bonuses.Count; j++)
            {
-                var currentBonus = ad.bonuses[j];
+                var currentBonus = skill.bonuses[j];
                 if (currentBonus.paramType == diceTest.paramType)
                 {
                     if (_skillTreeManager.SkillLevel.value[i] > 0) {
-                        scrollThrough.Add(ad);
+                        relevantSkills.Add(skill);
                         // A skill with two matching bonuses adds both amounts.
                         perksAddingToCurrentTestAmount += currentBonus.paramBonus;
                     }
@@ -523,11 +523,10 @@ public class DiceUI : MonoBehaviour
        }
 
        // Removes repeats from skills that matched more than one bonus.
-       scrollThrough = scrollThrough.Distinct().ToList();
-       for (int i = 0; i < scrollThrough.Count; i++)
+       relevantSkills = relevantSkills.Distinct().ToList();
+       for (int i = 0; i < relevantSkills.Count; i++)
        {
-             int ind = scrollThrough[i].skillID;
-             _perkReminders[ind].gameObject.SetActive(true);
+             _perkReminders[relevantSkills[i].skillID].gameObject.SetActive(true);
        }
    }
 }
