@@ -257,22 +257,22 @@ public class DialogueView : MonoBehaviour
         Debug.Log("Refreshing level "+def.name);
 
         
-        Sprite tempSprite;
+        Sprite backdropSprite;
         if(def.backdrop)
         {
             planeMaterial.SetTexture("_MainTex",def.backdrop.texture);
-            tempSprite = def.backdrop;
+            backdropSprite = def.backdrop;
         }
 
         else
         {
             planeMaterial.SetTexture("_MainTex",placeholderTexture.texture);
-            tempSprite = placeholderTexture;
+            backdropSprite = placeholderTexture;
         }
 
 
-        var width = tempSprite.texture.width;
-        var height = tempSprite.texture.height;
+        var width = backdropSprite.texture.width;
+        var height = backdropSprite.texture.height;
         backdropTextureSize = new Vector2(width, height);
 
         // The aspect is normalised so the shorter side is 1. A 2000x1000 texture gives (2, 1).
@@ -304,8 +304,7 @@ public class DialogueView : MonoBehaviour
                 StartCinematicEntry();
             }
 
-            var algebraicZoomOfScrollWheel = scrollWheelController.GetCurrentZoomValue();
-            RefreshCameraAspect(algebraicZoomOfScrollWheel);
+            RefreshCameraAspect(scrollWheelController.GetCurrentZoomValue());
         }
 
         
@@ -330,7 +329,7 @@ public class DialogueView : MonoBehaviour
 
         if (musicNode)
         {
-            Debug.Log("Starting music in clip "+((UnityEngine.Object)dialogueSave.currentDef).name+" with name "+musicNode.clip);
+            Debug.Log("Starting music in clip "+dialogueSave.currentDef.name+" with name "+musicNode.clip);
             _ambientMusic.StartClip(musicNode.clip);
         }    
     }
@@ -404,18 +403,18 @@ public class DialogueView : MonoBehaviour
             Debug.LogError("This should not happen");
             return;
         }
-        var childGameObjec = parentOfCharacterPrefabs.transform.GetChild(index).gameObject;
-        childGameObjec.gameObject.SetActive(true);
+        var character = parentOfCharacterPrefabs.transform.GetChild(index).gameObject;
+        character.SetActive(true);
         
-        childGameObjec.transform.localPosition =
+        character.transform.localPosition =
             new Vector3(dialogueSave.currentDef.offsetScale.x, dialogueSave.currentDef.offsetScale.y, 0);
-        childGameObjec.transform.localScale = new Vector3(dialogueSave.currentDef.offsetScale.z, dialogueSave.currentDef.offsetScale.z, 1);
+        character.transform.localScale = new Vector3(dialogueSave.currentDef.offsetScale.z, dialogueSave.currentDef.offsetScale.z, 1);
 
-        childGameObjec.transform.GetChild(0).gameObject.SetActive(true);
+        character.transform.GetChild(0).gameObject.SetActive(true);
         
         // Before the first message, and when there is no current message, the level's default
         // emote is used.
-        childGameObjec.transform.GetChild(0).GetComponent<Live2DCharacterSolver>().Refresh(dialogueSave.currentDef.aspect, dialogueSave.currentlevelPers.messageLevel < 1 ? dialogueSave.currentDef.defaultEmote : dialogueSave.currentMonoMessage ? dialogueSave.currentMonoMessage.emote : dialogueSave.currentDef.defaultEmote);
+        character.transform.GetChild(0).GetComponent<Live2DCharacterSolver>().Refresh(dialogueSave.currentDef.aspect, dialogueSave.currentlevelPers.messageLevel < 1 ? dialogueSave.currentDef.defaultEmote : dialogueSave.currentMonoMessage ? dialogueSave.currentMonoMessage.emote : dialogueSave.currentDef.defaultEmote);
 
         violetAnimator.SetEnabled(dialogueUI._whatNowMenuIsOn.value);
     }
@@ -441,11 +440,11 @@ public class DialogueView : MonoBehaviour
 
         if (dialogueSave.currentMonoMessage)
         {
-            var nnode = dialogueSave.currentMonoMessage.GetNextDialogueNode();
+            var nextNode = dialogueSave.currentMonoMessage.GetNextDialogueNode();
 
             // When the saved message leads straight into an Answer node, the UI reopens in answer
             // mode rather than showing the statement again.
-            if (nnode != null && !dialogueUI._whatNowMenuIsOn.value && nnode is Answer)
+            if (nextNode != null && !dialogueUI._whatNowMenuIsOn.value && nextNode is Answer)
             {
                 dialogueUI.currentDialogueMode = DialogueUI.DialogueModeEnum.Answers;
                 dialogueUI.RefreshUIFromCurrentMonoMessageStoredInSave(false);
