@@ -29,12 +29,12 @@ public class EmojiImageDefinitions : ScriptableObject
     /// </summary>
     void GenerateHyperImageList()
     {
-        List<Sprite> auxAssetContainer = new List<Sprite>();
+        List<Sprite> generatedSprites = new List<Sprite>();
         hyperImages = new List<HyperImage>();
-        for (int i = 0; i < auxAssetContainer.Count; i++)
+        for (int i = 0; i < generatedSprites.Count; i++)
         {
             HyperImage hyper = new HyperImage();
-            hyper.sprite = auxAssetContainer[i];
+            hyper.sprite = generatedSprites[i];
             hyper.indicator = "{id=" + i + "}";
             hyperImages.Add(hyper);
         }

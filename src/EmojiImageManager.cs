@@ -55,7 +55,6 @@ public class EmojiImageManager : MonoBehaviour
     /// </summary>
     public static void AddLog(string newlog)
     {
-        string log = instance.logContainer.text;
-        instance.logContainer.text = log + "\n" + newlog;
+        instance.logContainer.text += "\n" + newlog;
     }
 }
