@@ -129,7 +129,6 @@ public class AbilityHub : MonoBehaviour {
             if (nodes == null) {
                 continue;
             }
-            var _ = nodes.Count;
             foreach (var diceTest in nodes) {
                 // Rewrites every dice test of parameter type 4 to type 2 across all graphs.
                 if (diceTest.paramType == 4) {
@@ -143,7 +142,7 @@ public class AbilityHub : MonoBehaviour {
         // Parameter types must stay below 10, or the counters throw.
         int[] total = new int[10];
         int[,] perCharacter = new int[21, 10];
-        int cnt = 0;
+        int affectionNodeCount = 0;
         string logf = "Uses of abilities\n\nTotal used:\n\n";
         
         if (_dialogueCore.dtsGraphs.Count < 3) {
@@ -156,9 +155,8 @@ public class AbilityHub : MonoBehaviour {
             if (nodes == null) {
                 continue;
             }
-            var _ = nodes.Count;
             foreach (var affectionNode in nodes) {
-                cnt++;
+                affectionNodeCount++;
             }
         }
         foreach (var dtsGraph in _dialogueCore.dtsGraphs) {
@@ -166,13 +164,12 @@ public class AbilityHub : MonoBehaviour {
             if (nodes == null) {
                 continue;
             }
-            var _ = nodes.Count;
             foreach (var diceTest in nodes) {
                 ++total[diceTest.paramType];
                 // The first letter of the graph name picks the character row; an unlisted letter
                 // gives -1, so row 0 collects those graphs.
-                int indexof = "ABCDEFGHIJKLMNOPRSTU".IndexOf(dtsGraph.name[0]);
-                perCharacter[indexof + 1, diceTest.paramType] = perCharacter[indexof + 1, diceTest.paramType] + 1;
+                int letterIndex = "ABCDEFGHIJKLMNOPRSTU".IndexOf(dtsGraph.name[0]);
+                perCharacter[letterIndex + 1, diceTest.paramType] = perCharacter[letterIndex + 1, diceTest.paramType] + 1;
             }
         }
 
@@ -181,7 +178,7 @@ public class AbilityHub : MonoBehaviour {
             logf += GetStringOfAbility(i) + ": " + total[i] + "\n";
         }
 
-        logf += "\nAffectionNodes in total = " + cnt + "\n";
+        logf += "\nAffectionNodes in total = " + affectionNodeCount + "\n";
 
         logf += "\nBy Character\n\n";
         var names = interlocutorGraph.GetInterlocutorNamesList();
@@ -196,19 +193,18 @@ public class AbilityHub : MonoBehaviour {
         logf += "\nBy Graph\n\n";
         foreach (var dtsGraph in _dialogueCore.dtsGraphs) {
             var nodes = dtsGraph.GetAllNodesOfType<DiceTest>();
-            string _ = "";
+            string abilityNames = "";
             if (nodes != null) {
                 foreach (var diceTest in nodes) {
-                    _ += " " + GetStringOfAbility(diceTest.paramType);
+                    abilityNames += " " + GetStringOfAbility(diceTest.paramType);
                 }
             }
-            var summars = dtsGraph.GetAllNodesOfType<DialogueLabel>();
+            var labels = dtsGraph.GetAllNodesOfType<DialogueLabel>();
             // Graphs with no DialogueLabel are left out of the per-graph list.
-            if (summars == null || summars.Count == 0) {
+            if (labels == null || labels.Count == 0) {
                 continue;
             }
-            string sum = summars[0].content;
-            logf += dtsGraph.name + " \"" + sum + "\"" + (nodes != null ? " total: " + nodes.Count + (nodes.Count > 0 ? _ : "") : " - no dice tests") + "\n";
+            logf += dtsGraph.name + " \"" + labels[0].content + "\"" + (nodes != null ? " total: " + nodes.Count + (nodes.Count > 0 ? abilityNames : "") : " - no dice tests") + "\n";
         }
         
         Debug.Log(logf);

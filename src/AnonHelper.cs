@@ -20,15 +20,15 @@ public static class AnonHelper {
     /// Returns "ERROR" when the graph has no label for the number; forceEnglish skips the current
     /// language.
     /// </summary>
-    public static string GetStringFromLabelGraph(int number, DTSGraph graph, VocabularyAccess vc, bool forceEnglish = false) {
+    public static string GetStringFromLabelGraph(int number, DTSGraph graph, VocabularyAccess vocabularyAccess, bool forceEnglish = false) {
         if (graph.GetLabel(number) == null) {
             return "ERROR";
         }
 
         if (!forceEnglish) {
-            return vc.GetDialogueString((graph.GetLabel(number) as DialogueSummaryIDNode).id);
+            return vocabularyAccess.GetDialogueString((graph.GetLabel(number) as DialogueSummaryIDNode).id);
         }
         
-        return vc.GetDialogueStringEnglish((graph.GetLabel(number) as DialogueSummaryIDNode).id);
+        return vocabularyAccess.GetDialogueStringEnglish((graph.GetLabel(number) as DialogueSummaryIDNode).id);
     }
 }
