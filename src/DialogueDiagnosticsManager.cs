@@ -139,7 +139,7 @@ public class DialogueDiagnosticsManager : MonoBehaviour
         currentMessage = _dialogueCore.GetMonoMessage(_diagnosticsSave.currentlySelectedSignature);
         // The first message after the graph start is the fallback selection when the saved
         // signature no longer resolves; a start that leads to no message leaves none selected.
-        var firstMono = ((currentGraph.GetStart() as DialogueNode).GetNextDialogueNode() as MonoMessage);
+        var firstMono = (currentGraph.GetStart().GetNextDialogueNode() as MonoMessage);
         if (currentMessage == null && firstMono != null)
         {
             _diagnosticsSave.currentlySelectedSignature = firstMono.id.ToSignature();
@@ -165,17 +165,15 @@ public class DialogueDiagnosticsManager : MonoBehaviour
                 var newButton = buttonPool.GetObject();
                 var diagScript = newButton.GetComponent<DialogueDiagnosticsButton>();
 
-                var idesStr = mono.GetIDS();
+                var signature = mono.GetIDS();
 
                 // First throws if no interlocutor node has the message's index.
                 var interlocutor =
                     _dialogueCore.interlocutorsGraph.GetAllNodesOfType<InterlocutorData>()
                         .First(p => p.index == mono.interlocutor);
-                var miniSprite = interlocutor.miniaturePortrait;
-                var color = interlocutor.color;
-                diagScript.Init(mono, buttonId, miniSprite, color);
+                diagScript.Init(mono, buttonId, interlocutor.miniaturePortrait, interlocutor.color);
                 diagScript.transform.SetParent(contentParent.transform);
-                newButton.name = "Diag Button " + idesStr;
+                newButton.name = "Diag Button " + signature;
                 diagScript.selectionMarker.SetActive(false);
 
                 // Only the button whose message matches the current selection shows the marker.

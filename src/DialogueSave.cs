@@ -126,7 +126,7 @@ public class DialogueSave : MonoBehaviour
 		firstMessageLoaded = true;
 		// With no match, starts from the node after the first Start node and saves its signature
 		// as the new position.
-		DialogueNode startNode = (currentGraph.GetStarts()[0] as Start).GetNextDialogueNode();
+		DialogueNode startNode = currentGraph.GetStarts()[0].GetNextDialogueNode();
 		if (startNode is IfCulture ifCulture) {
 			// Resolves to the culture-specific node; the dialogue mode is left unchanged on this
 			// path.
@@ -142,13 +142,13 @@ public class DialogueSave : MonoBehaviour
 			Debug.LogError("Unrecognized Node attached to start");
 		}
 
-		MonoMessage mm = startNode as MonoMessage;
+		MonoMessage startMessage = startNode as MonoMessage;
 		// A start that leads to no message (an answer or any other node) leaves no current message.
-		if (mm == null) return null;
+		if (startMessage == null) return null;
 
-		currentlevelPers.monoMessageID = mm.id.ToSignature();
-		Debug.Log("start message: " + mm.id.ToSignature());
-		return mm;
+		currentlevelPers.monoMessageID = startMessage.id.ToSignature();
+		Debug.Log("start message: " + startMessage.id.ToSignature());
+		return startMessage;
 	}
 
 	public void SetViewData() {
