@@ -16,8 +16,7 @@ public class AffectionNode : Thru
     public override void PerformTask ()
     {
         //Find object with dialogue UI
-        DialogueUI UI = GameObject.FindObjectOfType<DialogueUI>();
-        UI.ShowStatement(this);
+        GameObject.FindObjectOfType<DialogueUI>().ShowStatement(this);
     }
 
     public override void JustMadeADuplicate()

@@ -34,9 +34,9 @@ public class DefInt3Helper : MonoBehaviour
             // Shorter strings are skipped, as is any address the regex rejects (x == -1).
             if (adress.Length > 3) //Если нормальный адрес
             {
-                var vec3 = GetInt3FromDef(adress);
-                if (vec3.x != -1) //если не пустой
-                    result.Add(vec3);
+                var int3 = GetInt3FromDef(adress);
+                if (int3.x != -1) //если не пустой
+                    result.Add(int3);
             }
         }
 

@@ -237,10 +237,9 @@ public class Live2DCharacterSolver : MonoBehaviour {
         foreach (var drawable in cubismModel.Drawables) {
             var renderer = drawable.GetComponent<CubismRenderer>();
             if (renderer != null) {
-                bool something = false;
                 // Each drawable's current texture is passed in and the result replaces it. The out
                 // flag is ignored.
-                renderer.MainTexture = bundleManager.GetFromBundles<Texture2D>(renderer.MainTexture, out something);
+                renderer.MainTexture = bundleManager.GetFromBundles<Texture2D>(renderer.MainTexture, out _);
             }
         }
     }
