@@ -313,8 +313,8 @@ public class DiceUI : MonoBehaviour
     finishTimer = 0.01f;
     // Converts the index to a face, e.g. index 13 is a roll of 14 against the difficulty.
     int realRoll = rolledNumberStash + 1;
-    int treshold = AbilityHub.GetDifficulty(currentDiceTest);
-        if (realRoll >= treshold)
+    int threshold = AbilityHub.GetDifficulty(currentDiceTest);
+        if (realRoll >= threshold)
         {
             VitoryRoutine(realRoll);
         }
@@ -339,7 +339,7 @@ public class DiceUI : MonoBehaviour
 
                 _perksPromptAnimator.SetEnabled(true);
                 yield return new WaitForSeconds(0.3f);
-                if (finalModifiedRoll >= treshold)
+                if (finalModifiedRoll >= threshold)
                 {
                     lose = false;
                 }
@@ -448,20 +448,20 @@ public class DiceUI : MonoBehaviour
 
         _perkReminders = new List<PerkReminder>();
 
-       var SkillDefinitions = _skillTreeManager.GetAllSkillDefinitions();
-       SkillDefinitions = SkillDefinitions.OrderBy(p => p.skillID).ToList();
+       var skillDefinitions = _skillTreeManager.GetAllSkillDefinitions();
+       skillDefinitions = skillDefinitions.OrderBy(p => p.skillID).ToList();
 
         BIGosUtils.DeleteAllChildren(parentOfPerkReminders);
-       for (int i = 0; i < SkillDefinitions.Count; i++)
+       for (int i = 0; i < skillDefinitions.Count; i++)
        {
            GameObject go = Instantiate(_perkReminderPrefab, parentOfPerkReminders.transform);
-           go.name = "Perk Reminder " + i.ToString() + " - " + SkillDefinitions[i].skillName;
+           go.name = "Perk Reminder " + i.ToString() + " - " + skillDefinitions[i].skillName;
 
           PerkReminder perkReminder = go.GetComponent<PerkReminder>();
           _perkReminders.Add(perkReminder);
 
            // Each skill definition is read as an AnonSkillDefinition.
-           var anon = SkillDefinitions[i] as AnonSkillDefinition;
+           var anon = skillDefinitions[i] as AnonSkillDefinition;
            var tagString = _vocabularyAccess.GetDialogueString(anon.GetSecondID());
            var nameString = _vocabularyAccess.GetDialogueString(anon.GetID());
            var bonusesString = _skillTreeManager.TranslateAllBonusesIntoString(anon);
@@ -498,15 +498,15 @@ public class DiceUI : MonoBehaviour
 
      _perksHolderAnimator.SetEnabled(perksAreActive.value);
 
-     var SkillDefinitions = _skillTreeManager.GetAllSkillDefinitions();
+     var skillDefinitions = _skillTreeManager.GetAllSkillDefinitions();
 
     List<SkillDefinition> relevantSkills = new List<SkillDefinition>();
 
       // Relies on skillIDs running from zero to count minus one, as the level array and reminder
       // list are indexed by them.
-      for (int i = 0; i < SkillDefinitions.Count; i++)
+      for (int i = 0; i < skillDefinitions.Count; i++)
        {
-           var skill = SkillDefinitions.FirstOrDefault(p => p.skillID == i) as AnonSkillDefinition;
+           var skill = skillDefinitions.FirstOrDefault(p => p.skillID == i) as AnonSkillDefinition;
            
            for (int j = 0; j < skill.bonuses.Count; j++)
            {
