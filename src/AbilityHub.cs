@@ -143,7 +143,7 @@ public class AbilityHub : MonoBehaviour {
         int[] total = new int[10];
         int[,] perCharacter = new int[21, 10];
         int affectionNodeCount = 0;
-        string logf = "Uses of abilities\n\nTotal used:\n\n";
+        string report = "Uses of abilities\n\nTotal used:\n\n";
         
         if (_dialogueCore.dtsGraphs.Count < 3) {
             _dialogueCore.GenerateDialoguesFromGraph();
@@ -175,22 +175,22 @@ public class AbilityHub : MonoBehaviour {
 
         // Only the first four ability types are reported, though ten are counted.
         for (int i = 0; i < 4; i++) {
-            logf += GetStringOfAbility(i) + ": " + total[i] + "\n";
+            report += GetStringOfAbility(i) + ": " + total[i] + "\n";
         }
 
-        logf += "\nAffectionNodes in total = " + affectionNodeCount + "\n";
+        report += "\nAffectionNodes in total = " + affectionNodeCount + "\n";
 
-        logf += "\nBy Character\n\n";
+        report += "\nBy Character\n\n";
         var names = interlocutorGraph.GetInterlocutorNamesList();
         // Starts at 1 because row 0 holds graphs with an unlisted first letter.
         for (int i = 1; i < names.Count; i++) {
-            logf += GetStringOfInterlocutor(i) + "\n";
+            report += GetStringOfInterlocutor(i) + "\n";
             for (int j = 0; j < 4; j++) {
-                logf += GetStringOfAbility(j) + ": " + perCharacter[i, j] + "\n";
+                report += GetStringOfAbility(j) + ": " + perCharacter[i, j] + "\n";
             }
         }
         
-        logf += "\nBy Graph\n\n";
+        report += "\nBy Graph\n\n";
         foreach (var dtsGraph in _dialogueCore.dtsGraphs) {
             var nodes = dtsGraph.GetAllNodesOfType<DiceTest>();
             string abilityNames = "";
@@ -204,10 +204,10 @@ public class AbilityHub : MonoBehaviour {
             if (labels == null || labels.Count == 0) {
                 continue;
             }
-            logf += dtsGraph.name + " \"" + labels[0].content + "\"" + (nodes != null ? " total: " + nodes.Count + (nodes.Count > 0 ? abilityNames : "") : " - no dice tests") + "\n";
+            report += dtsGraph.name + " \"" + labels[0].content + "\"" + (nodes != null ? " total: " + nodes.Count + (nodes.Count > 0 ? abilityNames : "") : " - no dice tests") + "\n";
         }
         
-        Debug.Log(logf);
+        Debug.Log(report);
     }
 
     [Header("Save")]
