@@ -155,13 +155,12 @@ public class DialogueView : MonoBehaviour
         cameraToResize.orthographicSize = scrollWheelController.GetCurrentZoomValue() * 5;
         cameraToResize.orthographicSize *= magnificationMult;
 
-        var ratio = zoomValue;
-        var addedPosZ = ratio * -5 + 5;
-        var fielodOfView = 45 + ratio * 24;
+        var addedPosZ = zoomValue * -5 + 5;
+        var fieldOfView = 45 + zoomValue * 24;
 
         cameraMover.transform.position = new Vector3(cameraMover.transform.position.x,
             cameraMover.transform.position.y, addedPosZ);
-        cameraToResize.fieldOfView = fielodOfView;
+        cameraToResize.fieldOfView = fieldOfView;
     }
 
     public void UpdateCameraDrag()
@@ -361,11 +360,11 @@ public class DialogueView : MonoBehaviour
         // larger than the backdrop.
         wiggleRoom *= 5;
 
-        var k = -wiggleRoom.y;
+        var overhangY = -wiggleRoom.y;
 
-        if(k<0) k = 0;
-         // Division binds first, so this is magnificationMult plus k/5.
-         finalMagnificationMult = magnificationMult / 1 + k/5;
+        if(overhangY<0) overhangY = 0;
+         // Division binds first, so this is magnificationMult plus overhangY/5.
+         finalMagnificationMult = magnificationMult / 1 + overhangY/5;
     }
     
     public void HideAllCharacters()
