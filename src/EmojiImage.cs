@@ -164,13 +164,13 @@ public class EmojiImage : MonoBehaviour
         // orderedMatches one to one.
         MatchCollection matches = Regex.Matches(plainText, replacement);
 
-        TextGenerator tg = new TextGenerator(plainText.Length);
+        TextGenerator generator = new TextGenerator(plainText.Length);
         Vector2 size = textContainer.gameObject.GetComponent<RectTransform>().rect.size;
         Debug.Log(size);
 
         //text needs to be populated before we get its things due to double look ups being there
 
-        tg.Populate(plainText, textContainer.GetGenerationSettings(size));
+        generator.Populate(plainText, textContainer.GetGenerationSettings(size));
 
         //Fetch quad positions in text
         float fontsize = textContainer.GetGenerationSettings(size).fontSize;
@@ -187,19 +187,19 @@ public class EmojiImage : MonoBehaviour
             int vertexIndex = (charIndex * 4) + (nrOfNewLines * -4) - (nrOfSpaces * 4);
 
             // Guards only the upper bound; index + 3 must also be valid for the vertex reads.
-            if (vertexIndex < tg.vertexCount)
+            if (vertexIndex < generator.vertexCount)
             {
-                Vector3 quadCenter = (tg.verts[vertexIndex].position + tg.verts[vertexIndex + 1].position +
-                        tg.verts[vertexIndex + 2].position + tg.verts[vertexIndex + 3].position) / 4;
+                Vector3 quadCenter = (generator.verts[vertexIndex].position + generator.verts[vertexIndex + 1].position +
+                        generator.verts[vertexIndex + 2].position + generator.verts[vertexIndex + 3].position) / 4;
                 // The icon is centred vertically on the line that holds the placeholder.
-                float lineCenterY = tg.lines[GetCurrentLine(plainText, tg, matches[i].Index)].topY - (tg.lines[GetCurrentLine(plainText, tg, matches[i].Index)].height / 2);
+                float lineCenterY = generator.lines[GetCurrentLine(plainText, generator, matches[i].Index)].topY - (generator.lines[GetCurrentLine(plainText, generator, matches[i].Index)].height / 2);
 
                 int index = int.Parse(Regex.Replace(orderedMatches[i], "[^0-9]", ""));
                 CreateHyperImage(new Vector3(quadCenter.x, lineCenterY, quadCenter.z), textContainer, index, fontsize);
             }
             else
             {
-                Debug.LogError("Out of text bounds, index of quad = " + vertexIndex + "  vert count = " + tg.vertexCount + " with newline = " + nrOfNewLines);
+                Debug.LogError("Out of text bounds, index of quad = " + vertexIndex + "  vert count = " + generator.vertexCount + " with newline = " + nrOfNewLines);
             }
         }
     }
@@ -214,13 +214,13 @@ public class EmojiImage : MonoBehaviour
     /// Returns the zero-based index of the last line whose start lies before index + 5. If no line
     /// qualifies, it returns -1.
     /// </summary>
-    private int GetCurrentLine(string text, TextGenerator tg, int index)
+    private int GetCurrentLine(string text, TextGenerator generator, int index)
     {
         index += 5;//hardcoded fix for a hardcoded problem due to hardcoded use of text occurences in text lines, get rid of hardcode when possible due to efficiency reasons
         int result = 0;
-        for (int i = 0; i < tg.lineCount; i++)
+        for (int i = 0; i < generator.lineCount; i++)
         {
-            if (index > tg.lines[i].startCharIdx)
+            if (index > generator.lines[i].startCharIdx)
             {
                 result++;
             }
