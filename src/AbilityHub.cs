@@ -129,7 +129,6 @@ public class AbilityHub : MonoBehaviour {
             if (nodes == null) {
                 continue;
             }
-            var _ = nodes.Count;
             foreach (var diceTest in nodes) {
                 // Rewrites every dice test of parameter type 4 to type 2 across all graphs.
                 if (diceTest.paramType == 4) {
@@ -143,8 +142,8 @@ public class AbilityHub : MonoBehaviour {
         // Parameter types must stay below 10, or the counters throw.
         int[] total = new int[10];
         int[,] perCharacter = new int[21, 10];
-        int cnt = 0;
-        string logf = "Uses of abilities\n\nTotal used:\n\n";
+        int affectionNodeCount = 0;
+        string report = "Uses of abilities\n\nTotal used:\n\n";
         
         if (_dialogueCore.dtsGraphs.Count < 3) {
             _dialogueCore.GenerateDialoguesFromGraph();
@@ -156,9 +155,8 @@ public class AbilityHub : MonoBehaviour {
             if (nodes == null) {
                 continue;
             }
-            var _ = nodes.Count;
             foreach (var affectionNode in nodes) {
-                cnt++;
+                affectionNodeCount++;
             }
         }
         foreach (var dtsGraph in _dialogueCore.dtsGraphs) {
@@ -166,52 +164,50 @@ public class AbilityHub : MonoBehaviour {
             if (nodes == null) {
                 continue;
             }
-            var _ = nodes.Count;
             foreach (var diceTest in nodes) {
                 ++total[diceTest.paramType];
                 // The first letter of the graph name picks the character row; an unlisted letter
                 // gives -1, so row 0 collects those graphs.
-                int indexof = "ABCDEFGHIJKLMNOPRSTU".IndexOf(dtsGraph.name[0]);
-                perCharacter[indexof + 1, diceTest.paramType] = perCharacter[indexof + 1, diceTest.paramType] + 1;
+                int letterIndex = "ABCDEFGHIJKLMNOPRSTU".IndexOf(dtsGraph.name[0]);
+                perCharacter[letterIndex + 1, diceTest.paramType] = perCharacter[letterIndex + 1, diceTest.paramType] + 1;
             }
         }
 
         // Only the first four ability types are reported, though ten are counted.
         for (int i = 0; i < 4; i++) {
-            logf += GetStringOfAbility(i) + ": " + total[i] + "\n";
+            report += GetStringOfAbility(i) + ": " + total[i] + "\n";
         }
 
-        logf += "\nAffectionNodes in total = " + cnt + "\n";
+        report += "\nAffectionNodes in total = " + affectionNodeCount + "\n";
 
-        logf += "\nBy Character\n\n";
+        report += "\nBy Character\n\n";
         var names = interlocutorGraph.GetInterlocutorNamesList();
         // Starts at 1 because row 0 holds graphs with an unlisted first letter.
         for (int i = 1; i < names.Count; i++) {
-            logf += GetStringOfInterlocutor(i) + "\n";
+            report += GetStringOfInterlocutor(i) + "\n";
             for (int j = 0; j < 4; j++) {
-                logf += GetStringOfAbility(j) + ": " + perCharacter[i, j] + "\n";
+                report += GetStringOfAbility(j) + ": " + perCharacter[i, j] + "\n";
             }
         }
         
-        logf += "\nBy Graph\n\n";
+        report += "\nBy Graph\n\n";
         foreach (var dtsGraph in _dialogueCore.dtsGraphs) {
             var nodes = dtsGraph.GetAllNodesOfType<DiceTest>();
-            string _ = "";
+            string abilityNames = "";
             if (nodes != null) {
                 foreach (var diceTest in nodes) {
-                    _ += " " + GetStringOfAbility(diceTest.paramType);
+                    abilityNames += " " + GetStringOfAbility(diceTest.paramType);
                 }
             }
-            var summars = dtsGraph.GetAllNodesOfType<DialogueLabel>();
+            var labels = dtsGraph.GetAllNodesOfType<DialogueLabel>();
             // Graphs with no DialogueLabel are left out of the per-graph list.
-            if (summars == null || summars.Count == 0) {
+            if (labels == null || labels.Count == 0) {
                 continue;
             }
-            string sum = summars[0].content;
-            logf += dtsGraph.name + " \"" + sum + "\"" + (nodes != null ? " total: " + nodes.Count + (nodes.Count > 0 ? _ : "") : " - no dice tests") + "\n";
+            report += dtsGraph.name + " \"" + labels[0].content + "\"" + (nodes != null ? " total: " + nodes.Count + (nodes.Count > 0 ? abilityNames : "") : " - no dice tests") + "\n";
         }
         
-        Debug.Log(logf);
+        Debug.Log(report);
     }
 
     [Header("Save")]
